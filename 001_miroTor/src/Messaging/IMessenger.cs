@@ -1,0 +1,13 @@
+using zjSlDlovX1BdLc7h4tt;
+
+namespace Messaging
+{
+  internal interface IMessenger
+  {
+
+    /// <summary>
+    /// The destination decides where the message text is shown.
+    /// </summary>
+    void ShowMessage(string msgText, MessageDestination msgDest);
+  }
+}
