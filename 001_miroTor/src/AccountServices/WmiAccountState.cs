@@ -22,6 +22,11 @@ namespace AccountServices
 			WaitHandle = new System.Threading.EventWaitHandle(true, System.Threading.EventResetMode.AutoReset);
 		}
 
+		// Other names the main frame uses for the members below.
+		internal void rhSd2lj7ri() { LoadStateFromXml(); }
+		internal string XLJds31u1p() { return GetErrorMessage(); }
+		internal string VmAdinKlpm() { return GetErrorMessage(); }
+
 		internal string GetErrorMessage()
 		{
 			string strError = "";
@@ -46,7 +51,7 @@ namespace AccountServices
 			LicenceXml.LicenceXmlBuilder oRquestor = new LicenceXml.LicenceXmlBuilder(null);
 			XmlDocument xmlRequest = oRquestor.CreateLicenceRequest(LicensingCore.LicenseSettings.FctWMIstate);
 							
-			XmlDocument xmlResponse = Application2.Startup2.GetSoapClient().Call(xmlRequest);
+			XmlDocument xmlResponse = Launcher.Startup2.GetSoapClient().Call(xmlRequest);
 			// Throws if the reply has no root element, because this method has no catch around it.
 			XmlNode myResponse = xmlResponse.DocumentElement.SelectSingleNode(LicensingCore.LicenseSettings.GetResponsePath());
 			if (myResponse != null) {
@@ -55,7 +60,7 @@ namespace AccountServices
 				try {
 					// The parsed state is stored in the core service, not in this object's State.
 					// A missing or non-numeric attribute leaves the old value.
-					Application2.Startup2.GetProductManager().GetCoreService().State = int.Parse(myResponse.Attributes[LicensingCore.LicenseSettings.WMIstate].Value);
+					Launcher.Startup2.GetProductManager().GetCoreService().State = int.Parse(myResponse.Attributes[LicensingCore.LicenseSettings.WMIstate].Value);
 				} catch {}
 
 			}
@@ -71,7 +76,7 @@ namespace AccountServices
 				LicenceXml.LicenceXmlBuilder oRquestor = new LicenceXml.LicenceXmlBuilder(null);
 				XmlDocument xmlRequest = oRquestor.CreateLicenceRequest(LicensingCore.LicenseSettings.FctGetFP);
 			
-				XmlDocument xmlResponse = Application2.Startup2.GetSoapClient().Call(xmlRequest);
+				XmlDocument xmlResponse = Launcher.Startup2.GetSoapClient().Call(xmlRequest);
 				XmlNode myResponse = xmlResponse.DocumentElement.SelectSingleNode(LicensingCore.LicenseSettings.GetResponsePath());
 				if (myResponse != null) {	
 			

@@ -4,13 +4,18 @@ using Licensing;
 using ProductTree;
 using RegistryScanner;
 using Reports;
-using Application2;
+using Launcher;
 using View = miroTor.ViewBase.View;
 
 namespace Activation
 {
     internal partial class ActivationState
     {
+        internal enum LicenceKind { Single, TstWebAct, Freeware, Network, Buy, NewOrder, TopUp }
+        internal enum ActivationMode { Initial, FirstPhase, TestWebActivation, ReturnResult, StartService, Upgrade, Transfer, Pro, Internal, Offline, Server, Setup, PortalCommand, WebBased, Embedded, License }
+        internal enum DisplayState { Offline, LicenseManager, WEB_ACT_NONE, WEB_ACT_OPEN_BACKUP_FILE, WEB_ACT_CREATE_HISTORIC_BACKUP }
+        internal enum UpdateMode { Undefined, Disabled }
+
         public List<ProductNode> Entries;
         public LicenceKind Kind;
         public ActivationMode Mode;

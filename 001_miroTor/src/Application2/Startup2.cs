@@ -11,7 +11,7 @@ using System.Threading;
 using System.Windows.Forms;
 using ResourceStrings;
 
-namespace Application2 {
+namespace Launcher {
     static class Startup2 {
 
         #region Declarations

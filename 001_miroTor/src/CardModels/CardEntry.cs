@@ -23,6 +23,7 @@ namespace CardModels
         internal int Channel;
         internal int Address;
         internal int Status;
+        internal int SubStatus;
         internal int Mode;
         internal string Label;
         internal string m_Name;

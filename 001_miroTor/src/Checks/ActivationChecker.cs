@@ -2,7 +2,7 @@ using System;
 using LicenceXml;
 using LicensingCore;
 using Lifecycle;
-using Application2;
+using Launcher;
 
 namespace Checks
 {

@@ -71,7 +71,7 @@ namespace Codec
                 }
                 // The power is computed as a double. It stays exact here because 64^3 = 262144 is
                 // far below 2^53.
-                result += digit * Convert.ToUInt64(Microsoft.JScript.MathObject.pow((double)radix, (double)i));
+                result += digit * Convert.ToUInt64(Math.Pow((double)radix, (double)i));
             }
             return result;
         }

@@ -4,6 +4,8 @@ namespace CodecErrors
 {
     internal partial class CodecException : Exception
     {
+        internal enum ErrorKind { KeyImportFailed, SignatureInvalid, SignatureMissing, SignatureLoadFailed, SigningFailed, EncryptionFailed, DecryptionFailed }
+
         /// <summary>
         /// Keeps an error category alongside the message, so handlers can branch on the kind
         /// without parsing text.

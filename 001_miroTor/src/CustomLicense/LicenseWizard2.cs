@@ -292,7 +292,7 @@ namespace CustomLicense
 				Session.RequestStatus=LicenceActivator.JobStatus.Aborted;
 				//ログに出力
 				Startup2.LogEvent(-1,StringTable.GetString(1176)+oEx.Message);
-				Session.ExportState=LicenceActivator.ExportResult.Fail;
+				Session.ExportState=LicenceActivator.ExportStatus.Fail;
 
 			}
 		

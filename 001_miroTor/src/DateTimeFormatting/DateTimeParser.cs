@@ -64,6 +64,11 @@ namespace DateTimeFormatting
             return result;
         }
 
+        // Other names the reports use for ReformatDate.
+        internal String DateToString(String text) { return ReformatDate(text); }
+        internal String donq9XN7re(String text) { return ReformatDate(text); }
+        internal String FormatDate(String text) { return ReformatDate(text); }
+
         internal String FormatDate(DateTime value)
         {
             String result = "";

@@ -10,6 +10,8 @@ namespace InetAccess
 {
     partial class InetAccessChecker : BaseInetWorker
     {
+        internal enum AccessState { Unknown, NotChecked, Checking, Online, Offline, Available, NotAvailable, Failed, Finished, Idle, NotConfigured }
+
         /// <summary>
         /// Written by the check thread and read by the UI through the hooks, with no
         /// synchronisation.

@@ -16,11 +16,23 @@ namespace LicenceActivation
 {
     internal partial class LicenceActivator
     {
+        internal enum ActivationKind { Demo, Full, Subscription, Automatic, Manual, Online, Standard, NewOrder, TopUp, WebActivationWithoutWeb }
+        internal enum ActivationMode { Local, Online, ExportFile, Reactivation }
+        internal enum JobKind { None, ActivationPortalRequest, CallInfoPortalRequest, LicenseReport }
+        internal enum JobStatus { None, Running, Completed, Aborted, NOK, RequestSuccess, CallInfoRunning }
+        internal enum JobFlag { None, SilentMode }
+        internal enum ExportStatus { None, Exported, SilentMode, Fail }
+        internal enum KeyValidationResult { Valid, InvalidEmail, MissingCompany, MissingUserName }
+
         internal class DongleInfo
         {
             internal string DongleName;
 
             internal string DongleFingerprint;
+
+            // The names the serial number and product pages use for the two fields.
+            internal string Address { get { return DongleName; } }
+            internal string requestReason { get { return DongleFingerprint; } }
         }
 
         protected Notifications.INotificationSink Host;
@@ -31,9 +43,9 @@ namespace LicenceActivation
 
         internal List<LicenseTree.LicenseNode> LicenceEntries;
 
-        internal MVBkd1oD8yBqgRDWRro.rmRetiogDptRg8lSylY LicenceStore;
+        internal MVBkd1oD8yBqgRDWRro.LicenseStatusEvaluator LicenceStore;
 
-        internal MVBkd1oD8yBqgRDWRro.rmRetiogDptRg8lSylY ProductCatalog;
+        internal MVBkd1oD8yBqgRDWRro.LicenseStatusEvaluator ProductCatalog;
 
         internal bool AllLicensed = false;
 
@@ -44,6 +56,11 @@ namespace LicenceActivation
         public LicenceActivator.JobKind CheckResult;
 
         public LicenceActivator.JobStatus JobState;
+
+        /// <summary>
+        /// The job state under the name the wizards read it.
+        /// </summary>
+        internal LicenceActivator.JobStatus RequestStatus { get { return JobState; } set { JobState = value; } }
 
         public LicenceActivator.JobFlag ReportState;
 
@@ -169,10 +186,10 @@ namespace LicenceActivation
             Host = null;
             Crypto = new DateTimeFormatting.DateTimeParser();
             Host = host;
-            ProductCatalog = new MVBkd1oD8yBqgRDWRro.rmRetiogDptRg8lSylY(Host);
+            ProductCatalog = new MVBkd1oD8yBqgRDWRro.LicenseStatusEvaluator(Host);
             AllLicensed = false;
             StatusMessage = "";
-            LicenceStore = new MVBkd1oD8yBqgRDWRro.rmRetiogDptRg8lSylY(Host);
+            LicenceStore = new MVBkd1oD8yBqgRDWRro.LicenseStatusEvaluator(Host);
             Mode = LicenceActivator.ActivationMode.Local;
             if (isOnline)
             {
@@ -199,7 +216,7 @@ namespace LicenceActivation
             UserEmail = "";
             // The edition depends on whether the product service is running at the moment of
             // construction and is not updated afterwards.
-            ProductEdition = Application2.Startup2.GetProductManager().GetServiceStatus().State() == ServiceStatus.ServiceStatusChecker.ServiceState.Running ? ResourceStrings.StringTable.GetString(21840) : ResourceStrings.StringTable.GetString(21834);
+            ProductEdition = Launcher.Startup2.GetProductManager().GetServiceStatus().State == ServiceStatus.ServiceStatusChecker.ServiceState.Running ? ResourceStrings.StringTable.GetString(21840) : ResourceStrings.StringTable.GetString(21834);
             ActivationType = LicenceActivator.ActivationKind.Full;
             ConnectionType = Labels2.LabelText.GetTitle();
             ProductSnapshot = new List<Licensing6.ProductLicense>();
@@ -222,7 +239,7 @@ namespace LicenceActivation
             Dongles = new List<LicenceActivator.DongleInfo>();
             LicenceXml.LicenceXmlBuilder builder = new LicenceXml.LicenceXmlBuilder(Host);
             XmlDocument request = builder.CreateLicenceRequest(LicensingCore.LicenseSettings.FctGetDongles);
-            XmlDocument response = Application2.Startup2.GetSoapClient().Call(request);
+            XmlDocument response = Launcher.Startup2.GetSoapClient().Call(request);
             while (true)
             {
                 XmlNode body = response.DocumentElement.SelectSingleNode(LicensingCore.LicenseSettings.GetRequestNodeName());
@@ -466,7 +483,7 @@ namespace LicenceActivation
                     builder.SetAttribute(xmlNode, LicensingCore.LicenseSettings.Fingerprint, ResolveFingerprint());
                 }
             }
-            XmlDocument xmlDocument2 = Application2.Startup2.GetSoapClient().Call(xmlDocument);
+            XmlDocument xmlDocument2 = Launcher.Startup2.GetSoapClient().Call(xmlDocument);
             XmlNode xmlNode2 = xmlDocument2.DocumentElement.SelectSingleNode(LicensingCore.LicenseSettings.GetRequestNodeName());
             XmlNodeList xmlNodeList = xmlNode2.SelectNodes(LicensingCore.LicenseSettings.LicenseLevel);
             if (xmlNodeList != null)
@@ -541,7 +558,7 @@ namespace LicenceActivation
                     builder.SetAttribute(xmlNode, LicensingCore.LicenseSettings.Fingerprint, ResolveFingerprint());
                 }
             }
-            XmlDocument xmlDocument2 = Application2.Startup2.GetSoapClient().Call(xmlDocument);
+            XmlDocument xmlDocument2 = Launcher.Startup2.GetSoapClient().Call(xmlDocument);
             XmlNode xmlNode2 = xmlDocument2.DocumentElement.SelectSingleNode(LicensingCore.LicenseSettings.GetRequestNodeName());
             XmlNodeList xmlNodeList = xmlNode2.SelectNodes(LicenseResources.ResourceNames.InstProd);
             if (xmlNodeList != null)
@@ -565,14 +582,14 @@ namespace LicenceActivation
             }
         }
 
-        internal void ImportProductsFromLicence(List<ProductSections.ItemGroup> groups)
+        internal void ImportProductsFromLicence(List<Groups.ItemGroup> groups)
         {
             for (int groupIndex = 0; groupIndex < groups.Count; groupIndex++)
             {
-                ProductSections.ItemGroup group = groups[groupIndex];
+                Groups.ItemGroup group = groups[groupIndex];
                 for (int itemIndex = 0; itemIndex < group.Matches.Count; itemIndex++)
                 {
-                    ProductData.LicenseInfo info = (ProductData.LicenseInfo)(object)group.Matches[itemIndex];
+                    Licensing2.LicenseInfo info = (Licensing2.LicenseInfo)(object)group.Matches[itemIndex];
                     Licensing6.ProductLicense product = new Licensing6.ProductLicense();
                     product.m_Name = info.m_Name;
                     product.Year = info.Year;
@@ -587,9 +604,9 @@ namespace LicenceActivation
         internal bool ApplyLicenceToProducts()
         {
             AllLicensed = true;
-            for (int index = 0; index < Application2.Startup2.GetAppState().GetActivationState().Entries.Count; index++)
+            for (int index = 0; index < Launcher.Startup2.GetAppState().GetActivationState().Entries.Count; index++)
             {
-                ProductTree.ProductNode product = Application2.Startup2.GetAppState().GetActivationState().Entries[index];
+                ProductTree.ProductNode product = Launcher.Startup2.GetAppState().GetActivationState().Entries[index];
                 // Every product is first flagged as needing activation (32768); that flag is
                 // cleared only when a usable licence entry is found.
                 product.StateFlags |= 32768u;
@@ -669,7 +686,7 @@ namespace LicenceActivation
                 }
                 return;
             }
-            Application2.Startup2.GetLicenceService().Reset();
+            Launcher.Startup2.GetStartupInfo().Reset();
             LoadLicenceEntries();
             for (int index = 0; index < list.Count; index++)
             {
@@ -720,12 +737,12 @@ namespace LicenceActivation
                     break;
                 case 2:
                     MessageText = miroTor.Properties.Resources.WebActMsgText_LicencesAvailable + ResourceStrings.StringTable.GetString(35074);
-                    list = Application2.Startup2.GetAppState().GetActivationState().Entries;
+                    list = Launcher.Startup2.GetAppState().GetActivationState().Entries;
                     AppendProductMessages(list, text, ref MessageText, 1073741824u);
                     break;
                 case 3:
                     MessageText = miroTor.Properties.Resources.WebActMsgText_Activations + ResourceStrings.StringTable.GetString(35074);
-                    list = Application2.Startup2.GetAppState().GetActivationState().Entries;
+                    list = Launcher.Startup2.GetAppState().GetActivationState().Entries;
                     AppendProductMessages(list, text, ref MessageText, 32768u);
                     break;
             }
@@ -748,7 +765,7 @@ namespace LicenceActivation
                     }
                     else
                     {
-                        string duration = ZalveroFormatting.LicenseCatalog.FormatDuration(product.Month, product.Day);
+                        string duration = Licensing4.LicenseCatalog.FormatDuration(product.Month, product.Day);
                         message = message + product.m_Name + ResourceStrings.StringTable.GetString(36722) + duration;
                     }
                     if (product.Kind == Licensing.LicenseType.Freeware)
@@ -783,8 +800,8 @@ namespace LicenceActivation
             RegistryScanner.RegistryAppReader reader = new RegistryScanner.RegistryAppReader(Host);
             bool isDongle = ConnectionType.Equals(Labels2.LabelText.GetFooter());
             bool isEdition = ProductEdition != null ? ProductEdition.Equals(ResourceStrings.StringTable.GetString(21840)) : false;
-            bool isUpgrade = Application2.Startup2.GetAppState().GetActivationState().Mode == Activation.ActivationState.ActivationMode.Upgrade;
-            bool isTransfer = Application2.Startup2.GetAppState().GetActivationState().Mode == Activation.ActivationState.ActivationMode.Transfer;
+            bool isUpgrade = Launcher.Startup2.GetAppState().GetActivationState().Mode == Activation.ActivationState.ActivationMode.Upgrade;
+            bool isTransfer = Launcher.Startup2.GetAppState().GetActivationState().Mode == Activation.ActivationState.ActivationMode.Transfer;
             List<ProductTree.ProductNode> candidates = new List<ProductTree.ProductNode>();
             for (int index = 0; index < ProductNodes.Count; index++)
             {
@@ -836,9 +853,9 @@ namespace LicenceActivation
             // when that candidate is flagged 4096 or 8192, and false when nothing matches.
             bool first = true;
             List<ProductTree.ProductNode> list = ProductCatalog.GetResults();
-            for (int index = 0; index < Application2.Startup2.GetAppState().GetActivationState().Entries.Count; index++)
+            for (int index = 0; index < Launcher.Startup2.GetAppState().GetActivationState().Entries.Count; index++)
             {
-                ProductTree.ProductNode entry = Application2.Startup2.GetAppState().GetActivationState().Entries[index];
+                ProductTree.ProductNode entry = Launcher.Startup2.GetAppState().GetActivationState().Entries[index];
                 for (int candidateIndex = 0; candidateIndex < list.Count; candidateIndex++)
                 {
                     ProductTree.ProductNode candidate = list[candidateIndex];
@@ -1032,7 +1049,7 @@ namespace LicenceActivation
                         xmlNode2.AppendChild(xmlDocument.ImportNode(xmlNodeList2[index], true));
                     }
                 }
-                Application2.Startup2.GetSoapClient().Call(xmlDocument);
+                Launcher.Startup2.GetSoapClient().Call(xmlDocument);
             }
         }
 
@@ -1041,15 +1058,15 @@ namespace LicenceActivation
             bool result = false;
             try
             {
-                Application2.Startup2.LogEvent(1508, "");
+                Launcher.Startup2.LogEvent(1508, "");
                 XmlDocument request = BuildActivationRequest(this, LicensingCore.LicenseSettings.FctDelDeactLic);
-                Application2.Startup2.GetSoapClient().Call(request);
+                Launcher.Startup2.GetSoapClient().Call(request);
                 result = true;
             }
             catch (Exception ex)
             {
                 // Failures are logged and reported as false; they are never thrown to the caller.
-                Application2.Startup2.LogEvent(-1, ResourceStrings.StringTable.GetString(1176) + ex.Message);
+                Launcher.Startup2.LogEvent(-1, ResourceStrings.StringTable.GetString(1176) + ex.Message);
             }
             return result;
         }
@@ -1094,7 +1111,7 @@ namespace LicenceActivation
             {
                 builder.SetAttribute(xmlNode3, Licensing5.LicensingKeys.ProductInfoKeys.FPS, Labels2.LabelText.GetTitle());
             }
-            Application2.Startup2.GetSoapClient().Call(xmlDocument);
+            Launcher.Startup2.GetSoapClient().Call(xmlDocument);
         }
 
         internal void ExportLicenceFile()
@@ -1188,7 +1205,7 @@ namespace LicenceActivation
                 {
                     switch (ex.kind)
                     {
-                        case CodecErrors.CodecException.ErrorKind.KeyImport:
+                        case CodecErrors.CodecException.ErrorKind.KeyImportFailed:
                             throw new Exception(miroTor.Properties.Resources.ErrMsg_ImportKey);
                         case CodecErrors.CodecException.ErrorKind.SignatureMissing:
                             throw new Exception(miroTor.Properties.Resources.ErrMsg_SignaturMissing);
@@ -1326,7 +1343,7 @@ namespace LicenceActivation
             {
                 switch (ex.kind)
                 {
-                    case CodecErrors.CodecException.ErrorKind.KeyImport:
+                    case CodecErrors.CodecException.ErrorKind.KeyImportFailed:
                         throw new Exception(miroTor.Properties.Resources.ErrMsg_ImportKey);
                     case CodecErrors.CodecException.ErrorKind.SignatureMissing:
                         throw new Exception(miroTor.Properties.Resources.ErrMsg_SignaturMissing);
@@ -1469,7 +1486,7 @@ namespace LicenceActivation
                         xmlNode4.AppendChild(xmlDocument2.ImportNode(xmlNodeList2[index], true));
                     }
                 }
-                Application2.Startup2.GetSoapClient().Call(xmlDocument2);
+                Launcher.Startup2.GetSoapClient().Call(xmlDocument2);
             }
             if (xmlNodeList == null || xmlNodeList.Count == 0)
             {

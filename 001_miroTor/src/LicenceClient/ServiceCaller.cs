@@ -6,6 +6,8 @@ namespace LicenceClient
 {
     internal partial class ServiceCaller
     {
+        internal enum CallStatus { Ready, Busy, Processing }
+
         internal object LockObject;
         private CallStatus m_State;
         internal CallStatus State

@@ -29,6 +29,8 @@ namespace LicenceReportSorting {
 		/// Compares licence report rows by a list of sorting criteria.
 		/// </summary>
 		internal partial class LicenceRowComparer : System.Collections.Generic.IComparer<miroTor.LicReportRow> {
+			internal enum ReportSection { Product, Type, Version, Number, LicUsable, User, PC, Company, EMail, Activation, ActivatedVersions, Comment, ProductFamily, Date, Key, LicenseType, ProductName, ProductIndex, FamilyIndex, UID, RentalBegin, RentalEnd, CI_Family, CI_NumAct, CI_NumContracts, CI_Product, CI_ROrT, CI_Version }
+			internal enum ReportDirection { Ascending, Descending }
 			private System.Collections.Generic.Dictionary<int, miroTor.ProductFamily> families;
 			private System.Collections.Generic.List<LicenceReportSorter.LicenceRowComparer.SortCriterion> criteria;
 			

@@ -45,6 +45,11 @@ namespace LicenceReports2
 			#endregion
 		}
 
+		private static string GetString(int e)
+		{
+			return ResourceStrings.StringTable.Get(e);
+		}
+
 		#region UpdatePage
 		internal override void PrepareReport()
 		{

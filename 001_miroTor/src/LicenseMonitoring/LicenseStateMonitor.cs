@@ -10,11 +10,11 @@ using LicenceXml;
 using LicenseResources;
 using LicensingCore;
 using Launcher;
-using NetworkAccessState = c02lFnUjKVZjtDqYuR.NetworkAccess.NetworkAccessState;
+using NetworkAccessState = c02lFnUjKVZjtDqYuR.MonpQvRnk1ukiZ8Xce.NetworkAccessState;
 
 namespace LicenseMonitoring
 {
-    class LicenseStateMonitor : StateNotifierBase
+    class LicenseStateMonitor : BaseInetWorker
     {
         private NetworkAccessState accessState;       
         internal NetworkAccessState GetAccessState() { return accessState; }
@@ -164,7 +164,7 @@ namespace LicenseMonitoring
                 if (null == accessAttribute) break;
 
                 int state = int.Parse(accessAttribute.Value);
-                newState = c02lFnUjKVZjtDqYuR.NetworkAccess.FromInt(state);
+                newState = c02lFnUjKVZjtDqYuR.MonpQvRnk1ukiZ8Xce.FromInt(state);
 
                 break;
             }
@@ -330,6 +330,30 @@ namespace LicenseMonitoring
         internal DateTime GetLastCheckTime() 
         {
             return lastCheckTime;
+        }
+
+        // Other names the views use for the getters of this class.
+        internal DateTime GetTimeStamp() { return GetLastCheckTime(); }
+        internal DateTime GetLastUpdate() { return GetLastCheckTime(); }
+        internal XmlDocument GetNetworkUsers() { return GetLicenseStateXml(); }
+        internal XmlDocument GetLicenseDocument() { return GetLicenseStateXml(); }
+        internal XmlDocument SZKTJ8LPt7() { return GetLicenseStateXml(); }
+        internal EditionKind GetEditionKind() { return GetLicenseType(); }
+        internal EditionKind gobT3xwRpN() { return GetLicenseType(); }
+        internal NetworkAccessState GetNetworkAccessState() { return GetAccessState(); }
+        internal NetworkAccessState E5OTYdb19w() { return GetAccessState(); }
+        internal string F8yTlZ0LJM() { return GetAccessStateText(); }
+        internal EditionKind GetEdition() { return GetLicenseType(); }
+        internal NetworkAccessState getPlatform() { return GetAccessState(); }
+        internal XmlDocument LoadDocument() { return GetLicenseStateXml(); }
+        internal void CheckOnline(Callback onStarted, Callback onCompleted) { StartAsyncUpdate(onStarted, onCompleted); }
+
+        /// <summary>
+        /// A network licence is served by another machine; any other licence is local.
+        /// </summary>
+        internal talveNia.Licensing.ConnectionState State
+        {
+            get { return GetLicenseType() == EditionKind.Network ? talveNia.Licensing.ConnectionState.Remote : talveNia.Licensing.ConnectionState.Local; }
         }
 
         internal System.IO.MemoryStream GetCachedStream() 

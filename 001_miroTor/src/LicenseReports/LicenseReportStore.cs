@@ -17,6 +17,16 @@ namespace LicenseReports
         internal LicenceReportSorting.LicenceReportSorter ProductStore;
         internal miroTor.LicReports LicenseReports = null;
 
+        /// <summary>
+        /// Password sent with the custom report request.
+        /// </summary>
+        internal string CustomPassword = "";
+
+        /// <summary>
+        /// The product store under the name the report views read it.
+        /// </summary>
+        internal LicenceReportSorting.LicenceReportSorter Sorter { get { return ProductStore; } }
+
         internal LicenseReportStore(Notifications.INotificationSink e)
             : base(e, false)
         {
@@ -119,7 +129,7 @@ namespace LicenseReports
             r = o.DocumentElement.SelectSingleNode(LicensingCore.LicenseSettings.PON4jefyt9()); // licinfo
             XmlNode ao;
             ao = e.AddElement(r, LicenseResources.ResourceNames.Keys); // keys, existing or newly created
-            e.SetAttribute(ao, Licensing5.LicensingKeys.UpdateAndLicenceKeys.LicenceOwnerText(), r9IchjAiNx);
+            e.SetAttribute(ao, Licensing5.LicensingKeys.UpdateAndLicenceKeys.LicenceOwnerText(), CustomPassword);
 
             for (int ap = 0; ap < EntryLists[ActiveListIndex].Count; ap++)
             {
@@ -148,7 +158,7 @@ namespace LicenseReports
             r = o.DocumentElement.SelectSingleNode(LicensingCore.LicenseSettings.PON4jefyt9()); // licinfo
             XmlNode ao;
             ao = e.AddElement(r, LicenseResources.ResourceNames.Keys); // keys, existing or newly created
-            e.SetAttribute(ao, Licensing5.LicensingKeys.UpdateAndLicenceKeys.LicenceOwnerText(), r9IchjAiNx);
+            e.SetAttribute(ao, Licensing5.LicensingKeys.UpdateAndLicenceKeys.LicenceOwnerText(), CustomPassword);
 
             for (int ap = 0; ap < EntryLists[ActiveListIndex].Count; ap++)
             {
@@ -182,6 +192,12 @@ namespace LicenseReports
         /// The family store is cleared before deserializing, so a reply that fails to deserialize
         /// leaves it empty while the earlier LicenseReports stays in place.
         /// </summary>
+        // Other names the report views use for FindReport.
+        internal miroTor.LicReport GetReport(string e) { return FindReport(e); }
+        internal miroTor.LicReport GetLicReport(string e) { return FindReport(e); }
+        internal miroTor.LicReport MZWcSMj4kv(string e) { return FindReport(e); }
+        internal miroTor.LicReport MyLicReport(string e) { return FindReport(e); }
+
         internal void LoadFromXml(XmlDocument e)
         {
             ProductStore.ResetState();

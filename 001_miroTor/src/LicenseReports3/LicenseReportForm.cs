@@ -12,7 +12,7 @@ namespace LicenseReports3
 	/// by Name through string-table keys, so each key used here must match the key given to that
 	/// column in InitializeComponent.
 	/// </summary>
-	internal class LicenseReportForm: MiroTor.LmPage
+	internal class LicenseReportForm: miroTor.LmPage
 	{
 		internal LicenseReports.LicenseReportStore  ReportData ;
 
@@ -28,6 +28,38 @@ namespace LicenseReports3
 		internal ReportPages.ReportsPage  FilterNotifier ;
 		private System.ComponentModel.IContainer components;
 		protected DateTimeFormatting.DateTimeParser  ViewState ;
+
+		/// <summary>
+		/// The date parser under the name some reports use.
+		/// </summary>
+		protected DateTimeFormatting.DateTimeParser DateFormatter { get { return ViewState; } }
+
+		// Names of the grid's columns under the names the reports use; each is the Name that
+		// InitializeComponent gives the column.
+		protected static string cSTATE { get { return ResourceStrings.StringTable.Get(3056); } }
+		protected static string cPRODUCT { get { return ResourceStrings.StringTable.Get(1660); } }
+		protected static string cVERSION { get { return ResourceStrings.StringTable.Get(24720); } }
+		protected static string cTYPE { get { return ResourceStrings.StringTable.Get(3894); } }
+		protected static string cALLOWED { get { return ResourceStrings.StringTable.Get(24738); } }
+		protected static string cUSED { get { return ResourceStrings.StringTable.Get(37144); } }
+		protected static string cCOMMENT { get { return ResourceStrings.StringTable.Get(24702); } }
+		protected static string cDESIREDUPDATES { get { return ResourceStrings.StringTable.Get(37112); } }
+		protected static string cFREEUPDATES { get { return ResourceStrings.StringTable.Get(37086); } }
+		protected static string cFREEVERSIONS { get { return ResourceStrings.StringTable.Get(37058); } }
+		protected static string cRENTALBEGIN { get { return ResourceStrings.StringTable.Get(24630); } }
+		protected static string cRENTALEND { get { return ResourceStrings.StringTable.Get(24668); } }
+		protected static string cKEY { get { return ResourceStrings.StringTable.Get(36970); } }
+		protected static string Table_ORDERING { get { return ResourceStrings.StringTable.Get(24442); } }
+		protected static string Table_PRODUCT { get { return ResourceStrings.StringTable.Get(1660); } }
+		protected static string Table_VERSION { get { return ResourceStrings.StringTable.Get(24720); } }
+		protected static string Table_TYPE { get { return ResourceStrings.StringTable.Get(3894); } }
+		protected static string Table_NUMBER_UPDATES { get { return ResourceStrings.StringTable.Get(2762); } }
+		protected static string Table_ACTIVATIONS { get { return ResourceStrings.StringTable.Get(24564); } }
+		protected static string Table_REMAINING_ACTIVATIONS { get { return ResourceStrings.StringTable.Get(24580); } }
+		protected static string Table_AVAILABLE_ACTIVATIONS { get { return ResourceStrings.StringTable.Get(24612); } }
+		protected static string Table_RENTAL_BEGIN { get { return ResourceStrings.StringTable.Get(24630); } }
+		protected static string Table_RENTAL_END { get { return ResourceStrings.StringTable.Get(24668); } }
+		protected static string Table_ORDER_ID { get { return ResourceStrings.StringTable.Get(36970); } }
 		private System.Windows.Forms.ToolStripMenuItem showAllMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem filterMenuItem;
 
@@ -35,7 +67,7 @@ namespace LicenseReports3
 
 		internal Grids.StyledDataGridView  ReportGrid ;
 
-		public MiroTor.UserControl_MessageText MessageBar;
+		public miroTor.UserControl_MessageText MessageBar;
 		private System.Windows.Forms.ToolStripSeparator menuSeparator;
 		private System.Windows.Forms.ToolStripMenuItem copyMenuItem;
 		private System.Windows.Forms.DataGridViewTextBoxColumn numberColumn;
@@ -104,33 +136,33 @@ namespace LicenseReports3
 
 			// These localised header texts replace whatever ApplyResources set in
 			// InitializeComponent.
-			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (24442)].HeaderText = MiroTor.Properties.Resources.TableColmText_Number;
-			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (1660)].HeaderText = MiroTor.Properties.Resources.TableColmText_Product;
-			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (24720)].HeaderText = MiroTor.Properties.Resources.TableColmText_Version;
-			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (3894)].HeaderText = MiroTor.Properties.Resources.TableColmText_Type;
-			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (3906)].HeaderText = MiroTor.Properties.Resources.TableColmText_User;
-			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (34396)].HeaderText = MiroTor.Properties.Resources.TableColmText_Email;
-			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (36952)].HeaderText = MiroTor.Properties.Resources.TableColmText_Company;
-			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (36980)].HeaderText = MiroTor.Properties.Resources.TableColmText_Date;
-			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (2762)].HeaderText = MiroTor.Properties.Resources.TableColmText_Update;
-			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (5506)].HeaderText = MiroTor.Properties.Resources.TableColmText_PeriodOfValidity;
-			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (37004)].HeaderText = MiroTor.Properties.Resources.TableColmText_LicUsers;
-			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (24580)].HeaderText = MiroTor.Properties.Resources.TableColmText_Activations;
-			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (24612)].HeaderText = MiroTor.Properties.Resources.TableColmText_Free;
-			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (24702)].HeaderText = MiroTor.Properties.Resources.TableColmText_Comment;
-			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (24760)].HeaderText = MiroTor.Properties.Resources.TableColmText_NewVersion;
-			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (24784)].HeaderText = MiroTor.Properties.Resources.TableColmText_NewVersionLicenses;
-			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (24564)].HeaderText = MiroTor.Properties.Resources.ReportTableColmText_Acquired;
-			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (24738)].HeaderText = MiroTor.Properties.Resources.ReportTableColmText_Licenses;
-			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (37058)].HeaderText = MiroTor.Properties.Resources.ReportTableColmText_FreeFullversions;
-			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (37086)].HeaderText = MiroTor.Properties.Resources.ReportTableColmText_FreeUpdateVersions;
-			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (37112)].HeaderText = MiroTor.Properties.Resources.ReportTableColmText_DesiredUpdatesVersions;
-			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (37144)].HeaderText = MiroTor.Properties.Resources.ReportTableColmText_ActivatedVersions;
+			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (24442)].HeaderText = miroTor.Properties.Resources.TableColmText_Number;
+			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (1660)].HeaderText = miroTor.Properties.Resources.TableColmText_Product;
+			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (24720)].HeaderText = miroTor.Properties.Resources.TableColmText_Version;
+			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (3894)].HeaderText = miroTor.Properties.Resources.TableColmText_Type;
+			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (3906)].HeaderText = miroTor.Properties.Resources.TableColmText_User;
+			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (34396)].HeaderText = miroTor.Properties.Resources.TableColmText_Email;
+			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (36952)].HeaderText = miroTor.Properties.Resources.TableColmText_Company;
+			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (36980)].HeaderText = miroTor.Properties.Resources.TableColmText_Date;
+			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (2762)].HeaderText = miroTor.Properties.Resources.TableColmText_Update;
+			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (5506)].HeaderText = miroTor.Properties.Resources.TableColmText_PeriodOfValidity;
+			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (37004)].HeaderText = miroTor.Properties.Resources.TableColmText_LicUsers;
+			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (24580)].HeaderText = miroTor.Properties.Resources.TableColmText_Activations;
+			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (24612)].HeaderText = miroTor.Properties.Resources.TableColmText_Free;
+			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (24702)].HeaderText = miroTor.Properties.Resources.TableColmText_Comment;
+			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (24760)].HeaderText = miroTor.Properties.Resources.TableColmText_NewVersion;
+			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (24784)].HeaderText = miroTor.Properties.Resources.TableColmText_NewVersionLicenses;
+			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (24564)].HeaderText = miroTor.Properties.Resources.ReportTableColmText_Acquired;
+			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (24738)].HeaderText = miroTor.Properties.Resources.ReportTableColmText_Licenses;
+			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (37058)].HeaderText = miroTor.Properties.Resources.ReportTableColmText_FreeFullversions;
+			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (37086)].HeaderText = miroTor.Properties.Resources.ReportTableColmText_FreeUpdateVersions;
+			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (37112)].HeaderText = miroTor.Properties.Resources.ReportTableColmText_DesiredUpdatesVersions;
+			this.ReportGrid.Columns[ResourceStrings.StringTable.Get (37144)].HeaderText = miroTor.Properties.Resources.ReportTableColmText_ActivatedVersions;
 
-			this.maintenanceElapsedColumn.HeaderText = MiroTor.Properties.Resources.TableColmText_MaintenanceElapsed;
-			this.maintenanceLastColumn.HeaderText = MiroTor.Properties.Resources.TableColmText_MaintenanceLast;
-			this.rentalBeginColumn.HeaderText = MiroTor.Properties.Resources.TableColmText_RentalBegin;
-			this.rentalEndColumn.HeaderText = MiroTor.Properties.Resources.TableColmText_RentalEnd;
+			this.maintenanceElapsedColumn.HeaderText = miroTor.Properties.Resources.TableColmText_MaintenanceElapsed;
+			this.maintenanceLastColumn.HeaderText = miroTor.Properties.Resources.TableColmText_MaintenanceLast;
+			this.rentalBeginColumn.HeaderText = miroTor.Properties.Resources.TableColmText_RentalBegin;
+			this.rentalEndColumn.HeaderText = miroTor.Properties.Resources.TableColmText_RentalEnd;
 
 			ReportGrid.ContextMenuStrip=GridContextMenu;
 
@@ -170,7 +202,7 @@ namespace LicenseReports3
 			{
 				this.MessageBar.Visible = true;
 				this.MessageBar.SetMessageStyle (1);
-				this.MessageBar.SetMessage (MiroTor.Properties.Resources.ReportErrText_ReportInfo);
+				this.MessageBar.SetMessage (miroTor.Properties.Resources.ReportErrText_ReportInfo);
 				LayoutControls ();
 			}
 			else
@@ -325,7 +357,7 @@ namespace LicenseReports3
 			{
 				if ( ReportGrid.Rows[e.RowIndex].Tag!=null )
 				{
-					MiroTor.LicReportRow licReportRow = ReportGrid.Rows[e.RowIndex].Tag as MiroTor.LicReportRow;
+					miroTor.LicReportRow licReportRow = ReportGrid.Rows[e.RowIndex].Tag as miroTor.LicReportRow;
 					if ( licReportRow!=null )
 					{
 						// The row holds its colour as a packed 32-bit ARGB value. The alpha byte
@@ -338,7 +370,7 @@ namespace LicenseReports3
 			{
 				if ( ReportGrid.Rows[e.RowIndex].Tag!=null )
 				{
-					MiroTor.LicReportRow licReportRow = ReportGrid.Rows[e.RowIndex].Tag as MiroTor.LicReportRow;
+					miroTor.LicReportRow licReportRow = ReportGrid.Rows[e.RowIndex].Tag as miroTor.LicReportRow;
 					if ( licReportRow!=null )
 					{
 						// A positive difference takes priority and shows red. Green needs no
@@ -357,7 +389,7 @@ namespace LicenseReports3
 			}
 			else if (ReportGrid.Columns[e.ColumnIndex].Name.Equals (ResourceStrings.StringTable.Get (37058)))
 			{
-				MiroTor.LicReportRow licReportRow =ReportGrid.Rows[e.RowIndex].Tag as MiroTor.LicReportRow;
+				miroTor.LicReportRow licReportRow =ReportGrid.Rows[e.RowIndex].Tag as miroTor.LicReportRow;
 				if (licReportRow!=null && licReportRow.FreeVersions>0)
 				{
 					e.CellStyle.ForeColor=Color.Green;
@@ -365,7 +397,7 @@ namespace LicenseReports3
 			}
 			else if (ReportGrid.Columns[e.ColumnIndex].Name.Equals (ResourceStrings.StringTable.Get (24760)))
 			{
-				MiroTor.LicReportRow licReportRow =ReportGrid.Rows[e.RowIndex].Tag as MiroTor.LicReportRow;
+				miroTor.LicReportRow licReportRow =ReportGrid.Rows[e.RowIndex].Tag as miroTor.LicReportRow;
 				if (licReportRow!=null)
 				{
 					e.CellStyle.ForeColor=Color.FromArgb (licReportRow.NewVersionTextColor);
@@ -373,7 +405,7 @@ namespace LicenseReports3
 			}
 			else if (ReportGrid.Columns[e.ColumnIndex].Name.Equals (ResourceStrings.StringTable.Get (24784)))
 			{
-				MiroTor.LicReportRow licReportRow =ReportGrid.Rows[e.RowIndex].Tag as MiroTor.LicReportRow;
+				miroTor.LicReportRow licReportRow =ReportGrid.Rows[e.RowIndex].Tag as miroTor.LicReportRow;
 				if (licReportRow!=null)
 				{
 					e.CellStyle.ForeColor=Color.FromArgb (licReportRow.NewVersionTextColor);
@@ -414,8 +446,8 @@ namespace LicenseReports3
 		{
 			// A direct cast: a Tag that is not an LicReportRow throws. If either Tag is null,
 			// e.Handled stays false and the grid compares the cell values itself.
-			MiroTor.LicReportRow aRow = (MiroTor.LicReportRow) ReportGrid.Rows [e.RowIndex1].Tag;
-			MiroTor.LicReportRow bRow = (MiroTor.LicReportRow) ReportGrid.Rows [e.RowIndex2].Tag;
+			miroTor.LicReportRow aRow = (miroTor.LicReportRow) ReportGrid.Rows [e.RowIndex1].Tag;
+			miroTor.LicReportRow bRow = (miroTor.LicReportRow) ReportGrid.Rows [e.RowIndex2].Tag;
 			if (aRow != null && bRow !=null)
 			{
 				if (e.Column.Name.Equals (ResourceStrings.StringTable.Get (3894)))
@@ -525,7 +557,7 @@ namespace LicenseReports3
 			this.menuSeparator = new ToolStripSeparator();
 			this.copyMenuItem = new ToolStripMenuItem();
 			this.ReportGrid = new Grids.StyledDataGridView();
-			this.MessageBar = new MiroTor.UserControl_MessageText();
+			this.MessageBar = new miroTor.UserControl_MessageText();
 			this.numberColumn = new DataGridViewTextBoxColumn();
 			this.productColumn = new DataGridViewTextBoxColumn();
 			this.versionColumn = new DataGridViewTextBoxColumn();
@@ -591,7 +623,7 @@ namespace LicenseReports3
 			// copyMenuItem
 			// 
 			this.copyMenuItem.Name = ResourceStrings.StringTable.Get (37266);
-			this.copyMenuItem.ShortcutKeyDisplayString = MiroTor.Properties.Resources.String3;
+			this.copyMenuItem.ShortcutKeyDisplayString = miroTor.Properties.Resources.String3;
 			resources.ApplyResources(this.copyMenuItem, ResourceStrings.StringTable.Get (37266));
 			this.copyMenuItem.Click += new System.EventHandler(this.OnCopyClick);
 			// 

@@ -5,6 +5,7 @@ using ExitControls;
 using Messaging;
 using Labels2;
 using Launcher;
+using zjSlDlovX1BdLc7h4tt;
 using System.Windows.Forms;
 using System.ComponentModel;
 
@@ -127,7 +128,7 @@ namespace LicenseWizard
 
         internal override void DoUpdate()
         {
-            this.licenceFileValid = Launcher.Startup2.GetLicenceManager().IsLicenceFileValid();
+            this.licenceFileValid = Launcher.Startup2.GetStartupInfo().IsEnabled();
 
             // A full update always restarts the wizard at the first page.
             this.DoNavigate(this.currentPage, 0);

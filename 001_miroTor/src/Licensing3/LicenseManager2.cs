@@ -25,8 +25,11 @@ namespace Licensing3
     using System.Xml;
     using System.IO;
 
-    internal partial class LicenseManager2 : hYggioofubU0lIgymue
+    internal partial class LicenseManager2 : BaseInetWorker
     {
+        internal enum LicenseState { Processing, CheckIfDefect, CheckIfLocalFreeware, CheckIfNetworkServer, LocalLicenceCache, LocalLicenceDongle, FinishLicenseCheck, LicensedAll, LicensedNotAll, NotInstalled, OnlyFreeware, OnlyInstalled }
+        internal enum LicenseCheckResult { NoLicError, LicError, EditionsNotAll }
+
         #region Fields
 
         internal List<ItemGroup> ProductGroups;
@@ -1168,7 +1171,7 @@ namespace Licensing3
                 if (cmdDoc != null)
                 {
 
-                    List<ProductNode> netLicProducts = MVBkd1oD8yBqgRDWRro.rmRetiogDptRg8lSylY.LoadFromXml(cmdDoc, Settings);
+                    List<ProductNode> netLicProducts = MVBkd1oD8yBqgRDWRro.LicenseStatusEvaluator.LoadFromXml(cmdDoc, Settings);
 
                     // The network results are applied to the release list that the product manager
                     // holds, not to ProductGroups of this instance.
@@ -1369,6 +1372,24 @@ namespace Licensing3
         /// The refresh runs on a new thread that copies the caller's culture settings so that
         /// resource texts match. The thread is started in the foreground.
         /// </summary>
+        // Other names the start, the main frame and the setup views use for the members of
+        // this class: the setup activity, the loaded configuration and the refresh.
+        internal void Start() { RefreshAsync(); }
+        internal void xOsZDq7pOx() { RefreshAsync(); }
+        internal void RefreshState() { RefreshAsync(); }
+        internal void Finish() { RecalculateAndNotify(); }
+        internal void setConfigurationChanged() { RecalculateAndNotify(); }
+        internal bool CanContinue() { return GetStatus() == LicenseCheckResult.NoLicError; }
+        internal bool ContinueRequested;
+        internal void AddContinueStateChangedHandler(Callback e) { AddStartHandler(e); }
+        internal void AddContinueStateRefreshedHandler(Callback e) { AddEndHandler(e); }
+        internal void put(Callback e) { AddEndHandler(e); }
+        internal bool SetMultAuthConf(string e) { return TryLoad(e); }
+        internal List<ItemGroup> Products { get { return ProductGroups; } }
+        internal List<ItemGroup> pdct { get { return ProductGroups; } }
+        internal List<Node> acti { get { return LicenseGroups; } }
+        internal object SyncRoot { get { return syncRoot; } }
+
         internal void RefreshAsync()
         {
             Thread checkThread = new Thread(new ParameterizedThreadStart(RunRefresh));

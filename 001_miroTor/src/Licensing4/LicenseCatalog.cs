@@ -141,7 +141,7 @@ namespace Licensing4
                     ProductNode instLic = new ProductNode();
                     instLic.Dependents = new List<ProductNode>();
                     instLic.Dependencies = new List<ProductNode>();
-                    ProductXmlReader.ReadNode(xmlLI, instLic, dateParser, false); AllProducts.Add(instLic);
+                    LicenseStatusEvaluator.ReadNode(xmlLI, instLic, dateParser, false); AllProducts.Add(instLic);
                     ComponentNode licInfoView = CreateProductRow(instLic, instNameDict);
                     // Rows with the Damaged level are placed in the Regular group, the same as the
                     // default case. The Damaged group is never filled here.
@@ -774,7 +774,7 @@ namespace Licensing4
                 var locDoc = Startup2.GetProductManager().GetLicenseCache().LoadDocument();
                 // A missing cache document marks the catalog as offline.
                 IsOffline = locDoc == null ? true : false;
-                netLoclist = ProductXmlReader.LoadFromXml(locDoc, dateParser);
+                netLoclist = LicenseStatusEvaluator.LoadFromXml(locDoc, dateParser);
                 for (int i = 0; i < netList.Count; i++)
                 {
                     while (true)
@@ -864,7 +864,7 @@ namespace Licensing4
 
         internal List<ProductNode> ParseProducts(XmlDocument netLic)
         {
-            return ProductXmlReader.LoadFromXml(
+            return LicenseStatusEvaluator.LoadFromXml(
                 netLic, dateParser);
         }
 

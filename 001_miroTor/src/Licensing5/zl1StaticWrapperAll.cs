@@ -289,6 +289,9 @@ namespace Licensing5 {
             internal static string ProxyDomainText() {
                 return ResourceStrings.StringTable.GetString(66450);
             }
+            // Other names the activator uses for the product code and product state keys.
+            internal static string ProductCodeText() { return ProductInfoKeys.ProductCode(); }
+            internal static string StatusText() { return ProductState; }
             /// <summary>
             /// Reads index 66472, which differs from ProductInfoKeys.FPS at 5724.
             /// </summary>

@@ -76,5 +76,20 @@ namespace LicensingContracts
 
 
     void SetOwner(string value);
+
+    /// <summary>
+    /// The folder the program runs from.
+    /// </summary>
+    string GetInstallPath();
+
+    /// <summary>
+    /// Name of the program's own folder under the temp path; never empty.
+    /// </summary>
+    string RlMry714lXF();
+
+    /// <summary>
+    /// Folder of the licence server's statistics file.
+    /// </summary>
+    string XEcrywnGfBr();
   }
 }

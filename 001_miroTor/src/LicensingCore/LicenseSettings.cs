@@ -15,6 +15,17 @@ namespace LicensingCore
         /// breaks the lookup.
         /// </summary>
         static public string Name { get { return "License.dll"; } }
+        /// <summary>
+        /// Name of the function element under the root, whose Name attribute carries the Fct
+        /// value. The other names are the ones the callers use for it.
+        /// </summary>
+        static public string EndPoint() { return nameof(EndPoint); }
+        static public string PON4jefyt9() { return EndPoint(); }
+        static public string GetRequestNodeName() { return EndPoint(); }
+        static public string GetResponsePath() { return EndPoint(); }
+        static public string GetResponseXPath() { return EndPoint(); }
+        static public string GetFunctionTag() { return EndPoint(); }
+        static public string ResponseNodePath() { return EndPoint(); }
         static public string ResourceText02() { return ""; }
         /// <summary>
         /// Fct* values are function names passed as strings, so they must match the exported names

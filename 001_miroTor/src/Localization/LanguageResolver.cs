@@ -19,7 +19,7 @@ namespace Localization
             bool flag = num == 0;
             if (flag)
             {
-                num = this.counter.xJtryU4Le81();
+                num = this.counter.GetCount();
             }
             // Values not listed here leave LanguageName unchanged, and since it is static, a value
             // set by an earlier instance carries over.

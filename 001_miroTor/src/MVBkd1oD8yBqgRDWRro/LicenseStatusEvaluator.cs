@@ -40,6 +40,13 @@ namespace MVBkd1oD8yBqgRDWRro
         {
             return results;
         }
+
+        // Other names the product and deactivation pages use for the results and for SetPending.
+        internal List<ProductNode> Licences { get { return results; } }
+        internal List<ProductNode> orderedProdList { get { return results; } }
+        internal List<ProductNode> GetProducts() { return GetResults(); }
+        internal bool SetSelected(ProductNode product, bool pending) { return SetPending(product, pending); }
+        internal bool setProdSelectionAssurance(ProductNode product, bool pending) { return SetPending(product, pending); }
         /// <summary>
         /// Rebuilds results from scratch on every call. Duplicates are removed and labels assigned
         /// before any resolver runs, because the resolvers read the pruned product list and the

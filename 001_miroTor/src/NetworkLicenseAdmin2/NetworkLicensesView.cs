@@ -254,7 +254,7 @@ namespace NetworkLicenseAdmin2 {
 											row[Resources.TableColmText_MaxUsers] = lic.ChildNodes[k].Attributes[StringTable.Get(41154)].Value;
 											row[Resources.TableColmText_CurrentUsers] = lic.ChildNodes[k].Attributes[StringTable.Get(37004)].Value;
 											row[Resources.TableColmText_PeriodOfValidity] = lic.ChildNodes[k].Attributes[StringTable.Get(5506)].Value;
-											row[Resources.TableColmText_Date] = DateParser.FormatDate(lic.ChildNodes[k].Attributes[StringTable.Get(3918)].Value);
+											row[Resources.TableColmText_Date] = viewState.FormatDate(lic.ChildNodes[k].Attributes[StringTable.Get(3918)].Value);
 											row[Resources.TableColmText_Update] = lic.ChildNodes[k].Attributes[StringTable.Get(41204)].Value;
 										} catch {
 										}

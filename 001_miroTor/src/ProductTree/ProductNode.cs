@@ -39,6 +39,17 @@ namespace ProductTree
         internal List<ProductNode> Dependents;
         internal List<ProductNode> Dependencies;
 
+        // Other names the callers use for the fields above.
+        internal int ConsumedCount { get { return Available; } set { Available = value; } }
+        internal int SelectedUsers { get { return Available; } set { Available = value; } }
+        internal int pppyNorjMS { get { return Available; } set { Available = value; } }
+        internal List<NamedRange> LowerRanges { get { return Exclusions; } set { Exclusions = value; } }
+        internal System.Xml.XmlNode SourceNode { get { return XmlSource; } set { XmlSource = value; } }
+        internal System.Xml.XmlNode Node { get { return XmlSource; } set { XmlSource = value; } }
+        internal LicenseNode tutyFjRP0M { get { return SourceLicense; } set { SourceLicense = value; } }
+        internal bool i2DyWtSIBN(ProductNode other, bool sameKind) { return Covers(other, sameKind); }
+        internal bool IsSameProduct(ProductNode other, bool sameKind) { return Covers(other, sameKind); }
+
         public ProductNode()
         {
             InitFields();

@@ -16,7 +16,7 @@ namespace Resolution2
     /// Matches licenses to installed products and sets display and activation state flags on the
     /// result.
     /// </summary>
-    internal class LicenseResolver :rmRetiogDptRg8lSylY
+    internal class LicenseResolver :LicenseStatusEvaluator
     {
         List<ProductNode> licensedNodes;
         List<ProductNode> installedNodes;

@@ -54,7 +54,7 @@ namespace SecurityAccess
         {
             return ((commonDataFolder));
         }
-        string LicensingContracts.ILicenseInfo.GetPrimaryPath()
+        string LicensingContracts.ILicenseInfo.GetProduct()
         {
             return (BuildPrimaryPath());
         }
@@ -124,6 +124,19 @@ namespace SecurityAccess
         string LicensingContracts.ILicenseInfo.GetNotes()
         {
             return (GetFixedUpdateName());
+        }
+
+        string LicensingContracts.ILicenseInfo.GetInstallPath()
+        {
+            return (Application.StartupPath);
+        }
+        string LicensingContracts.ILicenseInfo.RlMry714lXF()
+        {
+            return (System.Reflection.Assembly.GetExecutingAssembly().GetName().Name);
+        }
+        string LicensingContracts.ILicenseInfo.XEcrywnGfBr()
+        {
+            return (BuildDataFolderPath());
         }
 
         internal string BuildPrimaryPath()

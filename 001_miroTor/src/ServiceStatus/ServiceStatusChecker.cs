@@ -12,8 +12,10 @@ using LicenceStore;
 
 namespace ServiceStatus
 {
-	partial class ServiceStatusChecker : oKbaI5o2vARNbJ8RqbY.hYggioofubU0lIgymue
+	partial class ServiceStatusChecker : oKbaI5o2vARNbJ8RqbY.BaseInetWorker
 	{
+		internal enum ServiceState { Unknown, Installed, Running, Internet, Password }
+
 		private ServiceState _state;
 		
 		private System.Xml.XmlDocument _document;
@@ -22,6 +24,14 @@ namespace ServiceStatus
 		/// Detection is lazy. Because Unknown is also a possible result, every read repeats
 		/// detection until some other state is found.
 		/// </summary>
+		/// <summary>
+		/// This machine serves network licences once the licence service is installed.
+		/// </summary>
+		internal talveNia.Network.ServerMode GetServerMode()
+		{
+			return State == ServiceState.Unknown ? talveNia.Network.ServerMode.None : talveNia.Network.ServerMode.Server;
+		}
+
 		internal ServiceState State
 		{
 			get

@@ -89,6 +89,13 @@ namespace StyledLinks
             Padding = m_padding;
             TextAlign = TextAlignment;
         }
+
+        // Other names the views use for the padding and for ResetDefaults.
+        internal Padding LinkPadding { get { return m_padding; } set { m_padding = value; } }
+        internal Padding f7prahg2VA { get { return m_padding; } set { m_padding = value; } }
+        internal void InitStyle() { ResetDefaults(); }
+        internal void ApplyLinkStyle() { ResetDefaults(); }
+        internal void SUtrc7j8gX() { ResetDefaults(); }
         #endregion
 
         #region methods

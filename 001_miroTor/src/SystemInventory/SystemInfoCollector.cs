@@ -19,6 +19,9 @@ namespace SystemInventory
 {
     partial class SystemInfoCollector
     {
+        internal enum SidNameUse { }
+        internal enum QueryKind { VolumeSerial, BiosSerial, Processor, NetworkAddress, ProductIdentity, ProductSerial, DiskSignature, MachineSid, MacAddress, MountPoints }
+
         //------------------------------------
         // Methods:
         //------------------------------------

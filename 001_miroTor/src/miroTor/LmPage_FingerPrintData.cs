@@ -203,7 +203,7 @@ namespace miroTor
 
             // The list may come back shorter than expected, so each index below is guarded and
             // missing entries show as empty.
-            this.order.GetFingerprintData(ref data);
+            this.order.SplitFingerprint(ref data);
 
             // In the footer connection type, the first four entries are joined in the PC name box
             // and all other fields are blanked and hidden.

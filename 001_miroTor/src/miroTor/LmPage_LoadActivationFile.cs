@@ -239,7 +239,7 @@ namespace miroTor {
                 filePathTextBox.SetActiveState(true);
                 filePathTextBox.Text = ofd.FileName;
                 try {
-                    licenceActivator.VkR85Seth5(ofd.FileName);
+                    licenceActivator.LoadLicenceFile(ofd.FileName);
                     // This flag picks the layout: six separate fields when true, one combined
                     // summary row when false.
                     bool isFullInfo = licenceActivator.ConnectionType.Equals(LabelText.GetTitle());

@@ -137,17 +137,17 @@ namespace miroTor
                     {
                         switch (codecException.kind)
                         {
-                            case CodecErrors.CodecException.ErrorKind.ImportKey_Missing:
+                            case CodecErrors.CodecException.ErrorKind.KeyImportFailed:
                                 {
                                     LmEx.MessageText = Properties.Resources.ErrMsg_ImportKey;
                                     break;
                                 }
-                            case CodecErrors.CodecException.ErrorKind.Signature_Missing:
+                            case CodecErrors.CodecException.ErrorKind.SignatureMissing:
                                 {
                                     LmEx.MessageText = Properties.Resources.ErrMsg_SignaturMissing;
                                     break;
                                 }
-                            case CodecErrors.CodecException.ErrorKind.Signature_Error:
+                            case CodecErrors.CodecException.ErrorKind.SignatureInvalid:
                                 {
                                     LmEx.MessageText = Properties.Resources.ErrMsg_Signatur;
                                     break;

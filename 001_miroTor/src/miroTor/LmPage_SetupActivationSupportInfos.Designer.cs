@@ -5,7 +5,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
-using Editions;
+using FEPbZ41XaZVPgduys1;
 using InetAccess;
 using Labels;
 using Launcher;
@@ -66,7 +66,7 @@ namespace miroTor
 				}
 				else
 				{
-					if (Startup2.GetProductManager().GetNetworkConfig().GetNetworkAccessState() != c02lFnUjKVZjtDqYuR.NetworkConfig.NetworkAccessState.Ok)
+					if (Startup2.GetProductManager().GetNetworkConfig().GetNetworkAccessState() != c02lFnUjKVZjtDqYuR.MonpQvRnk1ukiZ8Xce.NetworkAccessState.Ok)
 					{
 						text += Environment.NewLine;
 						text = text + "• " + miroTor.Properties.Resources.SetupActivationSupportInfoText_CfgNwOther;
@@ -97,9 +97,9 @@ namespace miroTor
 		{
 			this.m_labelText.Text = "";
 			this.DoUpdatePage();
-			Startup2.GetProductManager().GetLicenseManager().AddStartHandler(new NotifierBase.Callback(this.RefreshOnUiThread));
-			Startup2.GetProductManager().GetLicenseManager().AddEndHandler(new NotifierBase.Callback(this.RefreshOnUiThread));
-			Startup2.GetProductManager().GetInetAccessChecker().AddPostHook(new NotifierBase.Callback(this.RefreshOnUiThread));
+			Startup2.GetProductManager().GetLicenseManager().AddStartHandler(new BaseInetWorker.Callback(this.RefreshOnUiThread));
+			Startup2.GetProductManager().GetLicenseManager().AddEndHandler(new BaseInetWorker.Callback(this.RefreshOnUiThread));
+			Startup2.GetProductManager().GetInetAccessChecker().AddPostHook(new BaseInetWorker.Callback(this.RefreshOnUiThread));
 		}
 
 		private void LmPage_SetupActivationSupportInfos_Scroll(object sender, ScrollEventArgs e)

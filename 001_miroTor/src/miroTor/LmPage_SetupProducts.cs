@@ -44,7 +44,7 @@ namespace miroTor
             // Registers for config changes so the grid cells refresh whenever the configuration is
             // altered elsewhere.
             Startup2.GetProductManager().getConfigManager().put(
-                new ConfigEvents.Callback(RefreshFromBackground));
+                new BaseInetWorker.Callback(RefreshFromBackground));
         }
 
         /// <summary>
@@ -64,7 +64,7 @@ namespace miroTor
         internal override bool CanSwitch()
         {
             return (Startup2.GetProductManager().getLocalInfo().getPlatform() !=
-                LocalInfo.NetworkAccessState.Portable);
+                c02lFnUjKVZjtDqYuR.MonpQvRnk1ukiZ8Xce.NetworkAccessState.Portable);
         }
 
         /// <summary>

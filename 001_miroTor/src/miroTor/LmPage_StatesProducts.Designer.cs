@@ -16,8 +16,8 @@ namespace miroTor
 		public LmPage_StatesProducts()
 		{
 			this.InitializeComponent();
-			Startup2.GetProductManager().GetLicenseManager().AddStartHandler(new NotifierBase.Callback(this.RequestStatusRefresh));
-			Startup2.GetProductManager().GetLicenseManager().AddEndHandler(new NotifierBase.Callback(this.RequestProductsRefresh));
+			Startup2.GetProductManager().GetLicenseManager().AddStartHandler(new BaseInetWorker.Callback(this.RequestStatusRefresh));
+			Startup2.GetProductManager().GetLicenseManager().AddEndHandler(new BaseInetWorker.Callback(this.RequestProductsRefresh));
 		}
 
 		internal void RequestStatusRefresh()

@@ -73,7 +73,7 @@ namespace miroTor
 			InitializeComponent();
 			// The theme color is read after InitializeComponent, so it overrides any color loaded
 			// from resources.
-			MessageLabel.ForeColor = Application2.Startup2.GetAppState().GetThemeSettings().GetTextColor();
+			MessageLabel.ForeColor = Launcher.Startup2.GetAppState().GetThemeSettings().GetTextColor();
 		}
 		#endregion Konstruktion
 
@@ -88,7 +88,7 @@ namespace miroTor
 			if (this.ClientSize.Width != 0 && this.ClientSize.Height != 0) {
 				// The brush is created on every paint and never disposed, so each repaint leaves a
 				// GDI object for the finalizer.
-				System.Drawing.Drawing2D.LinearGradientBrush brIso = new System.Drawing.Drawing2D.LinearGradientBrush(rc, Application2.Startup2.GetAppState().GetThemeSettings().GetGradientStartColor(), Application2.Startup2.GetAppState().GetThemeSettings().GetGradientEndColor(), System.Drawing.Drawing2D.LinearGradientMode.BackwardDiagonal);
+				System.Drawing.Drawing2D.LinearGradientBrush brIso = new System.Drawing.Drawing2D.LinearGradientBrush(rc, Launcher.Startup2.GetAppState().GetThemeSettings().GetGradientStartColor(), Launcher.Startup2.GetAppState().GetThemeSettings().GetGradientEndColor(), System.Drawing.Drawing2D.LinearGradientMode.BackwardDiagonal);
 				e.Graphics.FillRectangle(brIso, 0, 0, this.ClientSize.Width, this.ClientSize.Height);
 			}
 		}

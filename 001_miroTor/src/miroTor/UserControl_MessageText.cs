@@ -56,6 +56,10 @@ namespace miroTor
             this.Height = ( numlines + 1 ) * this.MSG_Label.Font.Height;
         }
 
+        // Other names the views use for Set_Height.
+        internal void yq07Okewen( int numlines ) { Set_Height( numlines ); }
+        internal void SetMessageStyle( int numlines ) { Set_Height( numlines ); }
+
         /// <summary>
         /// Measures the wrapped height of the current message using a hidden auto-sized label of
         /// the same font.

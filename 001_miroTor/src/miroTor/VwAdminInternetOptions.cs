@@ -229,10 +229,10 @@ namespace miroTor
                 bool isAddressValid = false;
                 bool isPortValid = false;
 
-                // A host with exactly four colon-separated parts must pass IsValidIpv4. Any other
+                // A host with exactly four dot-separated parts must pass IsValidIpv4. Any other
                 // non-empty host is accepted, and an empty host is rejected. The port is checked
                 // only once the address passes.
-                string[] addr = m_ProxyParam.Hostname.Split(':');
+                string[] addr = m_ProxyParam.Hostname.Split('.');
                 if (addr.Length == 4 && !m_ProxyParam.IsValidIpv4(m_ProxyParam.Hostname))
                 {
                     errorMsg = Properties.Resources.ProxyMsgText_OptionsAddress;

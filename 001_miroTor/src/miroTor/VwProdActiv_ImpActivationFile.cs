@@ -7,6 +7,7 @@ namespace miroTor
     using System.Windows.Forms;
     using talveNia;
     using LicenceActivation;
+    using zjSlDlovX1BdLc7h4tt;
 
     public class VwProdActiv_ImpActivationFile : ViewBase
 	{
@@ -50,7 +51,7 @@ namespace miroTor
             this.tBxFileName.SetActiveState(false);
 
 			//LicInfoBtn
-            if (Launcher.Startup2.GetProductManager().GetLicence().State != 0)
+            if (Launcher.Startup2.GetProductManager().GetCoreService().State != 0)
 			{
 				this.LicInfobtn.Enabled = false;
 			}
@@ -194,7 +195,7 @@ namespace miroTor
         {
             // When importing is not allowed, the link is disabled and a message is shown on every
             // update.
-            if (!Launcher.Startup2.GetSettings().CanImportLicenceFile())
+            if (!Launcher.Startup2.GetStartupInfo().IsEnabled())
             {
                 this.LicInfobtn.Enabled = false;
                 Launcher.Startup2.GetMainView().ShowMessage(miroTor.Properties.Resources.ErrMsg_LicenceFile, MessageDestination.Default);

@@ -10,9 +10,12 @@ using ExitControls;
 using InternetActivation;
 using Labels2;
 using Launcher;
+using zjSlDlovX1BdLc7h4tt;
 using LicenceActivation;
 using LicenseResources;
 using LicenseUi;
+using LicensePages;
+using WizardPages;
 using Licensing;
 
 namespace miroTor
@@ -242,7 +245,7 @@ namespace miroTor
 					break;
 
 				case LmPage.PageType.ReqLic:
-					SetNextEnabled((activation.RequestStatus == LicenceActivator.JobStatus.RequestSuccess && activation.ExportState == LicenceActivator.LicSelectionMode.SilentMode));
+					SetNextEnabled((activation.RequestStatus == LicenceActivator.JobStatus.RequestSuccess && activation.ExportState == LicenceActivator.ExportStatus.SilentMode));
 					SetPreviousEnabled((activation.RequestStatus != LicenceActivator.JobStatus.CallInfoRunning));
 					finalPage = false;
 					break;
@@ -404,7 +407,7 @@ namespace miroTor
 				activation.StatusMessage = miroTor.Properties.Resources.IPCommMsgText_CallInfoNeedTime;
 				activation.CheckResult = LicenceActivator.JobKind.ActivationPortalRequest;
 				activation.RequestStatus = LicenceActivator.JobStatus.CallInfoRunning;
-				activation.ExportState = LicenceActivator.LicSelectionMode.None;
+				activation.ExportState = LicenceActivator.ExportStatus.None;
 				StartServiceCall();
 			}
 			return readFromHardlock;
@@ -508,7 +511,7 @@ namespace miroTor
 							activation.ExportLicenceFile();
 						}
 						ProcessDenialMessages(activation.LicenceDocument);
-						activation.ExportState = LicenceActivator.LicSelectionMode.SilentMode;
+						activation.ExportState = LicenceActivator.ExportStatus.SilentMode;
 						if (Startup2.GetAppState().GetActivationState().Mode == ActivationState.ActivationMode.PortalCommand)
 						{
 							if (activation.LicenceNodeCount > 0)
@@ -786,7 +789,7 @@ namespace miroTor
 
 		private bool TryReadLicences()
 		{
-			bool readSucessfull = Startup2.GetLicenceStore().ReadLicences();
+			bool readSucessfull = Startup2.GetStartupInfo().IsEnabled();
 			if (!readSucessfull)
 			{
 				string msg = string.Format(miroTor.Properties.Resources.ErrMsgBox_WriteLicFileText, Startup2.GetConfigProvider().Licences);
@@ -797,7 +800,7 @@ namespace miroTor
 
 		private void CheckLicenceFile()
 		{
-			licenceFileValid = Startup2.GetLicenceStore().IsLicenceFileValid();
+			licenceFileValid = Startup2.GetStartupInfo().IsEnabled();
 			if (!licenceFileValid)
 			{
 				Startup2.GetMainView().ShowMessage(miroTor.Properties.Resources.ErrMsg_LicenceFile, MessageDestination.OK);

@@ -3,11 +3,12 @@ using System.Threading;
 using System.Drawing;
 using System.Windows.Forms;
 using Activation;
-using Editions;
+using FEPbZ41XaZVPgduys1;
 using ExitControls;
-using Hosting;
+using LicenseAgent;
 using InetAccess;
 using Launcher;
+using zjSlDlovX1BdLc7h4tt;
 using LicenceActivation;
 using Messaging;
 using ResourceStrings;
@@ -435,7 +436,7 @@ namespace miroTor
         {
             // Both activation paths refuse to start unless the licence file is writable, and
             // report this on screen.
-            if (Startup2.GetLicenceFile().IsWritable() == false)
+            if (Startup2.GetStartupInfo().IsEnabled() == false)
             {
                 Startup2.GetMainView().ShowMessage
                         (Properties.Resources.ErrMsg_LicenceFile, MessageDestination.Screen);
@@ -455,7 +456,7 @@ namespace miroTor
         
         private void DemoLink_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
         {
-            if (Startup2.GetLicenceFile().IsWritable() == false)
+            if (Startup2.GetStartupInfo().IsEnabled() == false)
             {
                 Startup2.GetMainView().ShowMessage
                         (Properties.Resources.ErrMsg_LicenceFile, MessageDestination.Screen);

@@ -23,12 +23,9 @@ using InfoLinks;
 using ExitControls;
 using StyledLinks;
 using ProductLicenses;
-using zjPFeRCr8gdsHy6udZc;
-using fTM9x0CvUYNIGRFeagf;
-using KEdbTZC220pPJtHmwsK;
-using aPE70XCc0I5ty0kU0Wf;
 using ProductActivation;
 using ActivationViews;
+using DeactivationViews;
 using LicenseWizard;
 using App.Admin.Views;
 using LicenseServerViews;
@@ -117,7 +114,7 @@ namespace miroTor
 			Startup2.LogEvent (2011, StringTable.Cjvtf0fWIq (35500));
 
 			// LMManager uses a callback function to update the ChildViews:
-			Startup2.MainView = (IExitControls)this;
+			Startup2.MainView = this;
 		} // Constructor.
 
 
@@ -144,7 +141,7 @@ namespace miroTor
 			ViewBase onlyView;
 			onlyView = null;
 
-			Startup2.GjNdu8Undi().S8EzJx1kQd ();
+			Startup2.GetStartupInfo().IsActive();
 
 			if (Startup2.GetAppState().FjKuGe9xbB().Mode == ActivationState.ActivationMode.Embedded)
 			{
@@ -482,9 +479,9 @@ namespace miroTor
 			if (Startup2.GetAppState().FjKuGe9xbB().Mode == ActivationState.ActivationMode.Server ||
 				Startup2.GetAppState().FjKuGe9xbB().Mode == ActivationState.ActivationMode.License)
 			{
-				Startup2.GetProductManager().Ygmdl5mii3().AddPreHook(new hYggioofubU0lIgymue.Callback(this.NotifyUi));
-				Startup2.GetProductManager().Ygmdl5mii3().AddPostHook(new hYggioofubU0lIgymue.Callback(this.OnLicenceChanged));
-				Startup2.GetProductManager().Ygmdl5mii3().AddStartHook(new hYggioofubU0lIgymue.Callback(this.OnLicenceChanged));
+				Startup2.GetProductManager().Ygmdl5mii3().AddPreHook(new BaseInetWorker.Callback(this.NotifyUi));
+				Startup2.GetProductManager().Ygmdl5mii3().AddPostHook(new BaseInetWorker.Callback(this.OnLicenceChanged));
+				Startup2.GetProductManager().Ygmdl5mii3().AddStartHook(new BaseInetWorker.Callback(this.OnLicenceChanged));
 			}
 
 			Startup2.GetSoapClient().RegisterCallback (new CallBackMethod(OnStatusChanged));

@@ -47,7 +47,7 @@ namespace ComponentState
 
         internal static void InitializeRuntime()
         {
-            App.Diagnostics.Bootstrapper.Initialize();
+            Startup.AppBootstrap.Initialize();
         }
 
         public object Handler;

@@ -14,7 +14,7 @@ namespace DateTimeParsing
 
         internal DateParser()
         {
-            App.Diagnostics.Bootstrapper.Initialize();
+            Startup.AppBootstrap.Initialize();
             FallbackEnabled = true;
         }
 

@@ -6,7 +6,7 @@ namespace DelimitedText
 	{
 		internal DelimitedTextParser()
 		{
-			App.Diagnostics.Bootstrapper.Initialize();
+			Startup.AppBootstrap.Initialize();
 		}
 
 		internal static void SplitOnSemicolons(object text, ref List<string> fields)

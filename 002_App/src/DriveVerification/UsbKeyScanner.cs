@@ -211,7 +211,7 @@ namespace DriveVerification
 
         internal static void Initialize()
         {
-            App.Diagnostics.Bootstrapper.Initialize();
+            Startup.AppBootstrap.Initialize();
         }
 
         /// <summary>

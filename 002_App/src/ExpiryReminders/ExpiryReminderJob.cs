@@ -310,7 +310,7 @@ namespace ExpiryReminders
 
 		internal static void EnsureInitialized()
 		{
-			Bootstrapper.Initialize();
+			Startup.AppBootstrap.Initialize();
 		}
 
 		internal static System.DateTime GetCurrentTime()

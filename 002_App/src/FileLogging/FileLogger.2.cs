@@ -1,11 +1,10 @@
 using System;
-using Configuration;
-using TraceOutput;
-using R7eTS2rGnuPqOqoOr5;
+using LoggerConfiguration = RegistryProbes.RegistryChecker;
+using TraceWriter = WindowMessaging.WindowMessenger;
 
 namespace FileLogging
 {
-    internal class FileLogger : ILogger
+    internal class FileLogger : Notifications.INotificationSink
     {
         private object traceWriter;
         internal int Position;
@@ -23,23 +22,23 @@ namespace FileLogging
             this.IsActive = false;
             this.Configure();
         }
-        void ILogger.Log(int position, string message)
+        void Notifications.INotificationSink.PostNotice(int position, string message)
         {
             this.WriteEntry(position, message);
         }
-        void ILogger.LogWithThreadInfo(int position, string message)
+        void Notifications.INotificationSink.PostAlert(int position, string message)
         {
             this.WriteWithThreadInfo(position, message);
         }
         private void Configure()
         {
             LoggerConfiguration configuration = new LoggerConfiguration(this);
-            bool enabled = configuration.IsEnabled(configuration.GetSettingName());
+            bool enabled = configuration.IsUserFlagSet(configuration.BaseKeyPath());
             if (enabled)
             {
                 this.traceWriter = new TraceWriter();
             }
-            this.FilePath = configuration.ResolveFilePath(configuration.GetSettingName());
+            this.FilePath = configuration.ResolveDailyFilePath(configuration.BaseKeyPath());
             // Active when at least one output exists. An empty path still counts here, although
             // WriteEntry skips file output for it.
             this.IsActive = (this.traceWriter != null || this.FilePath != null);
@@ -54,7 +53,7 @@ namespace FileLogging
             }
             if (this.traceWriter != null)
             {
-                ((TraceWriter) this.traceWriter).Write(this.Position, message);
+                ((TraceWriter) this.traceWriter).SendTaggedMessage(this.Position, message);
             }
             // A null or empty path skips the file, but trace output has already been written.
             if (!((this.FilePath != null) && (((string) this.FilePath).Length > 0)))
@@ -134,19 +133,19 @@ namespace FileLogging
 
         internal static void EnsureInitialized()
         {
-            HostRuntime.Bootstrapper.Initialize();
+            Startup.AppBootstrap.Initialize();
         }
         internal static bool IsInstanceNull() => instance == null;
 
         internal static FileLogger GetInstance() => (FileLogger) instance;
 
-        internal static bool ShouldRecord(object configuration, object name) => ((LoggerConfiguration) configuration).IsEnabled((string) name);
+        internal static bool ShouldRecord(object configuration, object name) => ((LoggerConfiguration) configuration).IsUserFlagSet((string) name);
 
-        internal static object GetFilePath(object configuration) => ((LoggerConfiguration) configuration).GetSettingName();
+        internal static object GetFilePath(object configuration) => ((LoggerConfiguration) configuration).BaseKeyPath();
 
-        internal static object OpenWriter(object configuration, object name) => ((LoggerConfiguration) configuration).ResolveFilePath((string) name);
+        internal static object OpenWriter(object configuration, object name) => ((LoggerConfiguration) configuration).ResolveDailyFilePath((string) name);
 
-        internal static void WriteToSink(object writer, int position, object message) => ((TraceWriter) writer).Write(position, (string) message);
+        internal static void WriteToSink(object writer, int position, object message) => ((TraceWriter) writer).SendTaggedMessage(position, (string) message);
 
         internal static int GetPathLength(object path) => ((string) path).Length;
 

@@ -36,7 +36,7 @@ namespace FileTimeSync
 
             internal static void EnsureInitialized()
             {
-                App.Diagnostics.Bootstrapper.Initialize();
+                Startup.AppBootstrap.Initialize();
             }
 
             internal static DateTime FromTicks(long e)

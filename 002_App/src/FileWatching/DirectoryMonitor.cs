@@ -96,7 +96,7 @@ internal class DirectoryMonitor
 
     internal DirectoryMonitor(int interval)
     {
-        App.Diagnostics.Bootstrapper.Initialize();
+        Startup.AppBootstrap.Initialize();
         this.watchers = new List<FileSystemWatcher>();
         // The default is overwritten a few lines below by the constructor argument, so the timers
         // always use the caller's interval.

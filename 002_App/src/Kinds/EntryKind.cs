@@ -122,7 +122,7 @@ namespace Kinds
         /// </summary>
         public EntryKind()
         {
-            App.Diagnostics.Bootstrapper.Initialize();
+            Startup.AppBootstrap.Initialize();
         }
 
         /// <summary>

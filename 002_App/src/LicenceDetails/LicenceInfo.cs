@@ -1,4 +1,3 @@
-using App.Diagnostics;
 using Localization2;
 
 namespace LicenceDetails;
@@ -112,6 +111,6 @@ internal class LicenceInfo
 
 	internal static void Initialize()
 	{
-		Bootstrapper.Initialize();
+		Startup.AppBootstrap.Initialize();
 	}
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using App.Diagnostics;
 using LicenceData.Attributes;
 
 namespace LicenceLists;
@@ -17,7 +16,7 @@ internal class LicenceList : List<string>
 
 	internal static void Initialize()
 	{
-		Bootstrapper.Initialize();
+		Startup.AppBootstrap.Initialize();
 	}
 
 	internal static object GetName()

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Xml;
-using App.Diagnostics;
 using App.Licensing;
 using App.Records;
 using App.XmlConfig;
@@ -26,7 +25,7 @@ namespace LicenseReporting
         internal LicenseXmlWriter(ILogger logger) : base(logger)
         {
             // Initialization runs before the date parser is created, on every construction.
-            Bootstrapper.Initialize();
+            Startup.AppBootstrap.Initialize();
             dateParser = new DateParser();
         }
 

@@ -1,4 +1,3 @@
-using App.Diagnostics;
 using Localization2;
 
 namespace Licensing2;
@@ -124,7 +123,7 @@ internal class LicenceOverview
 
 	public LicenceOverview()
 	{
-		Bootstrapper.Initialize();
+		Startup.AppBootstrap.Initialize();
 	}
 
 	internal static object LookupText(int e)

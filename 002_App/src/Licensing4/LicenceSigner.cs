@@ -106,7 +106,7 @@ namespace Licensing4
 
         internal static void Initialize()
         {
-            App.Diagnostics.Bootstrapper.Initialize();
+            Startup.AppBootstrap.Initialize();
         }
 
         internal static object GetRootElementName()

@@ -364,7 +364,7 @@ namespace Licensing5
 
 		internal static void EnsureLoaded()
 		{
-			App.Diagnostics.Bootstrapper.Initialize();
+			Startup.AppBootstrap.Initialize();
 		}
 
 		internal static object CreateFingerprint()

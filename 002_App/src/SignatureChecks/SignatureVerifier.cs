@@ -39,7 +39,7 @@ namespace SignatureChecks
 
         internal static void InitializeRuntime()
         {
-            App.Diagnostics.Bootstrapper.Initialize();
+            Startup.AppBootstrap.Initialize();
         }
 
         internal static void InitializeArrayFromHandle(object array, System.RuntimeFieldHandle handle)

@@ -242,7 +242,7 @@ namespace SignatureUtilities
 
 		internal static void InitializeDependencies()
 		{
-			Bootstrapper.Initialize();
+			Startup.AppBootstrap.Initialize();
 		}
 
 		internal static void ImportRsaKeyBlob(object A_0, object A_1)

@@ -86,7 +86,7 @@ namespace StateMachines
 
         internal static void EnsureInitialized()
         {
-            HostRuntime.Bootstrapper.Initialize();
+            Startup.AppBootstrap.Initialize();
         }
     }
 }

@@ -214,7 +214,7 @@ namespace StringTable
         /// pass a value that has already been checked for null or produced by Substring.
         /// </summary>
         internal static bool StringEquals(object left, object right) => ((string)left).Equals((string)right);
-        internal static void InitializeHost() => Bootstrap.Bootstrapper.Initialize();
+        internal static void InitializeHost() => Startup.AppBootstrap.Initialize();
         public StringResolver()
         {
             // Start-up runs on every construction, not just once per process, so each new

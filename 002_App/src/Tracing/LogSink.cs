@@ -13,7 +13,7 @@ namespace Tracing
         }
         internal static void EnsureInitialized()
         {
-            HostRuntime.Bootstrapper.Initialize();
+            Startup.AppBootstrap.Initialize();
         }
         internal static bool HasNoInstance() => Instance == null;
 

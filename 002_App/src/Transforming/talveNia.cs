@@ -167,14 +167,6 @@ namespace Catalog
 		List<Licensing5.LicenseInfo> GetSortedItems(bool first, bool second);
 	}
 }
-namespace talveNia
-{
-	/// <summary>
-	/// This delegate is public while the contracts around it are internal, so code outside this
-	/// assembly can supply a callback. It receives a single int reason.
-	/// </summary>
-	public delegate void CallBackMethod(int _Reason);
-}
 namespace Counting
 {
 	internal interface ICounter

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using Bootstrap;
-using Resources;
+using ResourceStrings = Localization2.ResourceLookup;
 
 namespace WindowMessaging
 {
@@ -40,7 +40,7 @@ namespace WindowMessaging
 
 		public WindowMessenger()
 		{
-			Bootstrapper.Initialize();
+			Startup.AppBootstrap.Initialize();
 		}
 
 		/// <summary>

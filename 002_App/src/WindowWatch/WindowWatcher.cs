@@ -423,7 +423,7 @@ namespace WindowWatch
             }
         }
 
-        internal static void Initialize() => Bootstrapper.Initialize();
+        internal static void Initialize() => Startup.AppBootstrap.Initialize();
         internal static object CreateDefaultTitle() => ResourceLookup.GetDefaultTitle();
         internal static void SubscribeElapsed(object e, object l) => ((System.Timers.Timer) e).Elapsed += (ElapsedEventHandler) l;
         internal static bool IsInstanceNull() => instance == null;

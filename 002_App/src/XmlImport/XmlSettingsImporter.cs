@@ -27,7 +27,7 @@ namespace XmlImport
           int kind)
           : base(logger, context, configReader, dateTimeParser, kind)
         {
-            Bootstrapper.Initialize();
+            Startup.AppBootstrap.Initialize();
             this.SourcePath = ResourceStrings.gheDKg0V85(0);
         }
 

@@ -6,6 +6,8 @@ namespace App.Components
 {
     partial class ComponentNode
     {
+        internal enum LicenseLevel { Valid, ValidNet, Expired, ExpiredNet, Installed, Damaged }
+
         internal string m_Name;
         internal string Title;
         internal string Path;

@@ -9,6 +9,8 @@ namespace App.Reporting
 {
     internal partial class ErrorReportMailer
     {
+        internal enum SendStatus { None }
+
         public string ReportBody;
 
         public string Title;

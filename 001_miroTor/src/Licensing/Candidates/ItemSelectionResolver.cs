@@ -1,12 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Scanner;
-using TraceManager;
-using DBManager;
-using RegistryManager;
 
-using sLicence;
-using zalveroDevicePC;
 using MVBkd1oD8yBqgRDWRro;
 using Notifications;
 using LicenseTree;
@@ -20,7 +14,7 @@ namespace Licensing.Candidates
     /// Resolver for the remaining licence kinds, excluding network, multiple and none; it matches
     /// undated candidates against recorded licences and sets their status flags.
     /// </summary>
-    internal class ItemSelectionResolver : rmRetiogDptRg8lSylY
+    internal class ItemSelectionResolver : LicenseStatusEvaluator
     {
         private List<ProductNode> installedNodes;
         private List<ProductNode> candidateNodes;

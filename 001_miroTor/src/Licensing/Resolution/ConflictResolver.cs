@@ -1,11 +1,5 @@
 using System.Collections.Generic;
-using Scanner;
-using TraceManager;
-using DBManager;
-using RegistryManager;
 
-using sLicence;
-using zalveroDevicePC;
 using MVBkd1oD8yBqgRDWRro;
 using Notifications;
 using LicenseTree;
@@ -21,7 +15,7 @@ namespace Licensing.Resolution
     /// candidates, resolves them against each other, and returns the surviving candidates with
     /// their status flags set.
     /// </summary>
-    class ConflictResolver : rmRetiogDptRg8lSylY
+    class ConflictResolver : LicenseStatusEvaluator
     {
         private List<ProductNode> installedNodes;
         private List<ProductNode> candidateNodes;

@@ -1,12 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Scanner;
-using TraceManager;
-using DBManager;
-using RegistryManager;
 
-using sLicence;
-using zalveroDevicePC;
 using MVBkd1oD8yBqgRDWRro;
 using Notifications;
 using LicenseTree;
@@ -21,7 +15,7 @@ namespace Licensing.Selection
     /// Selector for multiple-user licences that carry a start date; undated multiple licences are
     /// not handled here.
     /// </summary>
-    internal class DatedMultipleSelector : rmRetiogDptRg8lSylY
+    internal class DatedMultipleSelector : LicenseStatusEvaluator
     {
         private List<ProductNode> installedNodes;
         private List<ProductNode> selectedNodes;

@@ -1,12 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Scanner;
-using TraceManager;
-using DBManager;
-using RegistryManager;
 
-using sLicence;
-using zalveroDevicePC;
 using MVBkd1oD8yBqgRDWRro;
 using Notifications;
 using LicenseTree;
@@ -21,7 +15,7 @@ namespace Licensing.SingleChoice
     /// Selector for dated single licences; only candidates are used, so the recorded nodes passed
     /// to SelectSingles are not read.
     /// </summary>
-    internal class DatedSingleSelector : rmRetiogDptRg8lSylY
+    internal class DatedSingleSelector : LicenseStatusEvaluator
     {
         private List<ProductNode> installedNodes;
         private List<LicenseNode> installedLicenses;

@@ -47,6 +47,30 @@ namespace miroTor.Properties {
             }
         }
         
+        internal static string DescText_ProxyTLSVersion_Automatic {
+            get {
+                return ResourceManager.GetString("DescText_ProxyTLSVersion_Automatic", resourceCulture);
+            }
+        }
+        
+        internal static string Filter_ImportDeactFile {
+            get {
+                return ResourceManager.GetString("Filter_ImportDeactFile", resourceCulture);
+            }
+        }
+        
+        internal static string IPCommMsgText_imcLicServCall {
+            get {
+                return ResourceManager.GetString("IPCommMsgText_imcLicServCall", resourceCulture);
+            }
+        }
+        
+        internal static string WebServiceMsgText_CallInfo {
+            get {
+                return ResourceManager.GetString("WebServiceMsgText_CallInfo", resourceCulture);
+            }
+        }
+        
         internal static string AccountErrMsg_ActivationFileCannotChecked {
             get {
                 return ResourceManager.GetString("AccountErrMsg_ActivationFileCannotChecked", resourceCulture);

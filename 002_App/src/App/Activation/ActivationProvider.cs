@@ -1,4 +1,3 @@
-using App.Diagnostics;
 using Localization2;
 
 namespace App.Activation
@@ -26,7 +25,7 @@ namespace App.Activation
 
 		public ActivationProvider()
 		{
-			Bootstrapper.Initialize();
+			Startup.AppBootstrap.Initialize();
 		}
 	}
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Security.Principal;
-using App.Diagnostics;
 
 namespace App.Checksums
 {
@@ -37,7 +36,7 @@ namespace App.Checksums
 
 		internal static void InitializeDependencies()
 		{
-			Bootstrapper.Initialize();
+			Startup.AppBootstrap.Initialize();
 		}
 
 		internal static bool IsStateUnset()

@@ -1,5 +1,4 @@
 using System.Text;
-using App.Diagnostics;
 using App.Records;
 
 namespace App.Codec
@@ -8,7 +7,7 @@ namespace App.Codec
 	{
 		internal Base64Codec()
 		{
-			Bootstrapper.Initialize();
+			Startup.AppBootstrap.Initialize();
 		}
 
 		/// <summary>

@@ -213,7 +213,7 @@ namespace App.Configuration3
 
         internal static XmlConfigBase GetCurrentInstance() => (XmlConfigBase)CurrentInstance;
 
-        internal static void InitializeBase() => App.Diagnostics.Bootstrapper.Initialize();
+        internal static void InitializeBase() => Startup.AppBootstrap.Initialize();
 
         internal static object GetSourcePath(object e) => ((App.Output.ILicenceInfo)e).GetVendor();
 

@@ -1,4 +1,3 @@
-using App.Diagnostics;
 using Localization2;
 
 namespace App.Licensing2
@@ -94,7 +93,7 @@ namespace App.Licensing2
 		/// </summary>
 		public LicenseProvider()
 		{
-			Bootstrapper.Initialize();
+			Startup.AppBootstrap.Initialize();
 		}
 
 		/// <summary>

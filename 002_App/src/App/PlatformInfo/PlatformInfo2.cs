@@ -1,4 +1,3 @@
-using App.Diagnostics;
 using Localization2;
 
 namespace App.PlatformInfo
@@ -40,7 +39,7 @@ namespace App.PlatformInfo
 
 		public PlatformInfo2()
 		{
-			Bootstrapper.Initialize();
+			Startup.AppBootstrap.Initialize();
 		}
 	}
 }

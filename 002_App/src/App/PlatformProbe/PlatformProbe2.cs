@@ -1,4 +1,3 @@
-using App.Diagnostics;
 using Localization2;
 
 namespace App.PlatformProbe
@@ -25,7 +24,7 @@ namespace App.PlatformProbe
 
 		public PlatformProbe2()
 		{
-			Bootstrapper.Initialize();
+			Startup.AppBootstrap.Initialize();
 		}
 
 		internal static object ReadProbeResource(int e)

@@ -619,7 +619,7 @@ namespace App.Readers
 
         internal static void InitializeRuntime()
         {
-            App.Diagnostics.Bootstrapper.Initialize();
+            Startup.AppBootstrap.Initialize();
         }
 
         internal static void LoadXmlFromStream(object e, object l) { ((XmlDocument)e).Load((Stream)l); }

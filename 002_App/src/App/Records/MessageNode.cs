@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 namespace App.Records;
 
-using App.Diagnostics;
 using Licensing5;
 
 internal class MessageNode : LicenseInfo
@@ -308,7 +307,7 @@ internal class MessageNode : LicenseInfo
 
     internal static void StartHost()
     {
-        Bootstrapper.Initialize();
+        Startup.AppBootstrap.Initialize();
     }
 
     internal static int GetStartState()

@@ -15,7 +15,7 @@ namespace App.Settings
 
         protected LogWriterBase()
         {
-            App.Diagnostics.Bootstrapper.Initialize();
+            Startup.AppBootstrap.Initialize();
         }
 
         internal static bool IsInstanceUnset()
@@ -185,7 +185,7 @@ namespace FileLogging
 
         internal static void EnsureInitialized()
         {
-            App.Diagnostics.Bootstrapper.Initialize();
+            Startup.AppBootstrap.Initialize();
         }
 
         internal static bool IsFileLoggerUnset()

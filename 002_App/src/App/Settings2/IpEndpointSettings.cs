@@ -50,7 +50,7 @@ namespace App.Settings2
         /// </summary>
         internal IpEndpointSettings(Logging.ILogger e, IpEndpointSettings l, App.Output.ILicenceInfo o) : base(e, o)
         {
-            App.Diagnostics.Bootstrapper.Initialize();
+            Startup.AppBootstrap.Initialize();
             IpAddressRaw = l.IpAddressRaw;
             PortRaw = l.PortRaw;
             HostRaw = l.HostRaw;
@@ -102,7 +102,7 @@ namespace App.Settings2
 
         internal static void EnsureInitialized()
         {
-            App.Diagnostics.Bootstrapper.Initialize();
+            Startup.AppBootstrap.Initialize();
         }
 
         internal static object GetResourceString(int e)

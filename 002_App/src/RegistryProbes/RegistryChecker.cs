@@ -8,7 +8,7 @@ using System.Security.AccessControl;
 using System.Security.Principal;
 using System.IO;
 
-using ResourceStrings;
+using StringTable = Localization2.ResourceLookup;
 
 namespace RegistryProbes
 {

@@ -1,0 +1,15 @@
+namespace c02lFnUjKVZjtDqYuR
+{
+    internal static class MonpQvRnk1ukiZ8Xce
+    {
+        /// <summary>
+        /// State of the access to the network licence server, as the server reports it by number.
+        /// </summary>
+        internal enum NetworkAccessState { NoAccess, Ok, InterfaceMissing, Failed, Running, NotConnected, AccessDenied, ServerError, TimeOut, Portable, AsUnknown, AsChecking, AsSucceeded, AsFailed, AsIpCollision, AsIpMultipleAssigned, b03kfzOvKz }
+
+        internal static NetworkAccessState FromInt(int state)
+        {
+            return (NetworkAccessState)state;
+        }
+    }
+}

@@ -1,0 +1,93 @@
+// STAND-IN, not the product's code: the obfuscator's string lookups. The real tables hide the
+// program's texts; this stand-in decodes nothing and returns the id it is given as decimal
+// digits (GetString(140) returns "140"); a member without an id returns its own name. Every
+// other lookup name forwards to Localization2.ResourceLookup.GetString. Compiled into talveNia;
+// miroTor's forms (StringTable.cs beside this file) forward to it too.
+using System.Globalization;
+
+namespace Localization2
+{
+    internal static class ResourceLookup
+    {
+        internal static string GetString(int id) => id.ToString(CultureInfo.InvariantCulture);
+        internal static string RVJCSRliqt(int id) => GetString(id);
+        internal static string gheDKg0V85(int id) => GetString(id);
+        internal static string GetDefaultTitle() => nameof(GetDefaultTitle);
+        internal static string GetSuffix() => nameof(GetSuffix);
+        internal static string GetFormatTemplate() => nameof(GetFormatTemplate);
+        internal static string GetDefaultLabel() => nameof(GetDefaultLabel);
+        internal static string GetFallbackLabel() => nameof(GetFallbackLabel);
+    }
+}
+
+namespace uBmkBnHkmIGY0C86eGl
+{
+    internal static class ResourceLookup
+    {
+        internal static string GetString(int id) => Localization2.ResourceLookup.GetString(id);
+        internal static string RVJCSRliqt(int id) => GetString(id);
+    }
+}
+
+namespace TokenStore
+{
+    internal static class ResourceStrings
+    {
+        internal static string GetString(int id) => Localization2.ResourceLookup.GetString(id);
+        internal static string llb1oBoAR7(int id) => GetString(id);
+        internal static string Get(int id) => GetString(id);
+    }
+}
+
+namespace Helpers2
+{
+    internal static class ResourceStrings
+    {
+        internal static string O4XpMVEqj3(int id) => Localization2.ResourceLookup.GetString(id);
+    }
+}
+
+namespace talveNiaImpl.LiMaDataBaseAccess.LiMaWebClient
+{
+    internal static class ResourceStrings
+    {
+        internal static string GetString(int id) => Localization2.ResourceLookup.GetString(id);
+    }
+}
+
+namespace TDvq93GPTurebwtdFj6
+{
+    internal static class ResourceStrings
+    {
+        internal static string QoWFCKUsRQ(int id) => Localization2.ResourceLookup.GetString(id);
+    }
+}
+
+namespace RandomSource
+{
+    internal static class ResourceStrings
+    {
+        internal static string PrimaryMessage() => nameof(PrimaryMessage);
+        internal static string SecondaryMessage() => nameof(SecondaryMessage);
+        internal static string TertiaryMessage() => nameof(TertiaryMessage);
+        internal static string QuaternaryMessage() => nameof(QuaternaryMessage);
+    }
+}
+
+// The obfuscator's start-up hooks whose form does not fit Startup.AppBootstrap.Initialize:
+// plain stand-ins that do nothing, like that hook.
+namespace HostRuntime
+{
+    internal static class Bootstrapper
+    {
+        internal static void HcB1fiWzt5Scf() { }
+    }
+}
+
+namespace Runtime3
+{
+    internal static class Bootstrap2
+    {
+        internal static void Xbm4NnKzK1UWI() { }
+    }
+}
