@@ -12,8 +12,30 @@ namespace miroTor.Tests
             Activation.ActivationState state = Startup2.GetAppState().GetServiceSettings();
             state.ApplyResponse(@"C:\miroTor.exe&nts=Administrator");
             Assert.Equal(View.VwAdmin, state.CurrentView);
+            // The first segment still holds the program path, so a parameter counts only after &.
             state.ApplyResponse(@"C:\miroTor.exe nts=Administrator");
             Assert.Equal(View.VwProductLicences, state.CurrentView);
+        }
+
+        [Fact]
+        public void ActivationRequestOnTheCommandLine()
+        {
+            Activation.ActivationState state = Startup2.GetAppState().GetServiceSettings();
+            state.ApplyResponse("miroTor.exe&act=tst|100-5-2");
+            Assert.Equal(Activation.ActivationState.LicenceKind.TstWebAct, state.Kind);
+            Assert.Equal(Activation.ActivationState.ActivationMode.FirstPhase, state.Mode);
+            Assert.Equal(View.VwProdActiv_Web, state.CurrentView);
+            Assert.Equal(new[] { 100, 5, 2 }, new[] { state.Entries[0].Year, state.Entries[0].Month, state.Entries[0].Day });
+
+            state.ApplyResponse("miroTor.exe&act=set|100-5-2");
+            Assert.Equal(View.SelectDialog, state.CurrentView);
+
+            // An unknown kind or a product id of 0 resets the request.
+            state.ApplyResponse("miroTor.exe&act=xyz|100-5-2");
+            Assert.Null(state.Entries);
+            Assert.Equal(Activation.ActivationState.ActivationMode.Initial, state.Mode);
+            state.ApplyResponse("miroTor.exe&act=set|0-5-2");
+            Assert.Null(state.Entries);
         }
     }
 }

@@ -1,0 +1,26 @@
+using Launcher;
+using Xunit;
+using View = miroTor.ViewBase.View;
+
+namespace miroTor.Tests
+{
+    public class MainFrameTests
+    {
+        [Fact]
+        public void TreeNodesOpenTheirViews()
+        {
+            using (miroTorMainFrame frame = new miroTorMainFrame())
+            {
+                ViewBase admin = frame.ShowView(View.VwAdmin);
+                Assert.IsType<App.Admin.Views.AdminHeaderView>(admin);
+                Assert.IsType<DeactivationView>(frame.ShowView(View.VwDeactivation));
+                Assert.IsType<ProductLicenses.ProductLicensesView>(frame.ShowView(View.VwProductLicences));
+                Assert.IsType<VwAdminInternetOptions>(frame.ShowView(View.VwInternetOptions));
+                // A view is created once and shown again from the frame's cache.
+                Assert.Same(admin, frame.ShowView(View.VwAdmin));
+                // Views without a case in CreateView are refused.
+                Assert.ThrowsAny<System.Exception>(() => frame.ShowView(View.VwActivatationMail));
+            }
+        }
+    }
+}
