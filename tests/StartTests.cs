@@ -37,5 +37,20 @@ namespace miroTor.Tests
             state.ApplyResponse("miroTor.exe&act=set|0-5-2");
             Assert.Null(state.Entries);
         }
+
+        [Fact]
+        public void SetupActivationLoadsItsSetupFile()
+        {
+            string path = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(path, "[Release]\nName=Setup\n");
+            Activation.ActivationState state = Startup2.GetAppState().GetServiceSettings();
+            state.ApplyResponse("miroTor.exe&wwz=" + path);
+            Assert.Equal(View.VwSetupActivation, state.CurrentView);
+            Assert.Equal(Activation.ActivationState.ActivationMode.TestWebActivation, state.Mode);
+            Licensing3.LicenseManager2 setup = Startup2.GetProductManager().GetNetworkService();
+            Assert.Equal(path, setup.FilePath);
+            Assert.Equal(0, setup.ErrorCode);
+            System.IO.File.Delete(path);
+        }
     }
 }
