@@ -24,6 +24,23 @@ namespace miroTor.Tests
         }
 
         [Fact]
+        public void SummaryReportShowsItsRows()
+        {
+            LicenseReports.LicenseReportStore store = (LicenseReports.LicenseReportStore)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(LicenseReports.LicenseReportStore));
+            store.ProductStore = new LicenceReportSorter();
+            store.LicenseReports = new LicReports();
+            LicReport summary = new LicReport { Name = Reports2.ReportNames.ActivationsSummary, Rows = new List<LicReportRow> { Row("B", "1", null), Row("A", "2", null) } };
+            store.LicenseReports.Reports.Add(summary);
+
+            LicenseReportViews.ActivationsSummaryView view = new LicenseReportViews.ActivationsSummaryView(true, "summary");
+            view.SetReportData(store);
+            view.PrepareReport();
+            Assert.Equal(2, view.ReportGrid.Rows.Count);
+            Assert.Equal(1, view.ReportGrid.Rows[0].Cells[0].Value);
+            Assert.Same(summary.Rows[1], view.ReportGrid.Rows[1].Tag);
+        }
+
+        [Fact]
         public void DatesAndFamiliesSortByValue()
         {
             Comparer byDate = new Comparer(new Dictionary<int, ProductFamily>());

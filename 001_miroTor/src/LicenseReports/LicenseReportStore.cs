@@ -188,16 +188,16 @@ namespace LicenseReports
             return r;
         }
 
-        /// <summary>
-        /// The family store is cleared before deserializing, so a reply that fails to deserialize
-        /// leaves it empty while the earlier LicenseReports stays in place.
-        /// </summary>
         // Other names the report views use for FindReport.
         internal miroTor.LicReport GetReport(string e) { return FindReport(e); }
         internal miroTor.LicReport GetLicReport(string e) { return FindReport(e); }
         internal miroTor.LicReport MZWcSMj4kv(string e) { return FindReport(e); }
         internal miroTor.LicReport MyLicReport(string e) { return FindReport(e); }
 
+        /// <summary>
+        /// The family store is cleared before deserializing, so a reply that fails to deserialize
+        /// leaves it empty while the earlier LicenseReports stays in place.
+        /// </summary>
         internal void LoadFromXml(XmlDocument e)
         {
             ProductStore.ResetState();

@@ -1368,10 +1368,6 @@ namespace Licensing3
             UpdateStates();
             OnStart();
         }
-        /// <summary>
-        /// The refresh runs on a new thread that copies the caller's culture settings so that
-        /// resource texts match. The thread is started in the foreground.
-        /// </summary>
         // Other names the start, the main frame and the setup views use for the members of
         // this class: the setup activity, the loaded configuration and the refresh.
         internal void Start() { RefreshAsync(); }
@@ -1390,6 +1386,10 @@ namespace Licensing3
         internal List<Node> acti { get { return LicenseGroups; } }
         internal object SyncRoot { get { return syncRoot; } }
 
+        /// <summary>
+        /// The refresh runs on a new thread that copies the caller's culture settings so that
+        /// resource texts match. The thread is started in the foreground.
+        /// </summary>
         internal void RefreshAsync()
         {
             Thread checkThread = new Thread(new ParameterizedThreadStart(RunRefresh));
