@@ -10,9 +10,6 @@ namespace Fleet.Entries
         internal enum ProxyLocationType { PROXY_NONE, HTTP_PROXY, HTTPS_PROXY }
         internal enum ProxySetting { AutoConfigScript, ManualConfigScript }
 
-        private Notifications.INotificationSink notices;
-        private LicensingContracts.ILicenseInfo licenseInfo;
-
         internal string Alias = "";
         internal string Hostname = "";
         internal string Region = "";
@@ -24,8 +21,6 @@ namespace Fleet.Entries
 
         internal ConfigRecord(Notifications.INotificationSink e, LicensingContracts.ILicenseInfo o)
         {
-            notices = e;
-            licenseInfo = o;
         }
 
         internal void CopyFrom(ConfigRecord e)

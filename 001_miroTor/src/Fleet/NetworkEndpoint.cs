@@ -6,9 +6,6 @@ namespace Fleet.Endpoints
     /// </summary>
     internal class NetworkEndpoint
     {
-        private Notifications.INotificationSink notices;
-        private LicensingContracts.ILicenseInfo licenseInfo;
-
         internal string HostName = "";
         internal string Address = "";
         internal string Label = "";
@@ -20,8 +17,6 @@ namespace Fleet.Endpoints
 
         internal NetworkEndpoint(Notifications.INotificationSink e, LicensingContracts.ILicenseInfo o)
         {
-            notices = e;
-            licenseInfo = o;
         }
 
         internal NetworkEndpoint(Notifications.INotificationSink e, NetworkEndpoint l, LicensingContracts.ILicenseInfo o) : this(e, o)

@@ -27,7 +27,6 @@ namespace Fleet.Profiles
             }
         }
 
-        private Notifications.INotificationSink notices;
         private LicensingContracts.ILicenseInfo licenseInfo;
 
         internal string ProfileName = "";
@@ -41,7 +40,6 @@ namespace Fleet.Profiles
 
         internal ProfileConfig(Notifications.INotificationSink e, LicensingContracts.ILicenseInfo o)
         {
-            notices = e;
             licenseInfo = o;
         }
 
