@@ -142,7 +142,7 @@ namespace ExpiryNotices
                 TimeSpan remaining = ((App.Config.IClock)this.owner).GetRemaining();
                 List<oxK3QnOBmjdnAQ0i3qF.ConfigField> fields = new List<oxK3QnOBmjdnAQ0i3qF.ConfigField>()
                 {
-                    new oxK3QnOBmjdnAQ0i3qF.ConfigField(yMILy3OGO7m54fxw0on.CommandKind.RemainingTime, remaining)
+                    new oxK3QnOBmjdnAQ0i3qF.ConfigField(Commands.CommandKind.RemainingTime, remaining)
                 };
                 ((GU8JesOCrhnThQ4r3xP.PendingRequest)pendingRequest).SetFields(fields);
             }

@@ -109,6 +109,11 @@ namespace Licensing5
 			return level;
 		}
 
+		internal int GetEdition()
+		{
+			return edition;
+		}
+
 		internal void SetLevel(int value)
 		{
 			level = value;

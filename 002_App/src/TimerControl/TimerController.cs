@@ -4,6 +4,23 @@ namespace TimerControl
 {
 	internal partial class TimerController
 	{
+		/// <summary>
+		/// HighPrio stops the timer, MidPrio fires it every second setting and LowPrio every
+		/// millisecond setting; the sessions ask for Start (ticking) and Stop under their own names.
+		/// </summary>
+		internal enum TimerAction { None, HighPrio, MidPrio, LowPrio, Stop = HighPrio, Start = MidPrio }
+
+		/// <summary>
+		/// The timer starts stopped; ApplyAction sets it going.
+		/// </summary>
+		internal TimerController(IClock clock, TimerActionCallback callback)
+		{
+			this.clock = clock;
+			this.callback = callback;
+			this.currentAction = TimerAction.None;
+			this.timer = new Timer(new TimerCallback(OnTimerTick), null, Timeout.Infinite, Timeout.Infinite);
+		}
+
 		private void OnTimerTick(object state)
 		{
 			((TimerController.TimerActionCallback)this.callback)(this.currentAction);

@@ -189,17 +189,6 @@ namespace Cryptography
 		CipherResults.CipherResult GetResult();
 	}
 }
-namespace Queue
-{
-	internal interface IQueue
-	{
-		void Clear();
-
-		void AddRange(List<ExpiryReminders.ExpiryNotice> notices);
-
-		int GetCount();
-	}
-}
 namespace Workflow
 {
 	internal interface IWorkflow

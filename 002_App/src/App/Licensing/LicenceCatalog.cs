@@ -1,6 +1,5 @@
 namespace App.Licensing
 {
-    using App.Diagnostics;
     using Localization2;
     using System.Runtime.CompilerServices;
 
@@ -293,7 +292,7 @@ namespace App.Licensing
         /// </summary>
         public LicenceCatalog()
         {
-            Bootstrapper.Initialize();
+            Startup.AppBootstrap.Initialize();
         }
 
         /// <summary>

@@ -14,13 +14,15 @@ namespace App.Sessions
     using App.Configuration2;
     using ExpiryReminders;
     using GU8JesOCrhnThQ4r3xP;
-    using ctbqMjblN17cXpD1t64;
+    using TimerControl;
     using Workflow;
     using Logging;
-    using yMILy3OGO7m54fxw0on;
+    using Commands;
 
     abstract partial class WorkerSessionBase : IWorkflow
     {
+        internal enum ConnectionState { Idle, Starting, Running, Stopping, Active }
+
         private readonly object stateLock = new object();
         protected WorkerSessionBase.ConnectionState state = new WorkerSessionBase.ConnectionState();
         private object timer = default;
