@@ -125,6 +125,22 @@ namespace Kinds
             Startup.AppBootstrap.Initialize();
         }
 
+        // Other names the readers and resolvers use for the kinds above: the trial kind
+        // (Fourth, whose day count defaults to 30), the evaluation kind (Sixth), the server kind
+        // (Seventh) and no kind (Unknown).
+        internal static int GetPhysical() { return Fourth; }
+        internal static int GetDefaultKind() { return Fourth; }
+        internal static int GetDefault() { return Fourth; }
+        internal static int GetPx() { return Fourth; }
+        internal static int PXn1ImlpXq() { return Fourth; }
+        internal static int GetReserved() { return Sixth; }
+        internal static int GetTd() { return Sixth; }
+        internal static int GetNetType() { return Seventh; }
+        internal static int GetNetworkKind() { return Unknown; }
+        internal static string GetRequiredName() { return NetName; }
+        internal static int FromName(object name) { return Parse(name); }
+        internal static string ToText(int kind) { return GetName(kind); }
+
         /// <summary>
         /// Style 1 selects the first description set, and any other style value falls back to the
         /// second set. Unlike GetName, Unknown gets its own text here. Numbers outside 0 to 9 give

@@ -14,6 +14,8 @@ namespace Licensing6
 {
     internal partial class LicenseReader
     {
+        internal enum LoadState { Ok, Failed }
+
         private ILogger logger;
 
         internal DateTime lastUpdated;
