@@ -22,5 +22,17 @@ namespace miroTor.Tests
                 Assert.ThrowsAny<System.Exception>(() => frame.ShowView(View.VwActivatationMail));
             }
         }
+
+        [Fact]
+        public void AboutShowsTheProcessWidth()
+        {
+            using (App.About.AboutForm about = new App.About.AboutForm())
+            {
+                // The version attribute is found by a hidden type name, so the version stays empty.
+                string version = string.Format(Properties.Resources.InfoDlgText_VersionShort, "");
+                string width = System.Environment.Is64BitProcess ? "36060" : "36082";
+                Assert.Equal(version + width, about.Controls.Find("36104", true)[0].Text);
+            }
+        }
     }
 }
