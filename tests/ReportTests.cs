@@ -63,5 +63,19 @@ namespace miroTor.Tests
             // A row without a family leaves the decision to the next criterion.
             Assert.Equal(0, byFamily.Compare(Row("A", "1", null, 1), Row("A", "1", null, 99)));
         }
+
+        [Fact]
+        public void ProductSummaryRefusesAReleaseWithoutVersionAndWritesItsFlag()
+        {
+            // Section and key names are hidden strings, stood in for by their ids.
+            string path = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(path, "[26198]\n1200=Release\n");
+            Licensing3.LicenseManager2 summary = new Licensing3.LicenseManager2();
+            Assert.False(summary.TryLoad(path));
+            Assert.Equal(2, summary.ErrorCode);
+            summary.Save();
+            Assert.Contains("26594=26610", System.IO.File.ReadAllText(path));
+            System.IO.File.Delete(path);
+        }
     }
 }
