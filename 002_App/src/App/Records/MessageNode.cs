@@ -33,6 +33,12 @@ internal class MessageNode : LicenseInfo
 
     internal List<MessageNode> children;
 
+    internal object rawValue;
+
+    internal object errorSource;
+
+    internal DateTime lastUpdate;
+
     internal string React
     {
         get
@@ -115,6 +121,21 @@ internal class MessageNode : LicenseInfo
     internal void SetNote(string value)
     {
         note = value;
+    }
+
+    internal string GetRawValue()
+    {
+        return (string)rawValue;
+    }
+
+    internal string GetErrorSource()
+    {
+        return (string)errorSource;
+    }
+
+    internal DateTime GetLastUpdate()
+    {
+        return lastUpdate;
     }
 
     internal void SetDirty(bool value)

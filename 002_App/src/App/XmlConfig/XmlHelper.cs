@@ -9,6 +9,11 @@ namespace App.XmlConfig
 
 		private object dateParser = null;
 
+		internal XmlHelper(Logging.ILogger logger)
+		{
+			context = logger;
+		}
+
 		internal static string Version
 		{
 			get
