@@ -37,8 +37,6 @@ internal class MessageNode : LicenseInfo
 
     internal object errorSource;
 
-    internal DateTime lastUpdate;
-
     internal string React
     {
         get
@@ -135,7 +133,7 @@ internal class MessageNode : LicenseInfo
 
     internal DateTime GetLastUpdate()
     {
-        return lastUpdate;
+        return GetStartDate();
     }
 
     internal void SetDirty(bool value)
