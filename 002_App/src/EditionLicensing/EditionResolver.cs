@@ -265,7 +265,7 @@ namespace EditionLicensing
         /// </summary>
         public EditionResolver()
         {
-            Bootstrap2.Startup.Prepare();
+            Startup.AppBootstrap.Initialize();
         }
 
         internal static bool IsInstanceNull()

@@ -74,7 +74,7 @@ namespace XmlAttributeChunks {
         }
 
         internal static void InitializeRuntime() {
-            Bootstrap2.Startup.Prepare();
+            Startup.AppBootstrap.Initialize();
         }
         internal static object GetAttributeKey() {
             return Keys.KeyDefaults.N8dyxnW7pw();

@@ -1175,7 +1175,7 @@ internal class EntitlementResolver
     }
     
     internal static void InitializeStatics() {
-        Bootstrap2.Startup.Prepare();
+        Startup.AppBootstrap.Initialize();
     }
     
     internal static int ParseInt(object value) {
@@ -1223,7 +1223,7 @@ internal class EntitlementResolver
         }
         
         internal static void InitializeComparer() {
-            Bootstrap2.Startup.Prepare();
+            Startup.AppBootstrap.Initialize();
         }
     }
 }
