@@ -19,8 +19,8 @@ namespace talveNia
 		static CallBackMethod callback;
 
 		/// <summary>
-		/// Hands the request to the command dispatcher. An empty reply means that no handler
-		/// answered.
+		/// Answers a request with its reply. The command dispatcher (App.Configuration2.AsyncInvoker)
+		/// is not built yet, so no handler answers and the reply is empty.
 		/// </summary>
 		public static byte[] Call(byte[] request, int timeout)
 		{
