@@ -22,11 +22,6 @@ namespace AccountServices
 			WaitHandle = new System.Threading.EventWaitHandle(true, System.Threading.EventResetMode.AutoReset);
 		}
 
-		// Other names the main frame uses for the members below.
-		internal void rhSd2lj7ri() { LoadStateFromXml(); }
-		internal string XLJds31u1p() { return GetErrorMessage(); }
-		internal string VmAdinKlpm() { return GetErrorMessage(); }
-
 		internal string GetErrorMessage()
 		{
 			string strError = "";

@@ -160,7 +160,7 @@ namespace Activation
                     {
                         this.CurrentView = View.VwSetupActivation;
                         Startup2.GetAppState().GetActivationState().Mode = ActivationMode.TestWebActivation;
-                        Startup2.GetProductManager().GetInformationRequester().SetMultAuthConf(_Buff2[1]);
+                        Startup2.GetProductManager().GetNetworkService().TryLoad(_Buff2[1]);
                     }
                 }
             }

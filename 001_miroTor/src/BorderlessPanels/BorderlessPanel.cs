@@ -17,7 +17,7 @@ namespace BorderlessPanels
             #region MyRegion
             // Back colour and border are only applied in the Layout handler, so they take effect
             // at the first layout and are forced again at every later one.
-            m_clrBack = Startup2.GetAppState().GetTheme().GetControlBackColor();
+            m_clrBack = Startup2.GetAppState().GetTheme().GetCardColor();
             m_bs = BorderStyle.None;
 
             this.Layout += new LayoutEventHandler(BorderlessPanel_Layout);

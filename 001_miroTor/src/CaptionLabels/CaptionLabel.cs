@@ -16,9 +16,9 @@ namespace CaptionLabels
 		public CaptionLabel()
 		{
 			#region MyRegion
-			m_clrText = Startup2.GetAppState().GetTheme().GetSecondaryLabelForegroundColor();
+			m_clrText = Startup2.GetAppState().GetTheme().GetTextColor();
 			ForeColor = m_clrText;
-			m_fontText = Startup2.GetAppState().GetTheme().GetSecondaryLabelFont();
+			m_fontText = Startup2.GetAppState().GetTheme().GetLabelFont();
 			Font = m_fontText;
 			m_contAlign = ContentAlignment.TopLeft;
 			TextAlign = m_contAlign;

@@ -21,8 +21,8 @@ namespace CenteredLabels
 		public CenteredLabel()
 		{
 			#region MyRegion
-			m_clrText = Startup2.GetAppState().GetTheme().GetPageDescriptionForegroundColor();
-			m_fontText = Startup2.GetAppState().GetTheme().GetPageDescriptionFont();
+			m_clrText = Startup2.GetAppState().GetTheme().GetTextColor();
+			m_fontText = Startup2.GetAppState().GetTheme().GetBodyFont();
 			m_contAlign = System.Drawing.ContentAlignment.MiddleCenter;
 
 			m_clrBackground = Color.Transparent;

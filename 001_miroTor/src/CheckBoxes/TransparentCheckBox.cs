@@ -16,7 +16,7 @@ namespace CheckBoxes
 		/// </summary>
 		public TransparentCheckBox()
 		{
-            CheckBoxFont = Startup2.GetAppState().GetScreenBase().GetBaseTextFont();
+            CheckBoxFont = Startup2.GetAppState().GetScreenBase().GetBodyFont();
 
             BackColor = Color.Transparent;
 

@@ -65,7 +65,6 @@ namespace DateTimeFormatting
         }
 
         // Other names the reports use for ReformatDate.
-        internal String DateToString(String text) { return ReformatDate(text); }
         internal String donq9XN7re(String text) { return ReformatDate(text); }
         internal String FormatDate(String text) { return ReformatDate(text); }
 

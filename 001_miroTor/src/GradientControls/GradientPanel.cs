@@ -17,7 +17,7 @@ namespace GradientControls
             // Colours are taken from the app theme at construction; later theme changes do not
             // reach an existing panel.
             this.StartColor = Launcher.Startup2.GetAppState().GetThemeSettings().GetAccentTint();
-            this.EndColor = Launcher.Startup2.GetAppState().GetThemeSettings().oYpQtReAll();
+            this.EndColor = Launcher.Startup2.GetAppState().GetThemeSettings().GetDeepBlueColor();
             this.GradientAngle = 21;
             this.UseGradient = true;
             this.GradientSpan = 300;

@@ -28,9 +28,9 @@ namespace Grids
         /// </summary>
         void OnLayout(object sender, LayoutEventArgs e)
         {
-            BackgroundColor = Startup2.GetAppState().GetScreenBase().GetGridBackgroundColor();
-			RowsDefaultCellStyle.BackColor = Startup2.GetAppState().GetScreenBase().GetGridRowColor();
-            RowsDefaultCellStyle.SelectionBackColor = Startup2.GetAppState().GetScreenBase().GetGridRowColor();
+            BackgroundColor = Startup2.GetAppState().GetScreenBase().GetListColor();
+			RowsDefaultCellStyle.BackColor = Startup2.GetAppState().GetScreenBase().GetListColor();
+            RowsDefaultCellStyle.SelectionBackColor = Startup2.GetAppState().GetScreenBase().GetListColor();
             // Selection keeps the normal row colours, so selected rows look the same as unselected
             // ones.
             RowsDefaultCellStyle.SelectionForeColor = RowsDefaultCellStyle.ForeColor;
@@ -38,12 +38,12 @@ namespace Grids
             DefaultCellStyle.SelectionForeColor = DefaultCellStyle.ForeColor;
 			DefaultCellStyle.Font = Startup2.GetAppState().GetScreenBase().GetGridFont();
 
-			ColumnHeadersDefaultCellStyle.BackColor = Startup2.GetAppState().GetScreenBase().GetGridHeaderBackColor();       
-			ColumnHeadersDefaultCellStyle.ForeColor = Startup2.GetAppState().GetScreenBase().GetGridHeaderForeColor();
+			ColumnHeadersDefaultCellStyle.BackColor = Startup2.GetAppState().GetScreenBase().GetCaptionBarColor();       
+			ColumnHeadersDefaultCellStyle.ForeColor = Startup2.GetAppState().GetScreenBase().GetTextColor();
 			ColumnHeadersDefaultCellStyle.Font = Startup2.GetAppState().GetScreenBase().GetGridFont();
 
-			RowHeadersDefaultCellStyle.BackColor = Startup2.GetAppState().GetScreenBase().GetGridHeaderBackColor();
-			RowHeadersDefaultCellStyle.ForeColor = Startup2.GetAppState().GetScreenBase().GetGridHeaderForeColor();
+			RowHeadersDefaultCellStyle.BackColor = Startup2.GetAppState().GetScreenBase().GetCaptionBarColor();
+			RowHeadersDefaultCellStyle.ForeColor = Startup2.GetAppState().GetScreenBase().GetTextColor();
 			RowHeadersDefaultCellStyle.Font = Startup2.GetAppState().GetScreenBase().GetGridFont();
 
 			RowTemplate.DefaultCellStyle.Font = Startup2.GetAppState().GetScreenBase().GetGridFont();

@@ -23,7 +23,7 @@ namespace Labels
 		/// </summary>
 		public StyledLabel()
 		{
-            LabelFont = Startup2.GetAppState().GetScreenBase().GetBoldTextFont();
+            LabelFont = Startup2.GetAppState().GetScreenBase().GetSubheadingFont();
             LabelTextAlign = ContentAlignment.MiddleLeft;
             LabelBackColor = Color.Transparent;
             LabelForeColor = Color.Black;

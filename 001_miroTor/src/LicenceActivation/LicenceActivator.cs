@@ -216,7 +216,7 @@ namespace LicenceActivation
             UserEmail = "";
             // The edition depends on whether the product service is running at the moment of
             // construction and is not updated afterwards.
-            ProductEdition = Launcher.Startup2.GetProductManager().GetServiceStatus().State == ServiceStatus.ServiceStatusChecker.ServiceState.Running ? ResourceStrings.StringTable.GetString(21840) : ResourceStrings.StringTable.GetString(21834);
+            ProductEdition = Launcher.Startup2.GetProductManager().GetCacheStore().State == ServiceStatus.ServiceStatusChecker.ServiceState.Running ? ResourceStrings.StringTable.GetString(21840) : ResourceStrings.StringTable.GetString(21834);
             ActivationType = LicenceActivator.ActivationKind.Full;
             ConnectionType = Labels2.LabelText.GetTitle();
             ProductSnapshot = new List<Licensing6.ProductLicense>();

@@ -139,8 +139,8 @@ namespace LicenceReports2
                     // columns; all other rows show that placeholder in the rental columns instead.
                     if (lrr.Version == GetString(21))
                     {
-                        ReportGrid.Rows[j].Cells[cRENTALBEGIN].Value = ViewState.DateToString(lrr.RentalBegin);
-                        ReportGrid.Rows[j].Cells[cRENTALEND].Value = ViewState.DateToString(lrr.RentalEnd);
+                        ReportGrid.Rows[j].Cells[cRENTALBEGIN].Value = ViewState.ReformatDate(lrr.RentalBegin);
+                        ReportGrid.Rows[j].Cells[cRENTALEND].Value = ViewState.ReformatDate(lrr.RentalEnd);
 
                         ReportGrid.Rows[j].Cells[cDESIREDUPDATES].Value = GetString(14154);
                         ReportGrid.Rows[j].Cells[cFREEUPDATES].Value = GetString(14154);

@@ -178,17 +178,17 @@ namespace LicenseActivationUi
 
 					case 0:
 
-						linkLabel.SetLinkFont(Launcher.Startup2.GetAppState().GetStyle().GetLevel0Font());
+						linkLabel.SetLinkFont(Launcher.Startup2.GetAppState().GetStyle().GetHeadingMFont());
 						break;
 
 					case 1:
 
-						linkLabel.SetLinkFont(Launcher.Startup2.GetAppState().GetStyle().GetLevel1Font());
+						linkLabel.SetLinkFont(Launcher.Startup2.GetAppState().GetStyle().GetLinkFont());
 						break;
 
 					case 2:
 
-						linkLabel.SetLinkFont(Launcher.Startup2.GetAppState().GetStyle().GetLevel2Font());
+						linkLabel.SetLinkFont(Launcher.Startup2.GetAppState().GetStyle().GetSmallFont());
 						break;
 				}
 

@@ -24,8 +24,8 @@ namespace LicenseActivationUi {
 		internal Color secondaryColor;
 
 		public LicenseTreePanel(miroTor.miroTorMainFrame mainFrame) {
-			accentColor = Launcher.Startup2.GetAppState().GetStyle().GetAccentColor();
-			secondaryColor = Launcher.Startup2.GetAppState().GetStyle().GetSecondaryColor();
+			accentColor = Launcher.Startup2.GetAppState().GetStyle().GetAccentTint();
+			secondaryColor = Launcher.Startup2.GetAppState().GetStyle().GetSecondaryTint();
 			
 			// Top-level activation and administration groups start expanded only when the mode is
 			// not Internal.
@@ -76,7 +76,7 @@ namespace LicenseActivationUi {
 			nodes.Add(pg = new LicenseTreeNode(miroTor.Properties.Resources.TreeText_ViewProductActivation, 0, isThirdParty, this, miroTor.ViewBase.View.VwProdActiv_InfoView,mainFrame));
 			// The online and offline activation children exist only for a Local connection.
 			// Otherwise the group is a leaf and its link behaves as a leaf link.
-			if (Launcher.Startup2.GetProductManager().GetConnection().State == talveNia.Licensing.ConnectionState.Local) 
+			if (Launcher.Startup2.GetProductManager().GetStatusIndicator().State == talveNia.Licensing.ConnectionState.Local) 
 			{
 				pg.AddChild(new LicenseTreeNode(miroTor.Properties.Resources.TreeText_Internet, 1, false, this, miroTor.ViewBase.View.VwProdActiv_Web,mainFrame));
 				pg.AddChild(tmp = new LicenseTreeNode(miroTor.Properties.Resources.TreeText_Experts, 1, false, this, miroTor.ViewBase.View.VwActivationWithoutWeb,mainFrame));
@@ -92,7 +92,7 @@ namespace LicenseActivationUi {
 			pg.AddChild(tmp = new LicenseTreeNode(miroTor.Properties.Resources.TreeText_NetServer, 1, false, this, miroTor.ViewBase.View.VwAdminNetwork,mainFrame));
 			tmp.AddChild(new LicenseTreeNode(miroTor.Properties.Resources.TreeText_NetLicences, 2, false, this, miroTor.ViewBase.View.AdminNetworkLic,mainFrame));
 			// Network users and service options are only listed when a server mode is set.
-			if (Launcher.Startup2.GetProductManager().GetServerSettings().GetServerMode() != talveNia.Network.ServerMode.None) {
+			if (Launcher.Startup2.GetProductManager().GetCacheStore().GetServerMode() != talveNia.Network.ServerMode.None) {
 				tmp.AddChild(new LicenseTreeNode(miroTor.Properties.Resources.TreeText_NetLicUsers, 2, false, this, miroTor.ViewBase.View.AdminNetworkUsers,mainFrame));
 				tmp.AddChild(new LicenseTreeNode(miroTor.Properties.Resources.TreeText_NetService, 2, false, this, miroTor.ViewBase.View.AdminNetworkServiceOptions,mainFrame));
 			}
@@ -100,7 +100,7 @@ namespace LicenseActivationUi {
 
 			//Product deactivation
 			nodes.Add(pg = new LicenseTreeNode(miroTor.Properties.Resources.TreeText_ProductDeactivation, 0, false, this, miroTor.ViewBase.View.VwDeactivation,mainFrame));
-			if (Launcher.Startup2.GetProductManager().GetConnection().State == talveNia.Licensing.ConnectionState.Local)
+			if (Launcher.Startup2.GetProductManager().GetStatusIndicator().State == talveNia.Licensing.ConnectionState.Local)
 			{
 				pg.AddChild(new LicenseTreeNode(miroTor.Properties.Resources.TreeText_Internet, 1, false, this, miroTor.ViewBase.View.DeactivationWeb,mainFrame));
 				pg.AddChild(tmp = new LicenseTreeNode(miroTor.Properties.Resources.TreeText_Experts, 1, false, this, miroTor.ViewBase.View.VwDeactivationWithoutWeb,mainFrame));

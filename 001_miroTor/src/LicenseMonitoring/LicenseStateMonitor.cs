@@ -99,7 +99,7 @@ namespace LicenseMonitoring
 
             // Reads the state through the product manager's monitor, not this instance. A state
             // without a case returns an empty string.
-            switch (Startup2.GetProductManager().GetLicenseStateMonitor().GetAccessState())
+            switch (Startup2.GetProductManager().GetStatusIndicator().GetAccessState())
             {
                 case NetworkAccessState.NoAccess:
                     {
@@ -333,20 +333,9 @@ namespace LicenseMonitoring
         }
 
         // Other names the views use for the getters of this class.
-        internal DateTime GetTimeStamp() { return GetLastCheckTime(); }
-        internal DateTime GetLastUpdate() { return GetLastCheckTime(); }
-        internal XmlDocument GetNetworkUsers() { return GetLicenseStateXml(); }
-        internal XmlDocument GetLicenseDocument() { return GetLicenseStateXml(); }
-        internal XmlDocument SZKTJ8LPt7() { return GetLicenseStateXml(); }
-        internal EditionKind GetEditionKind() { return GetLicenseType(); }
         internal EditionKind gobT3xwRpN() { return GetLicenseType(); }
-        internal NetworkAccessState GetNetworkAccessState() { return GetAccessState(); }
         internal NetworkAccessState E5OTYdb19w() { return GetAccessState(); }
-        internal string F8yTlZ0LJM() { return GetAccessStateText(); }
         internal EditionKind GetEdition() { return GetLicenseType(); }
-        internal NetworkAccessState getPlatform() { return GetAccessState(); }
-        internal XmlDocument LoadDocument() { return GetLicenseStateXml(); }
-        internal void CheckOnline(Callback onStarted, Callback onCompleted) { StartAsyncUpdate(onStarted, onCompleted); }
 
         /// <summary>
         /// A network licence is served by another machine; any other licence is local.

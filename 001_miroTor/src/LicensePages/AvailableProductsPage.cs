@@ -76,7 +76,7 @@ namespace LicensePages
             this.hasSelectable = false;
             
             this.toggleLink.SetLinkFont(Startup2.GetAppState().GetTheme().GetLinkFont());
-            this.infoLabel.ForeColor = Startup2.GetAppState().GetTheme().GetLabelColor();
+            this.infoLabel.ForeColor = Startup2.GetAppState().GetTheme().GetTextColor();
             this.infoLabel.Font = Startup2.GetAppState().GetTheme().GetLabelFont();
             LicenseGridHelper.SetGridDoubleBuffered(this.grid, true);
             this.stringMap = new StringMap();
@@ -448,7 +448,7 @@ namespace LicensePages
             if (this.table.Columns[args.ColumnIndex].ColumnName.Equals(Properties.Resources.TableColmText_Select))
             {
                 bool selected = (bool)productRow[args.ColumnIndex];
-                changed = this.activator.ProductCatalog.SetSelected(node, selected);
+                changed = this.activator.ProductCatalog.SetPending(node, selected);
             }
 
             // Writing Select values inside this loop raises CellValueChanged again. The recursion
@@ -500,7 +500,7 @@ namespace LicensePages
         {
             this.table.Clear();
 
-            List<ProductNode> products = activator.ProductCatalog.GetProducts();
+            List<ProductNode> products = activator.ProductCatalog.GetResults();
 
             hasSelectable = false;
             // The loop stops at the first selectable product, which only decides which info text

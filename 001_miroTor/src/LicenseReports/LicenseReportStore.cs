@@ -192,7 +192,6 @@ namespace LicenseReports
         internal miroTor.LicReport GetReport(string e) { return FindReport(e); }
         internal miroTor.LicReport GetLicReport(string e) { return FindReport(e); }
         internal miroTor.LicReport MZWcSMj4kv(string e) { return FindReport(e); }
-        internal miroTor.LicReport MyLicReport(string e) { return FindReport(e); }
 
         /// <summary>
         /// The family store is cleared before deserializing, so a reply that fails to deserialize

@@ -66,7 +66,7 @@ namespace LicenseReports2 {
                 oComparer.AddCriterion(new LicenceReportSorter.LicenceRowComparer.SortCriterion(LicenceReportSorter.LicenceRowComparer.ReportSection.Activation, LicenceReportSorter.LicenceRowComparer.ReportDirection.Ascending));
 
                 // A null report leaves the grid cleared but still marks the data as filled.
-                miroTor.LicReport lR = ReportData.MyLicReport(Reports2.ReportNames.ActivationsDetailed);
+                miroTor.LicReport lR = ReportData.FindReport(Reports2.ReportNames.ActivationsDetailed);
                 if (lR != null) {
                     for (int i = 0; i < lR.Rows.Count; i++) {
                         miroTor.LicReportRow lR_Row = lR.Rows[i];

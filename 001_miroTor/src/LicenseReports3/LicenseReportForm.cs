@@ -201,7 +201,7 @@ namespace LicenseReports3
 			if ( this.IsMessageShown )
 			{
 				this.MessageBar.Visible = true;
-				this.MessageBar.SetMessageStyle (1);
+				this.MessageBar.Set_Height (1);
 				this.MessageBar.SetMessage (miroTor.Properties.Resources.ReportErrText_ReportInfo);
 				LayoutControls ();
 			}
@@ -335,7 +335,7 @@ namespace LicenseReports3
 		{
 			// The selection colour comes from the theme on every format pass and overrides the
 			// grid's rowsStyle selection colour.
-			e.CellStyle.SelectionBackColor=Launcher.Startup2.GetAppState ().GetTheme ().GetSelectionBackColor();
+			e.CellStyle.SelectionBackColor=Launcher.Startup2.GetAppState ().GetTheme ().GetSelectionColor();
 
 			if (ReportGrid.Columns[e.ColumnIndex].Name.Equals (ResourceStrings.StringTable.Get (24612)))
 			{

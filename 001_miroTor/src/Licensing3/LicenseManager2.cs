@@ -1104,7 +1104,7 @@ namespace Licensing3
                                             hasActLic = licProduct.Year.Equals(product.Year);
                                         // The loop ends at the first matching licence, so only
                                         // that licence sets the notes and the enterprise handling.
-                                        hasLic = licProduct.i2DyWtSIBN(product, false);
+                                        hasLic = licProduct.Covers(product, false);
                                         if (hasLic == true)
                                         { // of if
                                             product.StateFlags |= 0x40000000;
@@ -1167,7 +1167,7 @@ namespace Licensing3
                     } // of for
                 } // of for
 
-                cmdDoc = Launcher.Startup2.GetProductManager().Ygmdl5mii3().SZKTJ8LPt7();
+                cmdDoc = Launcher.Startup2.GetProductManager().Ygmdl5mii3().GetLicenseStateXml();
                 if (cmdDoc != null)
                 {
 
@@ -1175,7 +1175,7 @@ namespace Licensing3
 
                     // The network results are applied to the release list that the product manager
                     // holds, not to ProductGroups of this instance.
-                    List<ItemGroup> releases = Launcher.Startup2.GetProductManager().enMdXESh2f().ProductGroups;
+                    List<ItemGroup> releases = Launcher.Startup2.GetProductManager().GetNetworkService().ProductGroups;
                     for (int releaseIndex = 0; releaseIndex < releases.Count; releaseIndex++)
                     { // of for
                         bool hasActLicFromNetService = false;
@@ -1201,7 +1201,7 @@ namespace Licensing3
                                     for (int netLicProductIndex = 0; netLicProductIndex < netLicProducts.Count && hasLicFromNetService == false; netLicProductIndex++)
                                     { // of for
 
-                                        hasLicFromNetService = netLicProducts[netLicProductIndex].i2DyWtSIBN(product, false);
+                                        hasLicFromNetService = netLicProducts[netLicProductIndex].Covers(product, false);
 
                                         if (hasLicFromNetService == true)
                                         { // of if
@@ -1371,16 +1371,8 @@ namespace Licensing3
         // Other names the start, the main frame and the setup views use for the members of
         // this class: the setup activity, the loaded configuration and the refresh.
         internal void Start() { RefreshAsync(); }
-        internal void xOsZDq7pOx() { RefreshAsync(); }
-        internal void RefreshState() { RefreshAsync(); }
-        internal void Finish() { RecalculateAndNotify(); }
-        internal void setConfigurationChanged() { RecalculateAndNotify(); }
         internal bool CanContinue() { return GetStatus() == LicenseCheckResult.NoLicError; }
         internal bool ContinueRequested;
-        internal void AddContinueStateChangedHandler(Callback e) { AddStartHandler(e); }
-        internal void AddContinueStateRefreshedHandler(Callback e) { AddEndHandler(e); }
-        internal void put(Callback e) { AddEndHandler(e); }
-        internal bool SetMultAuthConf(string e) { return TryLoad(e); }
         internal List<ItemGroup> Products { get { return ProductGroups; } }
         internal List<ItemGroup> pdct { get { return ProductGroups; } }
         internal List<Node> acti { get { return LicenseGroups; } }

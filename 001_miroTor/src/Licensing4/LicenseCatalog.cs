@@ -715,7 +715,7 @@ namespace Licensing4
             else
                 licInfoview.Title = FormatDuration(inst.Month, inst.Day);
             licInfoview.Tag = Properties.Resources.VwText_LicFromNetService
-                + StringTable.GetString(31786) + Startup2.GetAppState().GetServerSettings().IP + StringTable.GetString(31794);
+                + StringTable.GetString(31786) + Startup2.GetAppState().GetServerConfig().IP + StringTable.GetString(31794);
             licInfoview.Notes = StringTable.GetString(21840);
             licInfoview.Version = GetTypeName(LicenseType.Single);
             return licInfoview;
@@ -771,7 +771,7 @@ namespace Licensing4
                         insts.RemoveAt(i);
                 }
                 // compare with net licenses of local machine
-                var locDoc = Startup2.GetProductManager().GetLicenseCache().LoadDocument();
+                var locDoc = Startup2.GetProductManager().GetStatusIndicator().GetLicenseStateXml();
                 // A missing cache document marks the catalog as offline.
                 IsOffline = locDoc == null ? true : false;
                 netLoclist = LicenseStatusEvaluator.LoadFromXml(locDoc, dateParser);
@@ -784,7 +784,7 @@ namespace Licensing4
                         // An installed product that matches a cache entry already found is
                         // skipped, so each cache entry produces at most one row.
                         for (int j = 0; j < addedNetLicsFound.Count && !mentioned; j++)
-                            mentioned = addedNetLicsFound[j].IsSameProduct(netLic, false);
+                            mentioned = addedNetLicsFound[j].Covers(netLic, false);
                         if (mentioned)
                             break;
                         // this is on purpose calculated here again
@@ -792,7 +792,7 @@ namespace Licensing4
                         {
                             for (int j = 0; j < netLoclist.Count && !mentioned; j++)
                             {
-                                mentioned = netLoclist[j].IsSameProduct(netLic, false);
+                                mentioned = netLoclist[j].Covers(netLic, false);
                                 if (mentioned)
                                     addedNetLicsFound.Add(netLoclist[j]);
                             }

@@ -44,9 +44,6 @@ namespace MVBkd1oD8yBqgRDWRro
         // Other names the product and deactivation pages use for the results and for SetPending.
         internal List<ProductNode> Licences { get { return results; } }
         internal List<ProductNode> orderedProdList { get { return results; } }
-        internal List<ProductNode> GetProducts() { return GetResults(); }
-        internal bool SetSelected(ProductNode product, bool pending) { return SetPending(product, pending); }
-        internal bool setProdSelectionAssurance(ProductNode product, bool pending) { return SetPending(product, pending); }
         /// <summary>
         /// Rebuilds results from scratch on every call. Duplicates are removed and labels assigned
         /// before any resolver runs, because the resolvers read the pruned product list and the
@@ -169,7 +166,7 @@ namespace MVBkd1oD8yBqgRDWRro
                 }
                 else if ((node.StateFlags & 0x80000000) != 0)
                 {
-                    if (Startup2.GetAppState().GetActivation().Mode == ActivationState.ActivationMode.Pro)
+                    if (Startup2.GetAppState().GetServiceSettings().Mode == ActivationState.ActivationMode.Pro)
                     {
                     }
                     else
@@ -182,7 +179,7 @@ namespace MVBkd1oD8yBqgRDWRro
                 }
                 else if ((node.StateFlags & 0x01000000) != 0)
                 {
-                    if (Startup2.GetAppState().GetActivation().Mode == ActivationState.ActivationMode.Pro)
+                    if (Startup2.GetAppState().GetServiceSettings().Mode == ActivationState.ActivationMode.Pro)
                     {
                     }
                     else

@@ -54,20 +54,12 @@ namespace NetworkConfiguration
         internal Theme.AppTheme GetDesign() { return GetThemeSettings(); }
         internal Theme.AppTheme GetWorkingParameters() { return GetThemeSettings(); }
         internal Theme.AppTheme GetColorScheme() { return GetThemeSettings(); }
-        internal Theme.AppTheme GetMainSize() { return GetThemeSettings(); }
         internal Activation.ActivationState GetActivationState() { return GetServiceSettings(); }
-        internal Activation.ActivationState GetActivation() { return GetServiceSettings(); }
         internal Activation.ActivationState FjKuGe9xbB() { return GetServiceSettings(); }
         internal Fleet.Endpoints.NetworkEndpoint UGSuqdV4yj() { return GetServerConfig(); }
-        internal Fleet.Endpoints.NetworkEndpoint GetServerSettings() { return GetServerConfig(); }
         internal Fleet.Endpoints.NetworkEndpoint TaWus6Ujbu() { return GetServerConfig(); }
         internal Fleet.Entries.ConfigRecord GetProxyParam() { return GetProxyConfig(); }
-        internal void SetProxyParam(Fleet.Entries.ConfigRecord e) { SaveProxyConfig(e); }
-        internal void JKRunpe27E(Fleet.Endpoints.NetworkEndpoint e) { SaveServerConfig(e); }
-        internal System.DateTime GetChangeCount() { return GetLastUpdated(); }
         internal System.DateTime GetConfigMaxSize() { return GetLastUpdated(); }
-        internal System.DateTime GetUpdateCounter() { return GetLastUpdated(); }
-        internal void zC6uahL49K(System.DateTime e) { SetLastUpdated(e); }
 
         /// <summary>
         /// Both fields are cleared first and then assigned, so they carry the given sink and

@@ -59,8 +59,8 @@ namespace NetworkLicenseAdmin
             this.InitView();
             this.m_contrGradient.UseGradient = false;
             this.m_contrGradient.GradientAngle = 20;
-            this.tlbTableHead.LabelForeColor = Startup2.GetAppState().GetStyle().GetHeadColor();
-            this.tlbTableHead.LabelFont = Startup2.GetAppState().GetStyle().GetHeadFont();
+            this.tlbTableHead.LabelForeColor = Startup2.GetAppState().GetStyle().GetHeaderColor();
+            this.tlbTableHead.LabelFont = Startup2.GetAppState().GetStyle().GetSubheadingFont();
             this.tlbTableHead.ApplyStyle();
             this.LayoutControls();
             this.m_timer = new System.Windows.Forms.Timer();
@@ -106,7 +106,7 @@ namespace NetworkLicenseAdmin
         public void InitView()
         {
             this.m_lblHeadline.Text = Resources.VwHeadlineText_LicenseServer;
-            this.tlbTableHead.ForeColor = Startup2.GetAppState().GetStyle().GetTableHeadColor();
+            this.tlbTableHead.ForeColor = Startup2.GetAppState().GetStyle().GetHeaderColor();
             this.tlbTableHead.Text = Resources.VwNetworkAdminLicenses_TableHeadText;
             this.m_lnkRemove.SetLinkFont(Startup2.GetAppState().GetStyle().GetLinkFont());
             this.m_lnkRemove.Text = Resources.VwNetworkAdminLicenses_RemoveBtnText;
@@ -234,12 +234,12 @@ namespace NetworkLicenseAdmin
 
         private void RefreshData()
         {
-            DateTime dTimeTimeStamp = Startup2.GetProductManager().GetLicenseService().GetTimeStamp();
+            DateTime dTimeTimeStamp = Startup2.GetProductManager().GetLicenseService().GetLastCheckTime();
             // The server data is fetched again only when its time stamp moves forward, so the
             // half-second tick stays cheap while nothing changes.
             if (dTimeTimeStamp > this.dtTimeStamp)
             {
-                this.xmlDoc = Startup2.GetProductManager().GetLicenseService().GetNetworkUsers();
+                this.xmlDoc = Startup2.GetProductManager().GetLicenseService().GetLicenseStateXml();
                 this.ParseNetUsers();
                 this.FillTable();
                 // The stamp is stored after filling, so a failed fetch is tried again on the next

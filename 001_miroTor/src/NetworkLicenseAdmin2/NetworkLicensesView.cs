@@ -38,7 +38,7 @@ namespace NetworkLicenseAdmin2 {
 			refreshTimer.Tick += new System.EventHandler(OnTimerTick);
 			licenseDocument = new System.Xml.XmlDocument();
 			lastUpdate = new System.DateTime(0);
-			labelLicenses.LabelForeColor = Launcher.Startup2.GetAppState().GetTheme().GetLabelForeColor();
+			labelLicenses.LabelForeColor = Launcher.Startup2.GetAppState().GetTheme().GetTextColor();
 			labelLicenses.LabelFont = Launcher.Startup2.GetAppState().GetTheme().GetLabelFont();
 			labelLicenses.ApplyStyle();
 			this.panelSeparator.UseGradient = false;
@@ -147,7 +147,7 @@ namespace NetworkLicenseAdmin2 {
 			labelHeadline.Left = (this.ClientSize.Width / 2) - (labelHeadline.Size.Width / 2);
 			labelHeadline.Top = dist;
 
-			panelSeparator.Top = Launcher.Startup2.GetAppState().GetTheme().GetHeaderBottom();
+			panelSeparator.Top = Launcher.Startup2.GetAppState().GetTheme().GetTabHeight();
 			panelSeparator.Left = dist;
 			panelSeparator.Width = this.ClientSize.Width - (2 * dist);
 			// The separator is half a spacing tall. For example, dist 10 gives 5.
@@ -177,9 +177,9 @@ namespace NetworkLicenseAdmin2 {
 		/// if FillTable throws, the same data is retried on the next tick.
 		/// </summary>
 		private void RefreshLicenses() {
-			System.DateTime dt = Launcher.Startup2.GetProductManager().GetNetworkClient().GetLastUpdate();
+			System.DateTime dt = Launcher.Startup2.GetProductManager().GetNetworkClient().GetLastCheckTime();
 			if (dt > lastUpdate) {
-				licenseDocument = Launcher.Startup2.GetProductManager().GetNetworkClient().GetLicenseDocument();
+				licenseDocument = Launcher.Startup2.GetProductManager().GetNetworkClient().GetLicenseStateXml();
 				FillTable();
 				lastUpdate = dt;
 			}

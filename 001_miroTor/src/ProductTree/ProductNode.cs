@@ -47,8 +47,6 @@ namespace ProductTree
         internal System.Xml.XmlNode SourceNode { get { return XmlSource; } set { XmlSource = value; } }
         internal System.Xml.XmlNode Node { get { return XmlSource; } set { XmlSource = value; } }
         internal LicenseNode tutyFjRP0M { get { return SourceLicense; } set { SourceLicense = value; } }
-        internal bool i2DyWtSIBN(ProductNode other, bool sameKind) { return Covers(other, sameKind); }
-        internal bool IsSameProduct(ProductNode other, bool sameKind) { return Covers(other, sameKind); }
 
         public ProductNode()
         {

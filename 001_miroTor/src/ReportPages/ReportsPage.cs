@@ -49,7 +49,7 @@ namespace ReportPages
             reportLabel.Font = Launcher.Startup2.GetAppState().GetTheme().GetFont();
             filterLabel.Visible = false;
             filterLabel.Font = Launcher.Startup2.GetAppState().GetTheme().GetFont();
-            reportComboBox.BackColor = Launcher.Startup2.GetAppState().GetTheme().GetInputBackColor();
+            reportComboBox.BackColor = Launcher.Startup2.GetAppState().GetTheme().GetTextBoxColor();
             // Items and reports are added in pairs, so a combo box index is also an index into
             // reports; adding one without the other breaks every lookup by SelectedIndex.
             reportComboBox.Items.Add(miroTor.Properties.Resources.ReportName_OverviewShort);

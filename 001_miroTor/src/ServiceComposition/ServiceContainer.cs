@@ -43,25 +43,13 @@ namespace ServiceComposition
 
         // Other names the views use for the getters above.
         internal LicenseMonitoring.LicenseStateMonitor Ygmdl5mii3() { return GetStatusIndicator(); }
-        internal LicenseMonitoring.LicenseStateMonitor GetLicenseStateMonitor() { return GetStatusIndicator(); }
-        internal LicenseMonitoring.LicenseStateMonitor GetNetworkConfig() { return GetStatusIndicator(); }
         internal LicenseMonitoring.LicenseStateMonitor GetLicenseService() { return GetStatusIndicator(); }
         internal LicenseMonitoring.LicenseStateMonitor GetNetworkClient() { return GetStatusIndicator(); }
         internal Licensing3.LicenseManager2 GetLicenseManager() { return GetNetworkService(); }
-        internal Licensing3.LicenseManager2 enMdXESh2f() { return GetNetworkService(); }
         internal InetAccess.InetAccessChecker gW9dboiliq() { return GetInetAccessChecker(); }
         internal AccountServices.WmiAccountState ovCdfpF3xP() { return GetCoreService(); }
-        internal ServiceStatus.ServiceStatusChecker GetServiceStatus() { return GetCacheStore(); }
-        internal ServiceStatus.ServiceStatusChecker WAEd9y5e5C() { return GetCacheStore(); }
-        internal ServiceStatus.ServiceStatusChecker GetServerSettings() { return GetCacheStore(); }
-        internal LicenseMonitoring.LicenseStateMonitor GetLicence() { return GetStatusIndicator(); }
-        internal LicenseMonitoring.LicenseStateMonitor GetConnection() { return GetStatusIndicator(); }
-        internal LicenseMonitoring.LicenseStateMonitor GetLicenseCache() { return GetStatusIndicator(); }
-        internal LicenseMonitoring.LicenseStateMonitor getLocalInfo() { return GetStatusIndicator(); }
         internal Licensing3.LicenseManager2 GetActivity() { return GetNetworkService(); }
-        internal Licensing3.LicenseManager2 GetActiveLicence() { return GetNetworkService(); }
         internal Licensing3.LicenseManager2 getConfigManager() { return GetNetworkService(); }
-        internal Licensing3.LicenseManager2 GetInformationRequester() { return GetNetworkService(); }
 
         /// <summary>
         /// Nothing in this program restores licences, so the status stays NORMAL.

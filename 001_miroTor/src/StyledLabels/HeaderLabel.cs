@@ -18,13 +18,13 @@ namespace StyledLabels
 			#region MyRegion
 			// Theme values are cached so the Layout handler can put them back on every layout
 			// pass.
-			m_clrText = Startup2.GetAppState().GetTheme().GetLabelForegroundColor();
+			m_clrText = Startup2.GetAppState().GetTheme().GetTextColor();
 			ForeColor = m_clrText;
 			m_fontText = Startup2.GetAppState().GetTheme().GetLabelFont();
 			Font = m_fontText;
 			m_contAlign = System.Drawing.ContentAlignment.MiddleLeft;
 			TextAlign = m_contAlign;
-			m_clrBackground = Startup2.GetAppState().GetTheme().GetControlBackColor();
+			m_clrBackground = Startup2.GetAppState().GetTheme().GetCardColor();
 			BackColor = m_clrBackground;
 
 			Padding = new Padding(5,2,0,2);

@@ -45,11 +45,11 @@ namespace StyledLinks
             IsStyleEnabled = true;
             m_bFocused = false;
 
-            DisabledColor = Startup2.GetAppState().GetTheme().GetDisabledLinkLabelLinkColor();
-            HoverLinkColor = Startup2.GetAppState().GetTheme().GetHoverLinkLabelLinkColor();
-            NormalLinkColor = Startup2.GetAppState().GetTheme().GetEnabledLinkLabelLinkColor();
+            DisabledColor = Startup2.GetAppState().GetTheme().GetDisabledTextColor();
+            HoverLinkColor = Startup2.GetAppState().GetTheme().GetHoverColor();
+            NormalLinkColor = Startup2.GetAppState().GetTheme().GetLinkColor();
             CurrentLinkColor = NormalLinkColor;
-            LinkFont = Startup2.GetAppState().GetTheme().GetLinkLabelFont();
+            LinkFont = Startup2.GetAppState().GetTheme().GetLinkFont();
 
             NormalBorderStyle = BorderStyle.None;
             HoverBorderStyle = BorderStyle.None;
@@ -94,8 +94,6 @@ namespace StyledLinks
         internal Padding LinkPadding { get { return m_padding; } set { m_padding = value; } }
         internal Padding f7prahg2VA { get { return m_padding; } set { m_padding = value; } }
         internal void InitStyle() { ResetDefaults(); }
-        internal void ApplyLinkStyle() { ResetDefaults(); }
-        internal void SUtrc7j8gX() { ResetDefaults(); }
         #endregion
 
         #region methods

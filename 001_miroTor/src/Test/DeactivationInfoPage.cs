@@ -22,7 +22,7 @@ namespace Test
             // font and colour for the label.
             lbInfo.ForeColor = Startup2.GetAppState().GetStyle().GetTextColor();
             lbInfo.Text = miroTor.Properties.Resources.VwText_Doc_InetDeact;
-            lbInfo.Font = Startup2.GetAppState().GetStyle().GetBoldFont();
+            lbInfo.Font = Startup2.GetAppState().GetStyle().GetSubheadingFont();
             CornerRadius = 20;
         }
 

@@ -22,11 +22,11 @@ namespace TextBoxes
 		/// </summary>
         public StyledTextBox()
 		{
-            EnabledBackColor = Startup2.GetAppState().GetScreenBase().GetTextBoxEnabledColor();
-            DisabledBackColor = Startup2.GetAppState().GetScreenBase().GetTextBoxDisabledColor();
+            EnabledBackColor = Startup2.GetAppState().GetScreenBase().GetTextBoxColor();
+            DisabledBackColor = Startup2.GetAppState().GetScreenBase().GetShadeColor();
             ActiveBackColor = EnabledBackColor;
 
-            TextFont = Startup2.GetAppState().GetScreenBase().GetTextBoxFont();
+            TextFont = Startup2.GetAppState().GetScreenBase().GetBodyFont();
 
             InitializeControl();
 		}

@@ -548,114 +548,32 @@ namespace Theme {
         }
         // Other names the views use for the values above.
         internal Color GetForeColor() { return this.GetTextColor(); }
-        internal Color GetTextForeColor() { return this.GetTextColor(); }
-        internal Color GetLabelColor() { return this.GetTextColor(); }
-        internal Color GetLabelForeColor() { return this.GetTextColor(); }
-        internal Color GetLabelForegroundColor() { return this.GetTextColor(); }
-        internal Color GetPageDescriptionForegroundColor() { return this.GetTextColor(); }
-        internal Color GetSecondaryLabelForegroundColor() { return this.GetTextColor(); }
-        internal Color ForeColor_DisplayDescription() { return this.GetTextColor(); }
         internal Color GlobalFgColor() { return this.GetTextColor(); }
         internal Color getTextColor() { return this.GetTextColor(); }
         internal Color mpGhHSbnGs() { return this.GetTextColor(); }
-        internal Color GetGridHeaderForeColor() { return this.GetTextColor(); }
-        internal Color GetTitleColor() { return this.GetHeaderColor(); }
-        internal Color GetHeadColor() { return this.GetHeaderColor(); }
-        internal Color GetHeadlineColor() { return this.GetHeaderColor(); }
-        internal Color GetTableHeadColor() { return this.GetHeaderColor(); }
         internal Color GetWarningColor() { return this.GetWarnColor(); }
         internal Color GetOkColor() { return this.GetSuccessColor(); }
         internal Color getBackgroundColorOK() { return this.GetSuccessColor(); }
-        internal Color RSJQ6BtMEo() { return this.GetSuccessColor(); }
-        internal Color Wh2FmTsvRK() { return this.GetSuccessColor(); }
-        internal Color GetProcessingColor() { return this.GetInfoColor(); }
-        internal Color DtjQ4QeLFC() { return this.GetInfoColor(); }
-        internal Color VDjQyoAQec() { return this.GetErrorColor(); }
-        internal Color lDXQFjqShy() { return this.GetErrorColor(); }
-        internal Color N2WQWoiy3l() { return this.GetErrorColor(); }
-        internal Color QHuQwP5Lgq() { return this.GetErrorColor(); }
-        internal Color pMdQD5KSND() { return this.GetMutedColor(); }
-        internal Color E0vQKpX416() { return this.GetMutedColor(); }
-        internal Color GAiQmwlcGa() { return this.GetMutedColor(); }
         internal Color GetActiveLinkColor() { return this.GetLinkColor(); }
-        internal Color GetEnabledLinkLabelLinkColor() { return this.GetLinkColor(); }
-        internal Color F1UNh4YnSy() { return this.GetLinkColor(); }
-        internal Color IiuN8h6nJl() { return this.GetLinkColor(); }
-        internal Color Gui_SelectOkCancelDialog_LB_Msg_LinkColor() { return this.GetLinkColor(); }
-        internal Color GetHoverLinkLabelLinkColor() { return this.GetHoverColor(); }
-        internal Color g7oNxNtpNk() { return this.GetHoverColor(); }
         internal Color GetMouseOverColor() { return this.GetHoverColor(); }
-        internal Color GetDisabledLinkColor() { return this.GetDisabledTextColor(); }
-        internal Color GetDisabledLinkLabelLinkColor() { return this.GetDisabledTextColor(); }
-        internal Color GetControlBackColor() { return this.GetCardColor(); }
-        internal Color BackColor_Gui_UControlMessageText() { return this.GetCardColor(); }
         internal Color fH4Noe1ZRv() { return this.GetCardColor(); }
-        internal Color GetInputBackColor() { return this.GetTextBoxColor(); }
-        internal Color GetTextBoxEnabledColor() { return this.GetTextBoxColor(); }
         internal Color I5aF0qd0t8() { return this.GetTextBoxColor(); }
-        internal Color GetTextBoxDisabledColor() { return this.GetShadeColor(); }
-        internal Color GetButtonPanelColor() { return this.GetToolbarColor(); }
-        internal Color GetGridBackgroundColor() { return this.GetListColor(); }
         internal Color getBackgroundColor() { return this.GetListColor(); }
         internal Color GetRowBackColor() { return this.GetListColor(); }
-        internal Color GetGridRowColor() { return this.GetListColor(); }
-        internal Color pOEFhQYgGg() { return this.GetListColor(); }
-        internal Color getColorTableWhite() { return this.GetListColor(); }
         internal Color GetSubRowBackColor() { return this.GetListAltColor(); }
-        internal Color getBackgroundColorInactive() { return this.GetListAltColor(); }
-        internal Color GetGridHeaderBackColor() { return this.GetCaptionBarColor(); }
         internal Color GetHighlightBackColor() { return this.GetSelectionColor(); }
-        internal Color GetSelectionBackColor() { return this.GetSelectionColor(); }
         internal Color getBackgroundColorUpdate() { return this.GetSelectionColor(); }
         internal Color getTextColorBlue() { return this.GetMediumBlueColor(); }
         internal Color GetMouseDownColor() { return this.GetPressedColor(); }
         internal Color GetGradientStartColor() { return this.GetLightBlueColor(); }
-        internal Color Gui_SelectOkCancelDialog_GradientFill_ColorBegin() { return this.GetLightBlueColor(); }
-        internal Color Gui_SelectStartViewDialog_GradientFill_ColorBegin() { return this.GetLightBlueColor(); }
-        internal Color RbRQuCaMyD() { return this.GetLightBlueColor(); }
-        internal Color mlANglqnSx() { return this.GetLightBlueColor(); }
-        internal Color RubQoy1dlS() { return this.GetLightBlueColor(); }
         internal Color GetGradientEndColor() { return this.GetDeepBlueColor(); }
-        internal Color Gui_SelectOkCancelDialog_GradientFill_ColorEnd() { return this.GetDeepBlueColor(); }
-        internal Color Gui_SelectStartViewDialog_GradientFill_ColorEnd() { return this.GetDeepBlueColor(); }
-        internal Color P7PQPT8wFA() { return this.GetDeepBlueColor(); }
-        internal Color A5vNkVtZ23() { return this.GetDeepBlueColor(); }
-        internal Color oYpQtReAll() { return this.GetDeepBlueColor(); }
-        internal Color GetAccentColor() { return this.GetAccentTint(); }
-        internal Color GetSecondaryColor() { return this.GetSecondaryTint(); }
-        internal Color K0LQ2Dypkw() { return this.GetBorderColor(); }
-        internal Color DnwQaowIWb() { return this.GetBorderColor(); }
         internal Font GetTextFont() { return this.GetBodyFont(); }
         internal Font GetFont() { return this.GetBodyFont(); }
-        internal Font GetBaseTextFont() { return this.GetBodyFont(); }
-        internal Font GetDefaultFont() { return this.GetBodyFont(); }
-        internal Font GetPageDescriptionFont() { return this.GetBodyFont(); }
-        internal Font GetTextBoxFont() { return this.GetBodyFont(); }
-        internal Font GlobalFont_Medium() { return this.GetBodyFont(); }
-        internal Font Gui_SelectOkCancelDialog_LB_Msg_Font() { return this.GetBodyFont(); }
         internal Font A6Qh4XtApy() { return this.GetBodyFont(); }
-        internal Font GetBoldFont() { return this.GetSubheadingFont(); }
-        internal Font GetBoldTextFont() { return this.GetSubheadingFont(); }
-        internal Font GetHeadFont() { return this.GetSubheadingFont(); }
-        internal Font GlobalFont_Warning() { return this.GetSubheadingFont(); }
-        internal Font GetHeadlineFont() { return this.GetTitleFont(); }
         internal Font GetGridFont() { return this.GetLabelFont(); }
-        internal Font GetSecondaryLabelFont() { return this.GetLabelFont(); }
-        internal Font GetLevel0Font() { return this.GetHeadingMFont(); }
-        internal Font GetLevel1Font() { return this.GetLinkFont(); }
-        internal Font GetLinkLabelFont() { return this.GetLinkFont(); }
         internal Font d18NCKlQJh() { return this.GetLinkFont(); }
-        internal Font GetLevel2Font() { return this.GetSmallFont(); }
         internal int GetContentTop() { return this.GetTabHeight(); }
         internal int UORNACGXM6() { return this.GetTabHeight(); }
-        internal int GetHeaderBottom() { return this.GetTabHeight(); }
-        internal int GetPageTop() { return this.GetTabHeight(); }
-        internal int jmQhANKfx4() { return this.GetTabHeight(); }
-        internal int GetHeaderTop() { return this.GetMargin(); }
-        internal int GetTitleTop() { return this.GetMargin(); }
-        internal int g7xhFlL0V9() { return this.GetMargin(); }
-        internal int j0IhwDJ9x8() { return this.GetItemHeight(); }
-        internal int JWXhKsJsqy() { return this.GetPanelWidth(); }
         internal int Margin { get { return this.margin; } }
         internal int MARGIN { get { return this.margin; } }
         internal int TextMargin { get { return this.margin; } }

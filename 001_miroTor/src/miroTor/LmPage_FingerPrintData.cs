@@ -43,8 +43,8 @@ namespace miroTor
             this.order = refLicOrder;
 
             this.InitializeComponent();
-            this.labelDescription.ForeColor = Launcher.Startup2.GetAppState().GetTheme().GetHeadlineColor();
-            this.labelDescription.Font = Launcher.Startup2.GetAppState().GetTheme().GetHeadlineFont();
+            this.labelDescription.ForeColor = Launcher.Startup2.GetAppState().GetTheme().GetHeaderColor();
+            this.labelDescription.Font = Launcher.Startup2.GetAppState().GetTheme().GetTitleFont();
 
             // Remembers the designer height and caption so they can be restored after the
             // net-licence view shrinks the panel and renames the label.

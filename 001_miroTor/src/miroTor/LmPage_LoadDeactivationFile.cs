@@ -22,7 +22,7 @@ namespace miroTor
             this.components = null;
             this.LmEx = LicOrder;
             this.InitializeComponent();
-            this.LabelActInfo.ForeColor = Launcher.Startup2.GetAppState().GetTheme().GetAccentColor();
+            this.LabelActInfo.ForeColor = Launcher.Startup2.GetAppState().GetTheme().GetAccentTint();
             this.LabelActInfo.Font = Launcher.Startup2.GetAppState().GetTheme().GetTextFont();
             this.userControl_DescriptionText1.SetLineCount(2);
             this.userControl_DescriptionText1.SetTextAlignment(ContentAlignment.BottomLeft);

@@ -237,7 +237,7 @@ namespace miroTor
 
         private void SaveSettings()
         {
-            Startup2.GetAppState().JKRunpe27E(m_endpoint);
+            Startup2.GetAppState().SaveServerConfig(m_endpoint);
             // Reloads from the stored state after saving so the working copy compares equal and
             // UpdateState clears m_changed.
             m_endpoint.CopyFrom(Startup2.GetAppState().UGSuqdV4yj());

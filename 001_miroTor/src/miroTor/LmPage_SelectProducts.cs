@@ -55,8 +55,8 @@ namespace miroTor
             InitializeComponent();
 
             // Set the style the label
-            info.ForeColor = Startup2.GetAppState().GetStyle().GetTextForeColor();
-            info.Font = Startup2.GetAppState().GetStyle().GetBoldFont();
+            info.ForeColor = Startup2.GetAppState().GetStyle().GetTextColor();
+            info.Font = Startup2.GetAppState().GetStyle().GetSubheadingFont();
 
 
             // Set the corner radius
@@ -262,7 +262,7 @@ namespace miroTor
 
                 // The store may change the selection of other products as a side effect; when it
                 // reports that, every row's tick is rewritten further down.
-                bCleanupDockableProd = _refLicOrder.LicenceStore.setProdSelectionAssurance(prod, bSel);
+                bCleanupDockableProd = _refLicOrder.LicenceStore.SetPending(prod, bSel);
             }
 
             // Determine whether at least one product can be activated

@@ -45,11 +45,11 @@ namespace miroTor
 
 			CornerRadius = 20;
 			mPnlSerialNo.GradientAngle = 0;
-			mLbTitle.LabelForeColor = Startup2.GetAppState().GetWorkingParameters().GetTitleColor();
-			mLbTitle.LabelFont = Startup2.GetAppState().GetWorkingParameters().GetDefaultFont();
+			mLbTitle.LabelForeColor = Startup2.GetAppState().GetWorkingParameters().GetHeaderColor();
+			mLbTitle.LabelFont = Startup2.GetAppState().GetWorkingParameters().GetBodyFont();
 			mLbTitle.ApplyStyle();
 			mLbDocInfo.ForeColor = Startup2.GetAppState().GetWorkingParameters().GetTextColor();
-			mLbDocInfo.Font = Startup2.GetAppState().GetWorkingParameters().GetDefaultFont();
+			mLbDocInfo.Font = Startup2.GetAppState().GetWorkingParameters().GetBodyFont();
 			mLbDocInfo.Text = Properties.Resources.VwText_DocSecLic;
 
 			ToggleUiBySettings();
@@ -437,11 +437,11 @@ namespace miroTor
 		{
 			if (Visible)
 			{
-				if (LastUpdated < Startup2.GetAppState().GetUpdateCounter())
+				if (LastUpdated < Startup2.GetAppState().GetLastUpdated())
 				{
 					ToggleUiBySettings();
 
-					LastUpdated = Startup2.GetAppState().GetUpdateCounter();
+					LastUpdated = Startup2.GetAppState().GetLastUpdated();
 				}
 			}
 		}

@@ -59,14 +59,14 @@ namespace miroTor
 					text += Environment.NewLine;
 					text = text + "• " + miroTor.Properties.Resources.SetupActivationSupportInfoText_EditionsNotAllMulti;
 				}
-				if (Startup2.GetProductManager().GetNetworkConfig().GetEditionKind() == EditionKind.Network)
+				if (Startup2.GetProductManager().GetStatusIndicator().GetLicenseType() == EditionKind.Network)
 				{
 					text += Environment.NewLine;
 					text = text + "• " + miroTor.Properties.Resources.SetupActivationSupportInfoText_CfgNw;
 				}
 				else
 				{
-					if (Startup2.GetProductManager().GetNetworkConfig().GetNetworkAccessState() != c02lFnUjKVZjtDqYuR.MonpQvRnk1ukiZ8Xce.NetworkAccessState.Ok)
+					if (Startup2.GetProductManager().GetStatusIndicator().GetAccessState() != c02lFnUjKVZjtDqYuR.MonpQvRnk1ukiZ8Xce.NetworkAccessState.Ok)
 					{
 						text += Environment.NewLine;
 						text = text + "• " + miroTor.Properties.Resources.SetupActivationSupportInfoText_CfgNwOther;

@@ -43,7 +43,7 @@ namespace miroTor
 
             // Registers for config changes so the grid cells refresh whenever the configuration is
             // altered elsewhere.
-            Startup2.GetProductManager().getConfigManager().put(
+            Startup2.GetProductManager().getConfigManager().AddEndHandler(
                 new BaseInetWorker.Callback(RefreshFromBackground));
         }
 
@@ -63,7 +63,7 @@ namespace miroTor
 
         internal override bool CanSwitch()
         {
-            return (Startup2.GetProductManager().getLocalInfo().getPlatform() !=
+            return (Startup2.GetProductManager().GetStatusIndicator().GetAccessState() !=
                 c02lFnUjKVZjtDqYuR.MonpQvRnk1ukiZ8Xce.NetworkAccessState.Portable);
         }
 
@@ -346,7 +346,7 @@ namespace miroTor
             if (gui_changed)
             {
                 ListView.Invalidate();
-                Startup2.GetProductManager().getConfigManager().setConfigurationChanged();
+                Startup2.GetProductManager().getConfigManager().RecalculateAndNotify();
                 updateProd();
             }
         }
@@ -392,10 +392,10 @@ namespace miroTor
                     // change the result. It does require a non-null Group.
                     if (!prod.Group.HasActive())
                     {
-                        e.CellStyle.BackColor = Startup2.GetAppState().getColorSecond().getBackgroundColorInactive();
+                        e.CellStyle.BackColor = Startup2.GetAppState().getColorSecond().GetListAltColor();
                     } else
                     {
-                        e.CellStyle.BackColor = Startup2.GetAppState().getColorSecond().getBackgroundColorInactive();
+                        e.CellStyle.BackColor = Startup2.GetAppState().getColorSecond().GetListAltColor();
                     }
                 }
 
@@ -442,7 +442,7 @@ namespace miroTor
                 {
                     using (SolidBrush brushBlack = new SolidBrush(Startup2.GetAppState().getColorSecond().getBackgroundColor()))
                     {
-                        using (SolidBrush brushWhite = new SolidBrush(Startup2.GetAppState().getColorSecond().getColorTableWhite()))
+                        using (SolidBrush brushWhite = new SolidBrush(Startup2.GetAppState().getColorSecond().GetListColor()))
                         {
                             using (SolidBrush brushColor = new SolidBrush(Startup2.GetAppState().getColorSecond().getTextColor()))
                             {

@@ -56,7 +56,7 @@ namespace miroTor
 				return;
 			case LicenseManager2.LicenseState.Processing:
 				this.m_label1.Text = miroTor.Properties.Resources.StateProductsProcessing;
-				this.m_label1.ForeColor = Startup2.GetAppState().GetColorScheme().GetProcessingColor();
+				this.m_label1.ForeColor = Startup2.GetAppState().GetColorScheme().GetInfoColor();
 				return;
 			case LicenseManager2.LicenseState.OnlyFreeware:
 				this.m_label1.Text = miroTor.Properties.Resources.StateProductsOnlyFreeware;

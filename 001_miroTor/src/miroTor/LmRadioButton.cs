@@ -18,7 +18,7 @@ namespace miroTor
         {
             // The theme font is read once at construction, so later theme changes do not reach an
             // existing button.
-            ThemeFont = Startup2.GetAppState().GetScreenBase().GetBaseTextFont();
+            ThemeFont = Startup2.GetAppState().GetScreenBase().GetBodyFont();
             
             InitializeControl();
         }

@@ -66,22 +66,22 @@ namespace miroTor
             switch (Launcher.Startup2.GetProductManager().gW9dboiliq().GetState())
             {
                 case InetAccess.InetAccessChecker.AccessState.NotChecked:
-                    statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().pMdQD5KSND();
+                    statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().GetMutedColor();
                     statusIcon.Visible = false;
                     break;
 
                 case InetAccess.InetAccessChecker.AccessState.NotAvailable:
-                    statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().VDjQyoAQec();
+                    statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().GetErrorColor();
                     statusIcon.Visible = false;
                     break;
 
                 case InetAccess.InetAccessChecker.AccessState.Available:
-                    statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().RSJQ6BtMEo();
+                    statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().GetSuccessColor();
                     statusIcon.Visible = true;
                     break;
 
                 case InetAccess.InetAccessChecker.AccessState.Checking:
-                    statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().DtjQ4QeLFC();
+                    statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().GetInfoColor();
                     break;
             }
         }

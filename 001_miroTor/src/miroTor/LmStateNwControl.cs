@@ -55,37 +55,37 @@ namespace miroTor
             // always shows the disabled text.
             if( Launcher.Startup2.GetProductManager().Ygmdl5mii3().gobT3xwRpN() == FEPbZ41XaZVPgduys1.EditionKind.ZeroConfig )
             {
-                statusLabel.Text = Launcher.Startup2.GetProductManager().Ygmdl5mii3().F8yTlZ0LJM();
+                statusLabel.Text = Launcher.Startup2.GetProductManager().Ygmdl5mii3().GetAccessStateText();
                 switch (Launcher.Startup2.GetProductManager().Ygmdl5mii3().E5OTYdb19w())
                 {
                     case c02lFnUjKVZjtDqYuR.MonpQvRnk1ukiZ8Xce.NetworkAccessState.AsSucceeded:
-                        statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().Wh2FmTsvRK();
+                        statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().GetSuccessColor();
                         statusIcon.Visible = false;
                         break;
 
                     // An IP collision is the only state that shows the warning icon.
                     case c02lFnUjKVZjtDqYuR.MonpQvRnk1ukiZ8Xce.NetworkAccessState.AsIpCollision:
-                        statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().N2WQWoiy3l();
+                        statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().GetErrorColor();
                         statusIcon.Visible = true;
                         break;
 
                     case c02lFnUjKVZjtDqYuR.MonpQvRnk1ukiZ8Xce.NetworkAccessState.AsIpMultipleAssigned:
-                        statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().QHuQwP5Lgq();
+                        statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().GetErrorColor();
                         statusIcon.Visible = false;
                         break;
 
                     case c02lFnUjKVZjtDqYuR.MonpQvRnk1ukiZ8Xce.NetworkAccessState.AsUnknown:
-                        statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().E0vQKpX416();
+                        statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().GetMutedColor();
                         statusIcon.Visible = false;
                         break;
 
                     case c02lFnUjKVZjtDqYuR.MonpQvRnk1ukiZ8Xce.NetworkAccessState.AsFailed:
-                        statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().lDXQFjqShy();
+                        statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().GetErrorColor();
                         statusIcon.Visible = false;
                         break;
 
                     case c02lFnUjKVZjtDqYuR.MonpQvRnk1ukiZ8Xce.NetworkAccessState.AsChecking:
-                        statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().DtjQ4QeLFC();
+                        statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().GetInfoColor();
                         statusIcon.Visible = false;
                         break;
                 }
@@ -93,7 +93,7 @@ namespace miroTor
             else
             {
                 statusLabel.Text = miroTor.Properties.Resources.NwAccessText_Disabled;
-                statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().GAiQmwlcGa();
+                statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().GetMutedColor();
                 statusIcon.Visible = false;
             }
             

@@ -23,8 +23,8 @@ namespace miroTor
 
             // Link colour and font come from the shared design, so the message style follows the
             // application theme, not the designer resources.
-            this.LB_Msg.LinkColor = Launcher.Startup2.GetAppState().GetDesign().Gui_SelectOkCancelDialog_LB_Msg_LinkColor();
-            this.LB_Msg.Font      = Launcher.Startup2.GetAppState().GetDesign().Gui_SelectOkCancelDialog_LB_Msg_Font();
+            this.LB_Msg.LinkColor = Launcher.Startup2.GetAppState().GetDesign().GetLinkColor();
+            this.LB_Msg.Font      = Launcher.Startup2.GetAppState().GetDesign().GetBodyFont();
         }
 
         // Paints the gradient background of the dialog.
@@ -39,8 +39,8 @@ namespace miroTor
             if(this.ClientSize.Width != 0 && this.ClientSize.Height != 0)
             {
                 System.Drawing.Drawing2D.LinearGradientBrush brush = new System.Drawing.Drawing2D.LinearGradientBrush( rect,
-                    Launcher.Startup2.GetAppState().GetDesign().Gui_SelectOkCancelDialog_GradientFill_ColorBegin(),
-                    Launcher.Startup2.GetAppState().GetDesign().Gui_SelectOkCancelDialog_GradientFill_ColorEnd(),
+                    Launcher.Startup2.GetAppState().GetDesign().GetLightBlueColor(),
+                    Launcher.Startup2.GetAppState().GetDesign().GetDeepBlueColor(),
                     System.Drawing.Drawing2D.LinearGradientMode.BackwardDiagonal);
                 e.Graphics.FillRectangle(brush, 0, 0, this.ClientSize.Width, this.ClientSize.Height);
             }

@@ -68,8 +68,8 @@ namespace miroTor
             if(this.ClientSize.Width != 0 && this.ClientSize.Height != 0)
             {
                 System.Drawing.Drawing2D.LinearGradientBrush brush = new System.Drawing.Drawing2D.LinearGradientBrush( rect,
-                    Launcher.Startup2.GetAppState().GetDesign().Gui_SelectStartViewDialog_GradientFill_ColorBegin(),
-                    Launcher.Startup2.GetAppState().GetDesign().Gui_SelectStartViewDialog_GradientFill_ColorEnd(),
+                    Launcher.Startup2.GetAppState().GetDesign().GetLightBlueColor(),
+                    Launcher.Startup2.GetAppState().GetDesign().GetDeepBlueColor(),
                     System.Drawing.Drawing2D.LinearGradientMode.BackwardDiagonal );
                 e.Graphics.FillRectangle(brush, 0, 0, this.ClientSize.Width, this.ClientSize.Height);
             }

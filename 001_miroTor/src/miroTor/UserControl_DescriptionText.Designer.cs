@@ -14,8 +14,8 @@ namespace miroTor
         {
             this.InitializeComponent();
 
-            this.DESC_Label.Font = Launcher.Startup2.GetAppState().GetDesign().GlobalFont_Medium();
-            this.DESC_Label.ForeColor = Launcher.Startup2.GetAppState().GetDesign().ForeColor_DisplayDescription();
+            this.DESC_Label.Font = Launcher.Startup2.GetAppState().GetDesign().GetBodyFont();
+            this.DESC_Label.ForeColor = Launcher.Startup2.GetAppState().GetDesign().GetTextColor();
             this.Setposition();
         }
 

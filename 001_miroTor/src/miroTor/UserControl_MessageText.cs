@@ -16,8 +16,8 @@ namespace miroTor
 
             // Hidden until a caller has a message to show.
             this.Visible = false;
-            this.BackColor = Launcher.Startup2.GetAppState().GetDesign().BackColor_Gui_UControlMessageText();
-            this.MSG_Label.Font = Launcher.Startup2.GetAppState().GetDesign().GlobalFont_Warning();
+            this.BackColor = Launcher.Startup2.GetAppState().GetDesign().GetCardColor();
+            this.MSG_Label.Font = Launcher.Startup2.GetAppState().GetDesign().GetSubheadingFont();
             this.Setposition();
         }
 
@@ -58,7 +58,6 @@ namespace miroTor
 
         // Other names the views use for Set_Height.
         internal void yq07Okewen( int numlines ) { Set_Height( numlines ); }
-        internal void SetMessageStyle( int numlines ) { Set_Height( numlines ); }
 
         /// <summary>
         /// Measures the wrapped height of the current message using a hidden auto-sized label of

@@ -63,7 +63,7 @@ namespace miroTor
             InitializeComponent();
             _Panel_ProxySetting.GradientAngle = 1;
 
-            _LinkLabel_Apply.ApplyLinkStyle();
+            _LinkLabel_Apply.ResetDefaults();
             _Label_Description.SetLineCount(2);
             _Label_Description.SetAlignment(ContentAlignment.MiddleLeft);
             _Label_Description.Text = Properties.Resources.DescText_InetOptions;
@@ -125,12 +125,12 @@ namespace miroTor
         /// </summary>
         private void relocate()
         {
-            int margin = Startup2.GetAppState().GetMainSize().MARGIN;
+            int margin = Startup2.GetAppState().GetThemeSettings().MARGIN;
 
             _TitleView_Main.Left = (ClientSize.Width / 2) - (_TitleView_Main.Size.Width / 2);
             _TitleView_Main.Top = margin;
 
-            _Panel_Header.Top = Startup2.GetAppState().GetMainSize().GetHeaderTop();
+            _Panel_Header.Top = Startup2.GetAppState().GetThemeSettings().GetMargin();
             _Panel_Header.Left = margin;
             _Panel_Header.Width = ClientSize.Width - 2 * margin;
 
@@ -294,7 +294,7 @@ namespace miroTor
         /// </summary>
         private void SetDataToDataBase()
         {
-            Startup2.GetAppState().SetProxyParam(m_ProxyParam);
+            Startup2.GetAppState().SaveProxyConfig(m_ProxyParam);
             m_bDataChanged_Addr = false;
 
             setDefaultValue();

@@ -166,7 +166,7 @@ namespace miroTor
             // Writes the edited endpoint to the app state, then reloads it so the form shows
             // exactly what was stored. CheckInput then finds no difference, which clears
             // hasChanges and disables saveLink.
-            Startup2.GetAppState().JKRunpe27E(config);
+            Startup2.GetAppState().SaveServerConfig(config);
 
             config.CopyFrom(Startup2.GetAppState().UGSuqdV4yj());
 

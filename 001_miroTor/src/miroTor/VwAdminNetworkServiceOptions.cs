@@ -261,7 +261,7 @@ namespace miroTor
 			ServiceController serviceController = null;
 			try
 			{
-				if (Startup2.GetProductManager().WAEd9y5e5C().State != ServiceStatusChecker.ServiceState.Installed)
+				if (Startup2.GetProductManager().GetCacheStore().State != ServiceStatusChecker.ServiceState.Installed)
 				{
 					return;
 				}

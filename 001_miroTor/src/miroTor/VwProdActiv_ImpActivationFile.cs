@@ -42,7 +42,7 @@ namespace miroTor
 
 
 			// textBox
-            tBxFileName.BackColor = Launcher.Startup2.GetAppState().GetStyle().GetInputBackColor();
+            tBxFileName.BackColor = Launcher.Startup2.GetAppState().GetStyle().GetTextBoxColor();
 
             this.ukDescription1.SetLineCount(2);
 			this.ukDescription1.SetAlignment(ContentAlignment.BottomLeft);
@@ -73,7 +73,7 @@ namespace miroTor
 			this.ukAppOKBtn1.Left = (this.ClientSize.Width / 2) - (this.ukAppOKBtn1.Size.Width / 2);
 			this.ukAppOKBtn1.Top = num;
 
-            this.doneBar1.Top = Launcher.Startup2.GetAppState().GetStyle().GetTitleTop();
+            this.doneBar1.Top = Launcher.Startup2.GetAppState().GetStyle().GetMargin();
             this.doneBar1.Left = num;
             this.doneBar1.Width = this.ClientSize.Width - (2 * num);
             this.doneBar1.Height = num / 2;

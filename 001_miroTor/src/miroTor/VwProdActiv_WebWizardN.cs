@@ -73,7 +73,7 @@ namespace miroTor
 				activation = new LicenceActivator(Startup2.GetLogger(), false);
 				activation.ActivationType = _OrderType;
 				activation.LoadProductKeySettings();
-				activation.ImportProductsFromLicence(Startup2.GetProductManager().GetActiveLicence().Products);
+				activation.ImportProductsFromLicence(Startup2.GetProductManager().GetNetworkService().Products);
 			}
 			else
 			{
@@ -813,10 +813,10 @@ namespace miroTor
 			{
 				// Refreshes only when the application state has changed since this page last
 				// updated.
-				if (lastUpdate < Startup2.GetAppState().GetChangeCount())
+				if (lastUpdate < Startup2.GetAppState().GetLastUpdated())
 				{
 					DoUpdatePage();
-					lastUpdate = Startup2.GetAppState().GetChangeCount();
+					lastUpdate = Startup2.GetAppState().GetLastUpdated();
 				}
 			}
 		}

@@ -75,8 +75,8 @@ namespace miroTor
             
             // These activity events may be raised off the UI thread, so both handlers marshal
             // through Invoke.
-            Startup2.GetProductManager().GetActivity().AddContinueStateChangedHandler(OnContinueStateChanged);
-            Startup2.GetProductManager().GetActivity().AddContinueStateRefreshedHandler(OnContinueStateRefreshed);
+            Startup2.GetProductManager().GetActivity().AddStartHandler(OnContinueStateChanged);
+            Startup2.GetProductManager().GetActivity().AddEndHandler(OnContinueStateRefreshed);
             
             activationPanel.UseGradient = false;
             CornerRadius = 21;
@@ -290,7 +290,7 @@ namespace miroTor
             } // EndElse
             _Form.ShowDialog();
             // This runs only after the modal dialog closes.
-            Startup2.GetProductManager().GetActivity().RefreshState();
+            Startup2.GetProductManager().GetActivity().RefreshAsync();
         } // End Method: ShowActivationDialog
         
         internal void StartPolling()
@@ -332,15 +332,15 @@ namespace miroTor
         /// </summary>
         private void StartActivationCheck()
         {
-            if (Startup2.GetProductManager().GetLicence().GetEdition() == EditionKind.Licensed)
+            if (Startup2.GetProductManager().GetStatusIndicator().GetEdition() == EditionKind.Licensed)
             {
                 Startup2.LogEventCode(2300, StringTable.Get(31106));
-                Startup2.GetProductManager().GetLicence().CheckOnline(EnableInputOnUiThread, ResetActivation);
+                Startup2.GetProductManager().GetStatusIndicator().StartAsyncUpdate(EnableInputOnUiThread, ResetActivation);
             } // EndIf
             else
             {
                 Startup2.LogEventCode(2400, StringTable.Get(31152));
-                Startup2.GetProductManager().GetActivity().Finish();
+                Startup2.GetProductManager().GetActivity().RecalculateAndNotify();
             } // EndElse
         } // End Method: StartActivationCheck
         
@@ -351,7 +351,7 @@ namespace miroTor
         {
             try
             {
-                Startup2.GetProductManager().GetActivity().RefreshState();
+                Startup2.GetProductManager().GetActivity().RefreshAsync();
             } // Try
             catch
             {

@@ -122,7 +122,7 @@ namespace miroTor
 				this.pages[i].Left = Launcher.Startup2.GetAppState().GetStyle().Spacing;
 				// The top comes from the style rather than from iviewHelp.Bottom, so it can differ
 				// from the height calculated above.
-				this.pages[i].Top = Launcher.Startup2.GetAppState().GetStyle().GetPageTop();
+				this.pages[i].Top = Launcher.Startup2.GetAppState().GetStyle().GetTabHeight();
 			}
 
 			this.ipnButtons.Left = e;
@@ -199,7 +199,7 @@ namespace miroTor
 		//-----------------------------------------------------
 		private void ApplyStyle()
 		{
-			this.ipnButtons.BackColor = Launcher.Startup2.GetAppState().GetStyle().GetButtonPanelColor();
+			this.ipnButtons.BackColor = Launcher.Startup2.GetAppState().GetStyle().GetToolbarColor();
 			this.ipnButtons.GradientAngle = 4;
 			this.btnFirst.FlatAppearance.MouseDownBackColor = Launcher.Startup2.GetAppState().GetStyle().GetMouseDownColor();
 			this.btnFirst.FlatAppearance.MouseOverBackColor = Launcher.Startup2.GetAppState().GetStyle().GetMouseOverColor();
@@ -251,8 +251,8 @@ namespace miroTor
 			{
 				// Disabled links are coloured and lose their underline here rather than through
 				// LinkLabel.Enabled, so their Click events still fire.
-				e.ActiveLinkColor = Launcher.Startup2.GetAppState().GetStyle().GetDisabledLinkColor();
-				e.LinkColor = Launcher.Startup2.GetAppState().GetStyle().GetDisabledLinkColor();
+				e.ActiveLinkColor = Launcher.Startup2.GetAppState().GetStyle().GetDisabledTextColor();
+				e.LinkColor = Launcher.Startup2.GetAppState().GetStyle().GetDisabledTextColor();
 				e.LinkBehavior = LinkBehavior.NeverUnderline;
 			}
 		}

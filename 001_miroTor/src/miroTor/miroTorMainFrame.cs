@@ -99,8 +99,8 @@ namespace miroTor
 
 				this.infoLink.LinkFont = Startup2.GetAppState().aK4uSU3MAS().d18NCKlQJh();
 				this.helpLink.LinkFont = Startup2.GetAppState().aK4uSU3MAS().d18NCKlQJh();
-				this.infoLink.SUtrc7j8gX();
-				this.helpLink.SUtrc7j8gX();
+				this.infoLink.ResetDefaults();
+				this.helpLink.ResetDefaults();
 			}
 			else
 			{
@@ -145,11 +145,11 @@ namespace miroTor
 
 			if (Startup2.GetAppState().FjKuGe9xbB().Mode == ActivationState.ActivationMode.Embedded)
 			{
-				Startup2.GetProductManager().enMdXESh2f().xOsZDq7pOx ();
+				Startup2.GetProductManager().GetNetworkService().RefreshAsync ();
 			}
 			else
 			{
-				Startup2.GetAppState().zC6uahL49K (DateTime.Now);
+				Startup2.GetAppState().SetLastUpdated (DateTime.Now);
 				for (int i = 0; i < this.views.Count && onlyView == null; i++)
 				{
 					if (this.currentView == this.views[i].GetCurrentView())
@@ -178,7 +178,7 @@ namespace miroTor
 
 			Startup2.LogEvent(2014, "");
 
-			Startup2.GetProductManager().ovCdfpF3xP().rhSd2lj7ri();
+			Startup2.GetProductManager().ovCdfpF3xP().LoadStateFromXml();
 
 			if (Startup2.GetProductManager().ovCdfpF3xP().State == 0)
 			{
@@ -238,7 +238,7 @@ namespace miroTor
 
 			if (Startup2.GetProductManager().ovCdfpF3xP().State != 0)
 			{
-				p_Errtext = Startup2.GetProductManager().ovCdfpF3xP().XLJds31u1p();
+				p_Errtext = Startup2.GetProductManager().ovCdfpF3xP().GetErrorMessage();
 				switch (Startup2.GetProductManager().ovCdfpF3xP().State)
 				{
 				case 1 :
@@ -261,7 +261,7 @@ namespace miroTor
 					if (p_Errtext.Length > 0) p_Errtext += Environment.NewLine;
 					p_Errtext += String.Format (miroTor.Properties.Resources.StateNwAccessControl_Server,
 												Startup2.GetAppState().UGSuqdV4yj().IP);
-					p_Errtext += Startup2.GetProductManager().Ygmdl5mii3().F8yTlZ0LJM();
+					p_Errtext += Startup2.GetProductManager().Ygmdl5mii3().GetAccessStateText();
 				}
 			} // if (...)
 
@@ -668,16 +668,16 @@ namespace miroTor
 		{
 			string p_Error = "";
 
-			p_Error = Startup2.GetProductManager().ovCdfpF3xP().VmAdinKlpm();
+			p_Error = Startup2.GetProductManager().ovCdfpF3xP().GetErrorMessage();
 			return p_Error;
 		} // GetActivationState Function
 
 
 		internal void LayoutPanels()
 		{
-			int nHeaderHeight = Startup2.GetAppState().aK4uSU3MAS().jmQhANKfx4();
-			int nFooterHeight = Startup2.GetAppState().aK4uSU3MAS().j0IhwDJ9x8();
-			int nMarginsAndSpace = Startup2.GetAppState().aK4uSU3MAS().g7xhFlL0V9();
+			int nHeaderHeight = Startup2.GetAppState().aK4uSU3MAS().GetTabHeight();
+			int nFooterHeight = Startup2.GetAppState().aK4uSU3MAS().GetItemHeight();
+			int nMarginsAndSpace = Startup2.GetAppState().aK4uSU3MAS().GetMargin();
 			int p_NrOfPartitions = this.GetStatusFlags();
 
 			if (Startup2.GetAppState().FjKuGe9xbB().Mode == ActivationState.ActivationMode.Embedded)
@@ -739,7 +739,7 @@ namespace miroTor
 				{
 					this.layoutRects[3].Height  = this.layoutRects[1].Height;
 					this.layoutRects[3].Y       = this.layoutRects[1].Y;
-					this.layoutRects[3].Width   = Startup2.GetAppState().aK4uSU3MAS().JWXhKsJsqy ();
+					this.layoutRects[3].Width   = Startup2.GetAppState().aK4uSU3MAS().GetPanelWidth ();
 
 					this.layoutRects[4].Height  = layoutRects[1].Height;
 					this.layoutRects[4].Y       = layoutRects[1].Y;
@@ -759,7 +759,7 @@ namespace miroTor
 
 					this.layoutRects[3].Height  = this.layoutRects[1].Height;
 					this.layoutRects[3].Y       = this.layoutRects[1].Y;
-					this.layoutRects[3].Width   = Startup2.GetAppState().aK4uSU3MAS().JWXhKsJsqy ();
+					this.layoutRects[3].Width   = Startup2.GetAppState().aK4uSU3MAS().GetPanelWidth ();
 
 					this.layoutRects[4].Height  = layoutRects[1].Height -
 												 nPartitionWidth;
@@ -862,14 +862,14 @@ namespace miroTor
 		{
 			if (State)
 			{
-				this.exitLink.LinkColor = Startup2.GetAppState().aK4uSU3MAS().IiuN8h6nJl();
-				this.exitLink.ActiveLinkColor = Startup2.GetAppState().aK4uSU3MAS().g7oNxNtpNk();
+				this.exitLink.LinkColor = Startup2.GetAppState().aK4uSU3MAS().GetLinkColor();
+				this.exitLink.ActiveLinkColor = Startup2.GetAppState().aK4uSU3MAS().GetHoverColor();
 				this.exitLink.LinkBehavior = LinkBehavior.HoverUnderline;
 			}
 			else
 			{
-				this.exitLink.LinkColor = Startup2.GetAppState().aK4uSU3MAS().F1UNh4YnSy();
-				this.exitLink.ActiveLinkColor = Startup2.GetAppState().aK4uSU3MAS().F1UNh4YnSy();
+				this.exitLink.LinkColor = Startup2.GetAppState().aK4uSU3MAS().GetLinkColor();
+				this.exitLink.ActiveLinkColor = Startup2.GetAppState().aK4uSU3MAS().GetLinkColor();
 				this.exitLink.LinkBehavior = LinkBehavior.NeverUnderline;
 			} // if (...)
 		} // IExitControls.SetStateExitControls Method
@@ -1005,8 +1005,8 @@ namespace miroTor
 			if (this.ClientSize.Width != 0 && this.ClientSize.Height != 0)
 			{
 				LinearGradientBrush brush = new LinearGradientBrush
-					(r, Startup2.GetAppState().aK4uSU3MAS().mlANglqnSx(),
-					 Startup2.GetAppState().aK4uSU3MAS().A5vNkVtZ23(),
+					(r, Startup2.GetAppState().aK4uSU3MAS().GetLightBlueColor(),
+					 Startup2.GetAppState().aK4uSU3MAS().GetDeepBlueColor(),
 					 LinearGradientMode.BackwardDiagonal);
 				e.Graphics.FillRectangle (brush, 0, 0, this.ClientSize.Width, this.ClientSize.Height);
 			}

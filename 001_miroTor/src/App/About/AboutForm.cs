@@ -95,7 +95,7 @@ namespace App.About
             if (ClientSize.Width != 0 && ClientSize.Height != 0)
             {
                 // The brush is created on every paint and is not disposed.
-                LinearGradientBrush brush = new LinearGradientBrush(rect, Startup2.GetAppState().aK4uSU3MAS().RbRQuCaMyD(), Startup2.GetAppState().aK4uSU3MAS().P7PQPT8wFA(), LinearGradientMode.BackwardDiagonal);
+                LinearGradientBrush brush = new LinearGradientBrush(rect, Startup2.GetAppState().aK4uSU3MAS().GetLightBlueColor(), Startup2.GetAppState().aK4uSU3MAS().GetDeepBlueColor(), LinearGradientMode.BackwardDiagonal);
                 e.Graphics.FillRectangle(brush, 0, 0, ClientSize.Width, ClientSize.Height);
             }
         }
