@@ -454,7 +454,7 @@ namespace App.Readers
             return x;
         }
 
-        internal XmlDocument BuildLicenceFromFile(string e, string l, List<Tuple<string, string>> o, XmlNode x, List<Tuple<string, string>> @as, List<List<Tuple<string, string>>> by, string @do, Accounts.AccountGroupCollector dp)
+        internal XmlDocument BuildLicenceFromFile(string e, string l, List<Tuple<string, string>> o, XmlNode x, List<Tuple<string, string>> @as, List<List<Tuple<string, string>>> by, string @do, SystemInventory.SystemInfoCollector dp)
         {
             XmlDocument dq = new XmlDocument();
             if (File.Exists(e))
@@ -471,7 +471,7 @@ namespace App.Readers
             return BuildLicence(dq, l, o, x, @as, by, @do, dp);
         }
 
-        internal XmlDocument BuildLicenceFromStream(Stream e, string l, List<Tuple<string, string>> o, XmlNode x, List<Tuple<string, string>> @as, List<List<Tuple<string, string>>> by, string @do, Accounts.AccountGroupCollector dp)
+        internal XmlDocument BuildLicenceFromStream(Stream e, string l, List<Tuple<string, string>> o, XmlNode x, List<Tuple<string, string>> @as, List<List<Tuple<string, string>>> by, string @do, SystemInventory.SystemInfoCollector dp)
         {
             XmlDocument dq = new XmlDocument();
             // An empty stream gets a fresh skeleton instead of a parse, since loading zero bytes
@@ -489,7 +489,7 @@ namespace App.Readers
             return BuildLicence(dq, l, o, x, @as, by, @do, dp);
         }
 
-        private XmlDocument BuildLicence(XmlDocument e, string l, List<Tuple<string, string>> o, XmlNode x, List<Tuple<string, string>> @as, List<List<Tuple<string, string>>> by, string @do, Accounts.AccountGroupCollector dp)
+        private XmlDocument BuildLicence(XmlDocument e, string l, List<Tuple<string, string>> o, XmlNode x, List<Tuple<string, string>> @as, List<List<Tuple<string, string>>> by, string @do, SystemInventory.SystemInfoCollector dp)
         {
             XmlDocument dq = new XmlDocument();
             App.XmlConfig.XmlHelper dr = new App.XmlConfig.XmlHelper(logger);
@@ -545,7 +545,7 @@ namespace App.Readers
                         // semicolons and any part may match. Without one, the whole field must
                         // equal the given fingerprint exactly.
                         DelimitedText.DelimitedTextParser.SplitOnSemicolons(eq, ref ev);
-                        et = dp.MatchesAny(ev, es);
+                        et = dp.MeetsThreshold(ev, es);
                     }
                     else
                     {

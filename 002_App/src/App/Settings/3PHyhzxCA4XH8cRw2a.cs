@@ -11,7 +11,7 @@ namespace App.Settings
 
         internal abstract void Log(string p0);
 
-        internal abstract Accounts.AccountGroupCollector CreateSink();
+        internal abstract SystemInventory.SystemInfoCollector CreateSink();
 
         protected LogWriterBase()
         {
@@ -38,7 +38,7 @@ namespace FileLogging
     /// Sends each message to up to two targets: an optional sink, and a log file whose path comes
     /// from a setting. Either target may be absent.
     /// </summary>
-    internal class FileLogWriter : Logging.ILogger
+    internal class FileLogWriter : Logging.ILogger, Notifications.INotificationSink
     {
         private object sink;
         internal int lastLevel;
@@ -69,18 +69,28 @@ namespace FileLogging
             WriteWithProcessInfo(level, message);
         }
 
+        void Notifications.INotificationSink.PostNotice(int level, string message)
+        {
+            FlushPending(level, message);
+        }
+
+        void Notifications.INotificationSink.PostAlert(int level, string message)
+        {
+            WriteWithProcessInfo(level, message);
+        }
+
         private void LoadSettings()
         {
-            htX0FfOoWeu09dlTW6J.AccessChecker checker = new htX0FfOoWeu09dlTW6J.AccessChecker(this);
+            RegistryProbes.RegistryChecker checker = new RegistryProbes.RegistryChecker(this);
             // The sink is created only when the checker reports that the key it supplies is
             // available. Otherwise sink stays null.
             bool available = TryOpen(checker, GetKey(checker));
             if (available)
             {
-                sink = new LyFGFhwjNfkAgs6Loo.ao3OBG3iasct6lokPU();
+                sink = new WindowMessaging.WindowMessenger();
             }
             // A null or empty result turns file output off.
-            pendingMessage = ResolveSetting(checker, checker.TAgEZZ2bnf());
+            pendingMessage = ResolveSetting(checker, checker.BaseKeyPath());
             // The writer counts as active if at least one target exists, even when the file path
             // is an empty string.
             isActive = sink != null || pendingMessage != null;
@@ -200,22 +210,22 @@ namespace FileLogging
 
         internal static object GetKey(object checker)
         {
-            return ((htX0FfOoWeu09dlTW6J.AccessChecker)checker).TAgEZZ2bnf();
+            return ((RegistryProbes.RegistryChecker)checker).BaseKeyPath();
         }
 
         internal static bool TryOpen(object checker, object key)
         {
-            return ((htX0FfOoWeu09dlTW6J.AccessChecker)checker).xvREVupYVB((string)key);
+            return ((RegistryProbes.RegistryChecker)checker).IsUserFlagSet((string)key);
         }
 
         internal static object ResolveSetting(object checker, object key)
         {
-            return ((htX0FfOoWeu09dlTW6J.AccessChecker)checker).l2XErusmOf((string)key);
+            return ((RegistryProbes.RegistryChecker)checker).ResolveDailyFilePath((string)key);
         }
 
         internal static void WriteEntry(object target, int level, object message)
         {
-            ((LyFGFhwjNfkAgs6Loo.ao3OBG3iasct6lokPU)target).mU4wmZZrXZ(level, (string)message);
+            ((WindowMessaging.WindowMessenger)target).SendTaggedMessage(level, (string)message);
         }
 
         internal static object LookupString(int id)

@@ -338,7 +338,7 @@ namespace SystemInventory
             bool match = false;
             QueryResult result = FindResult(kind);
             List<string> parts = new List<string>();
-            DelimitedParser.SplitBy(value, ref parts, ',');
+            DelimitedTextParser.Split(value, ref parts, ',');
             if (result != null)
             {
                 if (kind == QueryKind.ProductIdentity || kind == QueryKind.ProductSerial || kind == QueryKind.DiskSignature || kind == QueryKind.MachineSid)
@@ -401,7 +401,7 @@ namespace SystemInventory
             if (result != null)
             {
                 List<string> parts = new List<string>();
-                DelimitedParser.SplitBy(value, ref parts, ',');
+                DelimitedTextParser.Split(value, ref parts, ',');
                 for (int i = 0; i < parts.Count && !match; i++)
                 {
                     for (int row = 0; row < result.Rows.Count && !match; row++)
