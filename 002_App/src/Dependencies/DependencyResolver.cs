@@ -109,11 +109,11 @@ namespace Dependencies
 					{
 						continue;
 					}
-					if(first.GetExpiry() != DateTime.MinValue)
+					if(first.GetStartDate() != DateTime.MinValue)
 					{
 						first.Flags &= 0xFFFFEFFF;
 					}
-					if(second.GetExpiry() != DateTime.MinValue)
+					if(second.GetStartDate() != DateTime.MinValue)
 					{
 						second.Flags &= 0xFFFFEFFF;
 					}
@@ -333,20 +333,20 @@ namespace Dependencies
 					if(i == 0)
 					{
 						candidate.Flags |= 0x10000000;
-						candidate.Links.Add(chain[i]);
+						candidate.Dependents.Add(chain[i]);
 						previous = candidate;
 					}
 					else
 					{
 						chain[i - 1].Flags |= 0x10000000;
 						bool linked = false;
-						for(int k = 0; (k < chain[i - 1].Links.Count) && !linked; k++)
+						for(int k = 0; (k < chain[i - 1].Dependents.Count) && !linked; k++)
 						{
-							linked = chain[i - 1].Links[k] == chain[i];
+							linked = chain[i - 1].Dependents[k] == chain[i];
 						}
 						if(!linked)
 						{
-							chain[i - 1].Links.Add(chain[i]);
+							chain[i - 1].Dependents.Add(chain[i]);
 						}
 						previous = chain[i - 1];
 					}
@@ -438,15 +438,15 @@ namespace Dependencies
 		/// </summary>
 		private void ClearChildFlags(LicenseNode node)
 		{
-			bool hasLinks = (node.Links != null) &&
-				(node.Links.Count > 0);
+			bool hasLinks = (node.Dependents != null) &&
+				(node.Dependents.Count > 0);
 			if(!hasLinks)
 			{
 				return;
 			}
-			for(int i = 0; i < node.Links.Count; i++)
+			for(int i = 0; i < node.Dependents.Count; i++)
 			{
-				LicenseNode link = node.Links[i];
+				LicenseNode link = node.Dependents[i];
 				bool optional = keepOptional;
 				if(optional)
 				{
@@ -467,9 +467,9 @@ namespace Dependencies
 		private bool EndsWithoutSeats(LicenseNode node)
 		{
 			LicenseNode current = node;
-			while((current.Links != null) && (current.Links.Count > 0))
+			while((current.Dependents != null) && (current.Dependents.Count > 0))
 			{
-				current = current.Links[0];
+				current = current.Dependents[0];
 			}
 			bool result = current.seats == 0;
 			return result;
@@ -582,9 +582,9 @@ namespace Dependencies
 
 		internal void ClearFlagsRecursive(LicenseNode node, uint flag, uint mask, uint excluded)
 		{
-			for(int i = 0; i < node.Links.Count; i++)
+			for(int i = 0; i < node.Dependents.Count; i++)
 			{
-				LicenseNode link = node.Links[i];
+				LicenseNode link = node.Dependents[i];
 				bool matches = (link.Flags & mask) == mask;
 				if(matches)
 				{
@@ -613,7 +613,7 @@ namespace Dependencies
 				if(select)
 				{
 					node.Flags |= 0x00001000;
-					bool hasLinks = node.Links.Count > 0;
+					bool hasLinks = node.Dependents.Count > 0;
 					if(hasLinks)
 					{
 						changed = true;
@@ -674,7 +674,7 @@ namespace Dependencies
 			for(int i = 0; i < messages.Count; i++)
 			{
 				MessageNode message = messages[i];
-				if ((message.index == 0) && ((message.Mask & MessageNode.GetOneValue()) == 0))
+				if ((message.index == 0) && ((message.slot & MessageNode.GetOneValue()) == 0))
 				{
 					nodes.Add(new LicenseNode(message));
 				}
@@ -686,7 +686,7 @@ namespace Dependencies
 			for(int i = 0; i < messages.Count; i++)
 			{
 				MessageNode message = messages[i];
-				if ((message.index != 0) || (((message.Mask & MessageNode.GetOneValue()) != 0)))
+				if ((message.index != 0) || (((message.slot & MessageNode.GetOneValue()) != 0)))
 				{
 					nodes.Add(new LicenseNode(message));
 				}
@@ -1017,7 +1017,7 @@ namespace Dependencies
 									if(other.IsSameAs(node))
 									{
 										other.SubItems.Add(node);
-										node.Links.Add(other);
+										node.Dependents.Add(other);
 										int missing = node.licensedUsers - node.Position;
 										int moved = Math.Min(other.Position, missing);
 										if(moved > 0)
@@ -1060,9 +1060,9 @@ namespace Dependencies
 				if((node.Position < node.licensedUsers) &&
 					((node.Flags & 0x20000000) == 0))
 				{
-					for(int j = 0; j < node.Links.Count; j++)
+					for(int j = 0; j < node.Dependents.Count; j++)
 					{
-						LicenseNode link = node.Links[j];
+						LicenseNode link = node.Dependents[j];
 						for(int k = link.SubItems.Count - 1; k >= 0; k--)
 						{
 							if(link.SubItems[k] == node)

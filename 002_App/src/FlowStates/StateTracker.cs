@@ -8,12 +8,22 @@ namespace FlowStates
         internal int Width;
         internal int Height;
         internal int Depth;
+        internal object m_Name;
+        internal object Payload;
+        internal int Marker;
+        internal int Counter;
+        internal int Offset;
+        internal int Revision;
+        internal object Owner;
+        internal object Context;
+        internal System.DateTime CreatedAt;
 
         internal StateTracker(int width, int height, int depth)
         {
             Width = width;
             Height = height;
             Depth = depth;
+            m_Name = "";
         }
     }
 }

@@ -112,7 +112,7 @@ namespace LicenseFilters
             for (int index = candidates.Count - 1; index >= 0; index--)
             {
                 LicenseTracking.LicenseNode node = candidates[index];
-                if (node.GetDate() != DateTime.MinValue)
+                if (node.GetStartDate() != DateTime.MinValue)
                 {
                     records.Remove((App.Records.MessageNode)node.Context);
                     candidates.Remove(node);

@@ -247,6 +247,13 @@ namespace LicenseTracking
             public int Id;
             public int Version;
             public object m_Name;
+
+            public ProductEntry(int id, int version, string name)
+            {
+                Id = id;
+                Version = version;
+                m_Name = name;
+            }
         }
     }
 }

@@ -19,7 +19,6 @@ using App.XmlConfig;
 using LicenseReporting;
 using Dependencies;
 using App.Licensing;
-using Localization;
 using Constants;
 
 namespace Licensing3
@@ -123,7 +122,7 @@ namespace Licensing3
                         LicenseNode inUseLic = prodInfo.Exceptions[0];
                         XmlNode xmlNode2 = xmlNode.OwnerDocument.CreateElement(LicenseStatus.LicenseText);
                         xmlNode.AppendChild(xmlNode2);
-                        ((LicenseXmlWriter)licenseWriter).AppendAttribute(xmlNode2, LicenseStatus.Name, prodInfo.m_Name);
+                        ((LicenseXmlWriter)licenseWriter).AppendAttribute(xmlNode2, LicenseStatus.Name, (string)prodInfo.m_Name);
                         ((LicenseXmlWriter)licenseWriter).AppendAttribute(xmlNode2, LicenseStatus.MajorVersion, inUseLic.rank.ToString());
                         ((LicenseXmlWriter)licenseWriter).AppendAttribute(xmlNode2, LicenseStatus.SubVersion, inUseLic.tier.ToString());
                         ((LicenseXmlWriter)licenseWriter).AppendAttribute(xmlNode2, LicenseStatus.ProductId, inUseLic.level.ToString());
@@ -131,7 +130,7 @@ namespace Licensing3
                         ((LicenseXmlWriter)licenseWriter).AppendAttribute(xmlNode2, LicenseStatus.BuildId, ResourceLookup.GetString(1640));
                         ((LicenseXmlWriter)licenseWriter).AppendAttribute(xmlNode2, LicenseStatus.BuildMajorVersion, ResourceLookup.GetString(1640));
                         ((LicenseXmlWriter)licenseWriter).AppendAttribute(xmlNode2, LicenseStatus.BuildSubVersion, ResourceLookup.GetString(1640));
-                        ((LicenseXmlWriter)licenseWriter).AppendAttribute(xmlNode2, LicenseStatus.Date, inUseLic.dateText);
+                        ((LicenseXmlWriter)licenseWriter).AppendAttribute(xmlNode2, LicenseStatus.Date, (string)inUseLic.dateText);
                         ((LicenseXmlWriter)licenseWriter).AppendAttribute(xmlNode2, LicenseStatus.Days, inUseLic.dayCount.ToString());
                         // There is one child element per child of the licence in use. Every child
                         // repeats the parent licence's rank, tier and level instead of values of
@@ -218,7 +217,7 @@ namespace Licensing3
                 // EffUsers takes the product's Sequence, and User takes licensedUsers.
                 xmlHelper.AddAttribute(newChild, LicenseStatus.EffUsers, prodInfo.Sequence.ToString());
                 xmlHelper.AddAttribute(newChild, LicenseStatus.User, prodInfo.licensedUsers.ToString());
-                xmlHelper.AddAttribute(newChild, LicenseStatus.Name, prodInfo.m_Name);
+                xmlHelper.AddAttribute(newChild, LicenseStatus.Name, (string)prodInfo.m_Name);
                 xmlHelper.AddAttribute(newChild, LicenseStatus.ProductId, prodInfo.level.ToString());
                 xmlHelper.AddAttribute(newChild, LicenseStatus.MajorVersion, prodInfo.rank.ToString());
                 xmlHelper.AddAttribute(newChild, LicenseStatus.SubVersion, prodInfo.tier.ToString());
@@ -228,7 +227,7 @@ namespace Licensing3
                 xmlHelper.AddAttribute(newChild, LicenseStatus.FPS, prodInfo.FPS);
                 // Both dates go through the same DateParser, so the format of the licence date and
                 // the end date always matches.
-                xmlHelper.AddAttribute(newChild, LicenseStatus.ReadAuditLog(), ((DateParser)dateParser).FormatDate(prodInfo.GetLicenseDate()));
+                xmlHelper.AddAttribute(newChild, LicenseStatus.ReadAuditLog(), ((DateParser)dateParser).FormatDate(prodInfo.GetStartDate()));
                 xmlHelper.AddAttribute(newChild, LicenseStatus.ReadSignatureBlock(), ((DateParser)dateParser).FormatDate(prodInfo.GetEndDate()));
                 for (int j = 0; j < prodInfo.Exceptions.Count; j++)
                 {
@@ -248,14 +247,14 @@ namespace Licensing3
             XmlNode xmlNode = parent.OwnerDocument.CreateElement(LicenseStatus.PPRef);
             xmlHelper.AddAttribute(xmlNode, LicenseStatus.LicenseName, feature.GetComment());
             parent.AppendChild(xmlNode);
-            if (feature.Prerequisites.Count > 0)
+            if (feature.Dependents.Count > 0)
             {
                 XmlNode xmlNode2 = parent.OwnerDocument.CreateElement(LicenseStatus.PerProcessorBasic);
                 xmlNode.AppendChild(xmlNode2);
-                for (int k = 0; k < feature.Prerequisites.Count; k++)
+                for (int k = 0; k < feature.Dependents.Count; k++)
                 {
                     XmlNode xmlNode4 = xmlNode2.OwnerDocument.CreateElement(LicenseStatus.PPRef);
-                    xmlHelper.AddAttribute(xmlNode4, LicenseStatus.LicenseName, feature.Prerequisites[k].GetComment());
+                    xmlHelper.AddAttribute(xmlNode4, LicenseStatus.LicenseName, feature.Dependents[k].GetComment());
                     xmlNode2.AppendChild(xmlNode4);
                 }
             }
@@ -415,7 +414,7 @@ namespace Licensing3
             while (i < installedProducts.Count)
             {
                 XmlNode xmlNode2 = xmlHelper.AddChildElement(xmlNode, LicenceCatalog.InstProducts);
-                xmlHelper.AddAttribute(xmlNode2, LicenseStatus.Name, installedProducts[i].m_Name);
+                xmlHelper.AddAttribute(xmlNode2, LicenseStatus.Name, (string)installedProducts[i].m_Name);
                 // Numbers are formatted with invariant culture so the XML does not change with the
                 // machine locale.
                 xmlHelper.AddAttribute(xmlNode2, LicenseStatus.ProductId, installedProducts[i].level.ToString((IFormatProvider)NumberFormatInfo.InvariantInfo));
@@ -423,7 +422,7 @@ namespace Licensing3
                 xmlHelper.AddAttribute(xmlNode2, LicenseStatus.SubVersion, installedProducts[i].tier.ToString((IFormatProvider)NumberFormatInfo.InvariantInfo));
                 xmlHelper.AddAttribute(xmlNode2, LicenseStatus.ServicePack, installedProducts[i].slot.ToString((IFormatProvider)NumberFormatInfo.InvariantInfo));
                 xmlHelper.AddAttribute(xmlNode2, LicenseStatus.ReleaseVersion, installedProducts[i].bucket.ToString((IFormatProvider)NumberFormatInfo.InvariantInfo));
-                xmlHelper.AddAttribute(xmlNode2, LicenseStatus.Licensed, installedProducts[i].token);
+                xmlHelper.AddAttribute(xmlNode2, LicenseStatus.Licensed, (string)installedProducts[i].token);
                 i++;
             }
             return xmlDocument;
@@ -443,13 +442,13 @@ namespace Licensing3
             while (i < list.Count)
             {
                 XmlNode xmlNode2 = xmlHelper.AddChildElement(xmlNode, LicenceCatalog.InstProd);
-                xmlHelper.AddAttribute(xmlNode2, LicenseStatus.Name, list[i].m_Name);
+                xmlHelper.AddAttribute(xmlNode2, LicenseStatus.Name, (string)list[i].m_Name);
                 xmlHelper.AddAttribute(xmlNode2, LicenseStatus.ProductId, list[i].level.ToString((IFormatProvider)NumberFormatInfo.InvariantInfo));
                 xmlHelper.AddAttribute(xmlNode2, LicenseStatus.MajorVersion, list[i].rank.ToString((IFormatProvider)NumberFormatInfo.InvariantInfo));
                 xmlHelper.AddAttribute(xmlNode2, LicenseStatus.SubVersion, list[i].tier.ToString((IFormatProvider)NumberFormatInfo.InvariantInfo));
                 xmlHelper.AddAttribute(xmlNode2, LicenseStatus.ServicePack, list[i].slot.ToString((IFormatProvider)NumberFormatInfo.InvariantInfo));
                 xmlHelper.AddAttribute(xmlNode2, LicenseStatus.ReleaseVersion, list[i].bucket.ToString((IFormatProvider)NumberFormatInfo.InvariantInfo));
-                xmlHelper.AddAttribute(xmlNode2, LicenseStatus.Licensed, list[i].token);
+                xmlHelper.AddAttribute(xmlNode2, LicenseStatus.Licensed, (string)list[i].token);
                 i++;
             }
             return xmlDocument;
@@ -468,13 +467,13 @@ namespace Licensing3
             while (i < list.Count)
             {
                 XmlNode xmlNode2 = xmlHelper.AddChildElement(xmlNode, LicenceCatalog.InstProd);
-                xmlHelper.AddAttribute(xmlNode2, LicenseStatus.Name, list[i].m_Name);
+                xmlHelper.AddAttribute(xmlNode2, LicenseStatus.Name, (string)list[i].m_Name);
                 xmlHelper.AddAttribute(xmlNode2, LicenseStatus.ProductId, list[i].level.ToString((IFormatProvider)NumberFormatInfo.InvariantInfo));
                 xmlHelper.AddAttribute(xmlNode2, LicenseStatus.MajorVersion, list[i].rank.ToString((IFormatProvider)NumberFormatInfo.InvariantInfo));
                 xmlHelper.AddAttribute(xmlNode2, LicenseStatus.SubVersion, list[i].tier.ToString((IFormatProvider)NumberFormatInfo.InvariantInfo));
                 xmlHelper.AddAttribute(xmlNode2, LicenseStatus.ServicePack, list[i].slot.ToString((IFormatProvider)NumberFormatInfo.InvariantInfo));
                 xmlHelper.AddAttribute(xmlNode2, LicenseStatus.ReleaseVersion, list[i].bucket.ToString((IFormatProvider)NumberFormatInfo.InvariantInfo));
-                xmlHelper.AddAttribute(xmlNode2, LicenseStatus.Licensed, list[i].token);
+                xmlHelper.AddAttribute(xmlNode2, LicenseStatus.Licensed, (string)list[i].token);
                 i++;
             }
             return xmlDocument;
@@ -495,13 +494,13 @@ namespace Licensing3
             while (i < count)
             {
                 XmlNode xmlNode2 = xmlHelper.AddChildElement(xmlNode, LicenceCatalog.InstProd);
-                xmlHelper.AddAttribute(xmlNode2, LicenseStatus.Name, list[i].m_Name);
+                xmlHelper.AddAttribute(xmlNode2, LicenseStatus.Name, (string)list[i].m_Name);
                 xmlHelper.AddAttribute(xmlNode2, LicenseStatus.ProductId, list[i].level.ToString((IFormatProvider)NumberFormatInfo.InvariantInfo));
                 xmlHelper.AddAttribute(xmlNode2, LicenseStatus.MajorVersion, list[i].rank.ToString((IFormatProvider)NumberFormatInfo.InvariantInfo));
                 xmlHelper.AddAttribute(xmlNode2, LicenseStatus.SubVersion, list[i].tier.ToString((IFormatProvider)NumberFormatInfo.InvariantInfo));
                 xmlHelper.AddAttribute(xmlNode2, LicenseStatus.ServicePack, list[i].slot.ToString((IFormatProvider)NumberFormatInfo.InvariantInfo));
                 xmlHelper.AddAttribute(xmlNode2, LicenseStatus.ReleaseVersion, list[i].bucket.ToString((IFormatProvider)NumberFormatInfo.InvariantInfo));
-                xmlHelper.AddAttribute(xmlNode2, LicenseStatus.Licensed, list[i].token);
+                xmlHelper.AddAttribute(xmlNode2, LicenseStatus.Licensed, (string)list[i].token);
                 i++;
             }
             return xmlDocument;
@@ -512,10 +511,10 @@ namespace Licensing3
             XmlHelper xmlHelper = new XmlHelper((ILogger)logger);
             XmlDocument xmlDocument = xmlHelper.CreateDocument(LicenseStatus.FctWellKnownProducts);
             XmlNode xmlNode = xmlDocument.DocumentElement.SelectSingleNode(LicenseStatus.ReadSecondaryEntry());
-            StringTable stringTable = new StringTable();
+            Localization3.StringMap stringTable = new Localization3.StringMap();
             // Entry order follows Dictionary enumeration order, so the order of the output is not
             // guaranteed.
-            using (Dictionary<string, string>.Enumerator enumerator = stringTable.entries.GetEnumerator())
+            using (Dictionary<string, string>.Enumerator enumerator = stringTable.Mappings.GetEnumerator())
             {
                 while (enumerator.MoveNext())
                 {

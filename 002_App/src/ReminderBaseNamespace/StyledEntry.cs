@@ -22,7 +22,7 @@ namespace ReminderBaseNamespace
             Path = path;
         }
 
-        internal StyledEntry(string name, int level, int start, int length)
+        internal StyledEntry(string name, int level, int start, int length, int rank)
         {
             m_Name = "";
             Path = "";
@@ -37,6 +37,7 @@ namespace ReminderBaseNamespace
             Level = level;
             Start = start;
             Length = length;
+            Rank = rank;
         }
 
         internal StyledEntry(string name, string path, string hint, int foreColor, int backColor)

@@ -19,6 +19,32 @@ namespace ServiceMonitor
         private DataGridView _dgAlarm;
         private ServiceController _serviceController;
 
+        internal MainForm()
+        {
+            InitializeComponent();
+            // The table must exist before FitGridToClient and before any rows are filled.
+            InitializeTable();
+            this.TopLevel = true;
+            this.TopMost = true;
+            FitGridToClient();
+
+            try
+            {
+                System.Diagnostics.Process mainProcess = System.Diagnostics.Process.GetCurrentProcess();
+                // Reading MainModule can throw in some processes; the catch below then keeps the
+                // icon loaded from resources.
+                if (mainProcess != null && mainProcess.MainModule != null)
+                {
+                    Icon icon = Icon.ExtractAssociatedIcon(mainProcess.MainModule.FileName);
+                    if (icon != null)
+                    {
+                        this.Icon = icon;
+                    }
+                }
+            }
+            catch { }
+        }
+
         private static string GetResourceString(int id)
         {
             return (string)Localization2.ResourceLookup.RVJCSRliqt(id);
