@@ -86,7 +86,7 @@ namespace Scheduling
                                              !( 100 * min + minError > 100 * pc_2.GetRank ( ) + pc_2.GetTier ( ) ) )
                                         {
                                             mininmumlInArray = true;
-                                            pc_2.e4UalbIvRC ( false );
+                                            pc_2.SetDirty ( false );
                                             if ( pc_2.GetQuota ( ) > 0 )
                                             {
                                                 min = pc_2.GetQuota ( );
@@ -155,9 +155,9 @@ namespace Scheduling
                         {
                             // Sets the two value only on items not yet acknowledged by the one
                             // value.
-                            if ( ( dto.lChar7uwVe & App.Records.MessageNode.GetOneValue ( ) ) == 0 )
+                            if ( ( dto.slot & App.Records.MessageNode.GetOneValue ( ) ) == 0 )
                             {
-                                dto.lChar7uwVe |= App.Records.MessageNode.GetTwoValue ( );
+                                dto.slot |= App.Records.MessageNode.GetTwoValue ( );
                             }
                             TimeSpan span = dtoRctDueDate.Subtract ( checkTime );
                             // Days left is capped at Days, so a far-off due date never reports
@@ -188,9 +188,9 @@ namespace Scheduling
                             }
                             else
                             {
-                                if ( ( dto.lChar7uwVe & App.Records.MessageNode.GetOneValue ( ) ) == 0 )
+                                if ( ( dto.slot & App.Records.MessageNode.GetOneValue ( ) ) == 0 )
                                 {
-                                    dto.lChar7uwVe |= App.Records.MessageNode.GetTwoValue ( );
+                                    dto.slot |= App.Records.MessageNode.GetTwoValue ( );
                                 }
                                 TimeSpan span2 = dto.GetEndDate ( ).Subtract ( checkTime );
                                 // Whole days only; TimeSpan.Days truncates, so 1 day 23 hours
@@ -209,7 +209,7 @@ namespace Scheduling
                     App.Records.MessageNode childDto = dto.children[j];
                     childDto.Days = dto.Days;
                     childDto.SetLimit ( dto.GetLimit ( ) );
-                    childDto.lChar7uwVe = dto.lChar7uwVe;
+                    childDto.slot = dto.slot;
                     childDto.index = dto.index;
                 }
             }
@@ -229,7 +229,7 @@ namespace Scheduling
                 if ( dto.index == 0 )
                 {
                     foreach ( App.Records.MessageNode otherDTO in list )
-                        if ( otherDTO != dto && otherDTO.index == 0 && ( otherDTO.lChar7uwVe & App.Records.MessageNode.GetOneValue ( ) ) == 0 )
+                        if ( otherDTO != dto && otherDTO.index == 0 && ( otherDTO.slot & App.Records.MessageNode.GetOneValue ( ) ) == 0 )
                         {
                             if ( dto.month == Kinds.EntryKind.PXn1ImlpXq ( ) )
                             {
@@ -239,11 +239,11 @@ namespace Scheduling
                                 }
                                 // A job of this kind is superseded by another that never started
                                 // or ends no earlier.
-                                if ( otherDTO.tiJPrut3CU ( ) == DateTime.MinValue || otherDTO.GetEndDate ( ) >= dto.GetEndDate ( ) )
+                                if ( otherDTO.GetStartDate ( ) == DateTime.MinValue || otherDTO.GetEndDate ( ) >= dto.GetEndDate ( ) )
                                 {
                                     if ( otherDTO.HasEquivalentChildren ( dto ) )
                                     {
-                                        dto.lChar7uwVe |= App.Records.MessageNode.GetOneValue ( );
+                                        dto.slot |= App.Records.MessageNode.GetOneValue ( );
                                     }
                                 }
                             }
@@ -251,7 +251,7 @@ namespace Scheduling
                             {
                                 if ( otherDTO.month == Kinds.EntryKind.Single )
                                 {
-                                    if ( otherDTO.tiJPrut3CU ( ) != DateTime.MinValue && dto.tiJPrut3CU ( ) != DateTime.MinValue )
+                                    if ( otherDTO.GetStartDate ( ) != DateTime.MinValue && dto.GetStartDate ( ) != DateTime.MinValue )
                                     {
                                         // The older of two started single jobs is acknowledged
                                         // once the newer one has begun.
@@ -259,28 +259,28 @@ namespace Scheduling
                                         {
                                             if ( otherDTO.HasEquivalentChildren ( dto ) ) //Daha eski yedekleme ACK lenir
                                             {
-                                                dto.lChar7uwVe |= App.Records.MessageNode.GetOneValue ( );
+                                                dto.slot |= App.Records.MessageNode.GetOneValue ( );
                                                 // Stops at the first match so an item is
                                                 // acknowledged once per pass.
                                                 break;
                                             }
                                         }
                                     }
-                                    else if ( otherDTO.tiJPrut3CU ( ) != DateTime.MinValue && dto.tiJPrut3CU ( ) == DateTime.MinValue ) //Çalışmayan yedeklemeye, başlamış olanı dahil etmeyelim
+                                    else if ( otherDTO.GetStartDate ( ) != DateTime.MinValue && dto.GetStartDate ( ) == DateTime.MinValue ) //Çalışmayan yedeklemeye, başlamış olanı dahil etmeyelim
                                     {
                                         if ( otherDTO.HasEquivalentChildren ( dto ) )
                                         {
-                                            dto.lChar7uwVe |= App.Records.MessageNode.GetOneValue ( );
+                                            dto.slot |= App.Records.MessageNode.GetOneValue ( );
                                             break;
                                         }
                                     }
-                                    else if ( otherDTO.tiJPrut3CU ( ) == DateTime.MinValue && dto.tiJPrut3CU ( ) != DateTime.MinValue )
+                                    else if ( otherDTO.GetStartDate ( ) == DateTime.MinValue && dto.GetStartDate ( ) != DateTime.MinValue )
                                     {
                                         // Here the other, not-yet-started job is acknowledged in
                                         // favour of this started one.
                                         if ( dto.HasEquivalentChildren ( otherDTO ) )
                                         {
-                                            otherDTO.lChar7uwVe |= App.Records.MessageNode.GetOneValue ( );
+                                            otherDTO.slot |= App.Records.MessageNode.GetOneValue ( );
                                             break;
                                         }
                                     }
@@ -306,7 +306,7 @@ namespace Scheduling
                 if ( dto.index == 0 ) //dto si tamam olarak gözükürken
                 {
                     foreach ( App.Records.MessageNode otherDTO in list )
-                        if ( otherDTO != dto && otherDTO.index == 0 && ( otherDTO.lChar7uwVe & App.Records.MessageNode.GetOneValue ( ) ) == 0 )
+                        if ( otherDTO != dto && otherDTO.index == 0 && ( otherDTO.slot & App.Records.MessageNode.GetOneValue ( ) ) == 0 )
                         {
                             bool ack = false;
                             if ( dto.month == Kinds.EntryKind.PXn1ImlpXq ( ) )
@@ -315,7 +315,7 @@ namespace Scheduling
                                 {
                                     continue; //Network, Multiple in hardisk durumu olmadığı için gördürmüyoruz. 21.11.2014
                                 }
-                                if ( otherDTO.tiJPrut3CU ( ) == DateTime.MinValue || otherDTO.GetEndDate ( ) >= dto.GetEndDate ( ) )
+                                if ( otherDTO.GetStartDate ( ) == DateTime.MinValue || otherDTO.GetEndDate ( ) >= dto.GetEndDate ( ) )
                                 {
                                     ack = true;
                                 }
@@ -324,9 +324,9 @@ namespace Scheduling
                             {
                                 if ( otherDTO.month == Kinds.EntryKind.Single )
                                 {
-                                    if ( otherDTO.tiJPrut3CU ( ) != DateTime.MinValue )
+                                    if ( otherDTO.GetStartDate ( ) != DateTime.MinValue )
                                     {
-                                        if ( dto.tiJPrut3CU ( ) != DateTime.MinValue )
+                                        if ( dto.GetStartDate ( ) != DateTime.MinValue )
                                         {
                                             if ( dto.endDate < otherDTO.endDate && now >= otherDTO.startDate ) //Daha eski yedekleme ACK lenir
                                                 ack = true;
@@ -338,7 +338,7 @@ namespace Scheduling
                                     {
                                         // A started item beside a not-started other is
                                         // acknowledged.
-                                        if ( dto.tiJPrut3CU ( ) != DateTime.MinValue )
+                                        if ( dto.GetStartDate ( ) != DateTime.MinValue )
                                             ack = true;
                                         else
                                             continue;
@@ -351,7 +351,7 @@ namespace Scheduling
                             {
                                 if ( otherDTO.HasEquivalentChildren ( dto ) )
                                 {
-                                    dto.lChar7uwVe |= App.Records.MessageNode.GetOneValue ( );
+                                    dto.slot |= App.Records.MessageNode.GetOneValue ( );
                                     break;
                                 }
 
