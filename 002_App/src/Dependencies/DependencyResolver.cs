@@ -89,7 +89,7 @@ namespace Dependencies
 				}
 			}
 			// Pairwise pass over results on the same level where both carry 0x1000: each one whose
-			// expiry is not DateTime.MinValue loses 0x1000. Two undated selections on one level
+			// start date is not DateTime.MinValue loses 0x1000. Two undated selections on one level
 			// both keep it.
 			for(int i = 0; i < results.Count; i++)
 			{
