@@ -75,8 +75,8 @@ namespace SystemInfo
         internal bool IsWindowsXpOrLater()
         {
             bool result = false;
-            htX0FfOoWeu09dlTW6J.AccessChecker accessChecker = new htX0FfOoWeu09dlTW6J.AccessChecker(logger);
-            bool accessGranted = accessChecker.TyRE81Tbpt();
+            RegistryProbes.RegistryChecker accessChecker = new RegistryProbes.RegistryChecker(logger as Notifications.INotificationSink);
+            bool accessGranted = accessChecker.HasMachineOptOut();
             int major = Environment.OSVersion.Version.Major;
             int minor = Environment.OSVersion.Version.Minor;
             if (accessGranted || major > 5)
