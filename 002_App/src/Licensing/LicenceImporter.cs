@@ -109,7 +109,7 @@ namespace Licensing {
             }
         }
 
-        internal override List<string> s6V9jSIQL3() {
+        internal override List<string> EnumerateBioUnits() {
             return null;
         }
 
