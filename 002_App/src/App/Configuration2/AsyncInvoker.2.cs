@@ -10,11 +10,10 @@ using Counting;
 using Cryptography;
 using Dispatching;
 using DocumentLoading;
-using ErrorMessages;
+using Localization;
 using FileLogging;
-using htX0FfOoWeu09dlTW6J;
 using talveNia;
-using Jx9qaeOP7nU0h8CLGMb;
+using TimeOffsets;
 using Licensing3;
 using Localization2;
 using Logging;
@@ -87,10 +86,10 @@ namespace App.Configuration2
         if (this.Resolver2 == null)
           this.Resolver2 = (object) new XmlTransformer((ILogger) this.logger, (IDocumentLoader) this.ConfigSource);
         if (this.PathFilterRef == null)
-          this.PathFilterRef = (object) new AccessChecker((ILogger) this.logger);
+          this.PathFilterRef = (object) new RegistryProbes.RegistryChecker((Notifications.INotificationSink) this.logger);
         // The message table is rebuilt and logged on every cycle, unlike the helpers above.
-        ErrorMessageTable messageTable = new ErrorMessageTable((ICounter) this.PathFilterRef);
-        string str = messageTable.GetMessage();
+        LanguageResolver messageTable = new LanguageResolver((Counters2.ICounter) this.PathFilterRef);
+        string str = messageTable.GetLanguageName();
         this.SetEntryValue(this.logger, 1094, str);
         if (this.Signature == null)
           this.Signature = (object) new UpdateDownloader((ILogger) this.logger, this);

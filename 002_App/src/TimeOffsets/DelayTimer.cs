@@ -6,10 +6,10 @@ using TimeOffsets;
 namespace TimeOffsets
 {
     /// <summary>
-    /// Converts a Metrics2 timeout profile, given in seconds, into TimeSpans, and passes the rest
-    /// of the ITimeTracker queries through to an IMetricsSource.
+    /// Converts a CodecState timeout profile, given in seconds, into TimeSpans, and passes the rest
+    /// of the IClock queries through to an IMetrics source.
     /// </summary>
-    class ClockSource : TimeTracking.ITimeTracker
+    class DelayTimer : App.Config.IClock
     {
         private DateTime startTime;
         private DateTime startTimeUtc;
@@ -34,13 +34,13 @@ namespace TimeOffsets
         /// </summary>
         internal long ticksPerSecond;
 
-        private Metrics.IMetricsSource metricsSource;
-        private Counters.Metrics2 timeouts;
+        private Metrics.IMetrics metricsSource;
+        private Text.Base64.State.CodecState timeouts;
 
         /// <summary>
         /// With this constructor every TimeSpan timeout stays zero and both counters stay at -1.
         /// </summary>
-        internal ClockSource(Metrics.IMetricsSource source)
+        internal DelayTimer(Metrics.IMetrics source)
         {
             startTime = new DateTime(0);
             startTimeUtc = new DateTime(0);
@@ -59,7 +59,7 @@ namespace TimeOffsets
             startTimeUtc = startTime.ToUniversalTime();
         }
 
-        internal ClockSource(Counters.Metrics2 settings, Metrics.IMetricsSource source)
+        internal DelayTimer(Text.Base64.State.CodecState settings, Metrics.IMetrics source)
         {
             startTime = new DateTime(0);
             startTimeUtc = new DateTime(0);
@@ -81,21 +81,21 @@ namespace TimeOffsets
 
             // Multiplying as long avoids int overflow; 7200 s gives 72,000,000,000 ticks, which
             // would not fit in an int.
-            PrimaryTimeout = new TimeSpan(ticksPerSecond * settings.Left);
+            PrimaryTimeout = new TimeSpan(ticksPerSecond * settings.FirstField);
 
-            SetFallbackTimeout(settings.Top);
+            SetFallbackTimeout(settings.SecondField);
 
-            RenewalTimeout = new TimeSpan(ticksPerSecond * settings.Right);
-            RenewalWindow = new TimeSpan(ticksPerSecond * settings.Bottom);
-            RetryInterval = new TimeSpan(ticksPerSecond * settings.Width);
-            RetryTimeout = new TimeSpan(ticksPerSecond * settings.Height);
+            RenewalTimeout = new TimeSpan(ticksPerSecond * settings.ThirdField);
+            RenewalWindow = new TimeSpan(ticksPerSecond * settings.FourthField);
+            RetryInterval = new TimeSpan(ticksPerSecond * settings.FifthField);
+            RetryTimeout = new TimeSpan(ticksPerSecond * settings.SixthField);
             // MaxTimeout is always zero in both constructors.
             MaxTimeout = new TimeSpan(0);
 
-            // 1000 * Left, for example Left = 300 gives 300000; int overflow would start above
+            // 1000 * FirstField, for example FirstField = 300 gives 300000; int overflow would start above
             // about 2,147,483 seconds.
-            WarningSeconds = 1000 * settings.Left;
-            GraceSeconds = 1000 * settings.Spacing;
+            WarningSeconds = 1000 * settings.FirstField;
+            GraceSeconds = 1000 * settings.SeventhField;
         }
 
 
@@ -110,77 +110,77 @@ namespace TimeOffsets
         /// Ratio, tick count and sample count come from the metrics source, so it must not be null;
         /// with LicenceSettings these are BackoffFactor, WarningDays and GraceDays.
         /// </summary>
-        double TimeTracking.ITimeTracker.GetRatio()
+        double App.Config.IClock.GetRatio()
         {
-            return metricsSource.GetRatio();
+            return metricsSource.GetAverage();
         }
 
-        int TimeTracking.ITimeTracker.GetTickCount()
+        int App.Config.IClock.GetHour()
         {
-            return metricsSource.GetSeverity();
+            return metricsSource.GetMaximum();
         }
 
-        int TimeTracking.ITimeTracker.GetSampleCount()
+        int App.Config.IClock.GetMinute()
         {
-            return metricsSource.GetLevel();
+            return metricsSource.GetCounter();
         }
 
-        int TimeTracking.ITimeTracker.GetSlotIndex()
+        int App.Config.IClock.GetSecond()
         {
             return WarningSeconds;
         }
 
-        int TimeTracking.ITimeTracker.GetRetryCount()
+        int App.Config.IClock.GetMillisecond()
         {
             return GraceSeconds;
         }
 
-        void TimeTracking.ITimeTracker.AddOffset(TimeSpan offset)
+        void App.Config.IClock.Adjust(TimeSpan offset)
         {
             AccumulateOffset(offset);
         }
 
-        TimeSpan TimeTracking.ITimeTracker.GetStartOffset()
+        TimeSpan App.Config.IClock.GetOffset()
         {
             return GetAccumulatedOffset();
         }
 
-        bool TimeTracking.ITimeTracker.TryGetNextTime(DateTime time, out DateTime adjusted)
+        bool App.Config.IClock.TryAdvance(DateTime time, out DateTime adjusted)
         {
             return TryAdjustToOffset(time, out adjusted); ;
         }
 
-        TimeSpan TimeTracking.ITimeTracker.GetElapsed()
+        TimeSpan App.Config.IClock.GetElapsed()
         {
             return PrimaryTimeout;
         }
 
-        TimeSpan TimeTracking.ITimeTracker.GetIdleTime()
+        TimeSpan App.Config.IClock.GetRemaining()
         {
             return FallbackTimeout;
         }
 
-        TimeSpan TimeTracking.ITimeTracker.GetUptime()
+        TimeSpan App.Config.IClock.GetDelay()
         {
             return RenewalTimeout;
         }
 
-        TimeSpan TimeTracking.ITimeTracker.GetRenewalWindow()
+        TimeSpan App.Config.IClock.GetTimeout()
         {
             return RenewalWindow;
         }
 
-        TimeSpan TimeTracking.ITimeTracker.GetTotalTime()
+        TimeSpan App.Config.IClock.GetInterval()
         {
             return RetryInterval;
         }
 
-        TimeSpan TimeTracking.ITimeTracker.GetAverageTime()
+        TimeSpan App.Config.IClock.GetDuration()
         {
             return RetryTimeout;
         }
 
-        TimeSpan TimeTracking.ITimeTracker.GetMaxTime()
+        TimeSpan App.Config.IClock.GetPeriod()
         {
             return MaxTimeout;
         }

@@ -32,16 +32,16 @@ namespace Localization
                     LanguageResolver.LanguageName = "en";
                     break;
                 case 1041:
-                    LanguageResolver.LanguageName = ResourceStrings.StringTable.Cjvtf0fWIq(2588);
+                    LanguageResolver.LanguageName = Localization2.ResourceLookup.GetString(2588);
                     break;
                 case 1036:
                     LanguageResolver.LanguageName = "fr";
                     break;
                 case 2052:
-                    LanguageResolver.LanguageName = ResourceStrings.StringTable.Cjvtf0fWIq(2604);
+                    LanguageResolver.LanguageName = Localization2.ResourceLookup.GetString(2604);
                     break;
                 case 1028:
-                    LanguageResolver.LanguageName = ResourceStrings.StringTable.Cjvtf0fWIq(2618);
+                    LanguageResolver.LanguageName = Localization2.ResourceLookup.GetString(2618);
                     break;
                 case 1049:
                     LanguageResolver.LanguageName = "ru";

@@ -6,12 +6,11 @@ using System.IO;
 using System.Security.AccessControl;
 using System.Security.Principal;
 
-using ResourceStrings;
 
 
 namespace SecurityAccess
 {
-    class UsersAccessGranter : LicensingContracts.ILicenseInfo
+    class UsersAccessGranter : LicensingContracts.ILicenseInfo, App.Output.ILicenceInfo
     {
         private static string commonDataFolder = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
 
@@ -132,84 +131,109 @@ namespace SecurityAccess
         }
         string LicensingContracts.ILicenseInfo.RlMry714lXF()
         {
-            return (System.Reflection.Assembly.GetExecutingAssembly().GetName().Name);
+            // The program's name: this class now lives in the library, so the executing assembly
+            // would name the library instead.
+            return (System.Reflection.Assembly.GetEntryAssembly().GetName().Name);
         }
         string LicensingContracts.ILicenseInfo.XEcrywnGfBr()
         {
             return (BuildDataFolderPath());
         }
 
+        // talveNia's engine reads the same paths and names through App.Output.ILicenceInfo,
+        // member for member in the order of LicensingContracts.ILicenseInfo.
+        private LicensingContracts.ILicenseInfo Paths { get { return this; } }
+        string App.Output.ILicenceInfo.GetProductName() { return Paths.GetLicenceKey(); }
+        string App.Output.ILicenceInfo.GetEdition() { return Paths.GetProduct(); }
+        string App.Output.ILicenceInfo.GetVendor() { return Paths.GetVersion(); }
+        string App.Output.ILicenceInfo.GetSerialNumber() { return Paths.GetEdition(); }
+        string App.Output.ILicenceInfo.Licences { get { return Paths.Licences; } }
+        string App.Output.ILicenceInfo.GetIssueDate() { return Paths.GetOwner(); }
+        string App.Output.ILicenceInfo.GetExpiryDate() { return Paths.GetCompany(); }
+        string App.Output.ILicenceInfo.GetCustomer() { return Paths.GetExpiryDate(); }
+        string App.Output.ILicenceInfo.GetSeatCount() { return Paths.GetSerialNumber(); }
+        string App.Output.ILicenceInfo.GetFeatures() { return Paths.GetMachineId(); }
+        string App.Output.ILicenceInfo.GetChecksum() { return Paths.GetSupportEmail(); }
+        string App.Output.ILicenceInfo.GetMachineId() { return Paths.GetActivationCode(); }
+        string App.Output.ILicenceInfo.GetProductKey() { return Paths.GetRegion(); }
+        string App.Output.ILicenceInfo.GetSupportLevel() { return Paths.GetLicenceType(); }
+        string App.Output.ILicenceInfo.GetLicenceType() { return Paths.GetMaxUsers(); }
+        string App.Output.ILicenceInfo.GetUpgradeCode() { return Paths.GetFeatureFlags(); }
+        string App.Output.ILicenceInfo.GetPartnerId() { return Paths.GetNotes(); }
+        void App.Output.ILicenceInfo.SetActivationKey(string key) { Paths.SetLicenceKey(key); }
+        void App.Output.ILicenceInfo.SetLicenceKey(string key) { Paths.SetOwner(key); }
+
         internal string BuildPrimaryPath()
         {
-            return commonDataFolder + StringTable.GetString(64506);
+            return commonDataFolder + Localization2.ResourceLookup.GetString(64506);
         }
         internal string Licences
         {
             get
             {
-                return commonDataFolder + StringTable.GetString(64518);
+                return commonDataFolder + Localization2.ResourceLookup.GetString(64518);
             }
         }
         internal string BuildSecondaryPath()
         {
-            return commonDataFolder + StringTable.GetString(64536);
+            return commonDataFolder + Localization2.ResourceLookup.GetString(64536);
         }
         internal string BuildTertiaryPath()
         {
-            return commonDataFolder + StringTable.GetString(64582);
+            return commonDataFolder + Localization2.ResourceLookup.GetString(64582);
         }
         internal string GetFixedSupportName()
         {
-            return (StringTable.GetString(38078));
+            return (Localization2.ResourceLookup.GetString(38078));
         }
         internal string BuildBinFolderPath()
         {
-            return commonDataFolder + StringTable.GetString(64626);
+            return commonDataFolder + Localization2.ResourceLookup.GetString(64626);
         }
         internal string GetFixedCacheName()
         {
-            return (StringTable.GetString(64660));
+            return (Localization2.ResourceLookup.GetString(64660));
         }
         internal string GetFixedUpdateName()
         {
-            return (StringTable.GetString(64678));
+            return (Localization2.ResourceLookup.GetString(64678));
         }
         internal string BuildDataFolderPath()
         {
-            return commonDataFolder + StringTable.GetString(64692);
+            return commonDataFolder + Localization2.ResourceLookup.GetString(64692);
         }
         internal string BuildConfigFolderPath()
         {
-            return commonDataFolder + StringTable.GetString(64728);
+            return commonDataFolder + Localization2.ResourceLookup.GetString(64728);
         }
 
         internal string GetFixedLogName()
         {
-            return (StringTable.GetString(64784));
+            return (Localization2.ResourceLookup.GetString(64784));
         }
         internal string GetLegacyPathName()
         {
-            return (StringTable.GetString(64804));
+            return (Localization2.ResourceLookup.GetString(64804));
         }
 
         internal string GetLicenceName()
         {
-            return (StringTable.GetString(64826));
+            return (Localization2.ResourceLookup.GetString(64826));
         }
 
 
         internal string BuildTempFolderPath()
         {
-            return commonDataFolder + StringTable.GetString(64842);
+            return commonDataFolder + Localization2.ResourceLookup.GetString(64842);
         }
 
         internal string BuildSharedFolderPath()
         {
-            return (programFilesFolder + StringTable.GetString(64880));
+            return (programFilesFolder + Localization2.ResourceLookup.GetString(64880));
         }
         internal string GetFixedSharedName()
         {
-            return (StringTable.GetString(64906));
+            return (Localization2.ResourceLookup.GetString(64906));
         }
     }
 }

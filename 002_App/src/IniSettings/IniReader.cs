@@ -13,8 +13,8 @@ namespace IniSettings
             // Zero is also the default passed below, so a missing file, section or key all read as
             // 0.
             uint num = 0U;
-            string path = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData) + ResourceStrings.StringTable.Cjvtf0fWIq(2476);
-            num = IniSettings.IniReader.GetPrivateProfileInt(ResourceStrings.StringTable.Cjvtf0fWIq(2548), ResourceStrings.StringTable.Cjvtf0fWIq(2560), 0, path);
+            string path = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData) + Localization2.ResourceLookup.GetString(2476);
+            num = IniSettings.IniReader.GetPrivateProfileInt(Localization2.ResourceLookup.GetString(2548), Localization2.ResourceLookup.GetString(2560), 0, path);
             return num;
         }
     }
