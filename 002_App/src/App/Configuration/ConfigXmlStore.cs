@@ -18,6 +18,12 @@ namespace App.Configuration
 
 		private object pathSource;
 
+		internal ConfigXmlStore(ILicenceInfo pathSource)
+		{
+			this.pathSource = pathSource;
+			this.document = new XmlDocument();
+		}
+
 		private string RootElementName => (string)LookupString(31586);
 
 		private string SectionElementName => (string)LookupString(31602);
