@@ -140,9 +140,9 @@ namespace ExpiryNotices
             {
                 this.pendingRequest = new GU8JesOCrhnThQ4r3xP.PendingRequest(this, e, "", (App.Config.IClock)this.owner);
                 TimeSpan remaining = ((App.Config.IClock)this.owner).GetRemaining();
-                List<oxK3QnOBmjdnAQ0i3qF.ConfigField> fields = new List<oxK3QnOBmjdnAQ0i3qF.ConfigField>()
+                List<Fields.ConfigField> fields = new List<Fields.ConfigField>()
                 {
-                    new oxK3QnOBmjdnAQ0i3qF.ConfigField(Commands.CommandKind.RemainingTime, remaining)
+                    new Fields.ConfigField(Commands.CommandKind.RemainingTime, remaining)
                 };
                 ((GU8JesOCrhnThQ4r3xP.PendingRequest)pendingRequest).SetFields(fields);
             }

@@ -30,6 +30,20 @@ namespace Reporting
         object invoker;
         object licenceInfo;
 
+        /// <summary>
+        /// Recording starts on, so the first refresh after a newer start time scans for devices.
+        /// </summary>
+        internal ReportRunner(ILogger logger, AsyncInvoker invoker, ILicenceInfo licenceInfo)
+        {
+            this.logger = logger;
+            this.invoker = invoker;
+            this.licenceInfo = licenceInfo;
+            Entries = new List<ContentSource>();
+            syncRoot = new object();
+            lastStartDate = DateTime.MinValue;
+            IsRecording = true;
+        }
+
         List<IStorage> IRepository.GetAll()
         {
             List<IStorage> o = new List<IStorage>();

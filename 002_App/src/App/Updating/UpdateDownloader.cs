@@ -11,7 +11,7 @@ using App.Licensing;
 using App.Licensing2;
 using Configuration.Xml;
 using DateTimeParsing;
-using ErrorHandling;
+using Errors;
 using Localization2;
 using Logging;
 using ResourceNamespace;
@@ -25,7 +25,7 @@ namespace App.Updating
 {
     /// <summary>
     /// Turns an update request document into a signed, encrypted exchange with the server. Every
-    /// failure is surfaced as a DriverException, and its text is kept in lastError.
+    /// failure is surfaced as a DeviceException, and its text is kept in lastError.
     /// </summary>
     internal class UpdateDownloader : IXmlTransform
     {
@@ -291,7 +291,7 @@ namespace App.Updating
                             lastError = JoinParts(new string[] { Messages.swdOpIBOGx(), errorSuffix });
                         }
 
-                        throw new DriverException(lastError);
+                        throw new DeviceException(lastError);
                     }
                 }
                 else
@@ -332,7 +332,7 @@ namespace App.Updating
 
                     if (!valid)
                     {
-                        throw new DriverException(JoinParts(new string[] { Messages.xF1YpODeUL(), errorSuffix }));
+                        throw new DeviceException(JoinParts(new string[] { Messages.xF1YpODeUL(), errorSuffix }));
                     }
 
                     // Check that the client clock is within 25 hours of the server clock
@@ -360,7 +360,7 @@ namespace App.Updating
 
                     if (!valid)
                     {
-                        throw new DriverException(JoinParts(new string[] { Messages.Yo9Yn5R5qM(), errorSuffix }));
+                        throw new DeviceException(JoinParts(new string[] { Messages.Yo9Yn5R5qM(), errorSuffix }));
                     }
 
                     logger.LogMessage(1506, "");
@@ -370,7 +370,7 @@ namespace App.Updating
                     string serverErrors = BuildErrorText(response);
                     if (serverErrors.Length > 0)
                     {
-                        throw new DriverException(JoinParts(new string[] { serverErrors, errorSuffix }));
+                        throw new DeviceException(JoinParts(new string[] { serverErrors, errorSuffix }));
                     }
                 }
             }
@@ -390,7 +390,7 @@ namespace App.Updating
                     string notice = string.Format(Messages.gD5Ob9w3tC(), start.Hour.ToString(), end.Hour.ToString());
 
                     lastError = JoinParts(new string[] { notice, errorSuffix });
-                    throw new DriverException(lastError);
+                    throw new DeviceException(lastError);
                 }
 
                 WebExceptionStatus status = webEx.Status;
@@ -444,13 +444,13 @@ namespace App.Updating
                     lastError = JoinParts(new string[] { Messages.gxMog0H8wV(), errorSuffix });
                 }
 
-                throw new DriverException(lastError);
+                throw new DeviceException(lastError);
             }
             catch (SoapException ex)
             {
                 logger.LogMessage(-1, ResourceLookup.RVJCSRliqt(1072) + ex.Message);
                 lastError = JoinParts(new string[] { Messages.nNGomVW1QE(), errorSuffix });
-                throw new DriverException(ex.Message);
+                throw new DeviceException(ex.Message);
             }
             catch (DriverException ex)
             {
@@ -462,13 +462,13 @@ namespace App.Updating
             {
                 logger.LogMessage(-1, ResourceLookup.RVJCSRliqt(1072) + ex.Message);
                 lastError = JoinParts(new string[] { Messages.jPVYwttWKi(), errorSuffix });
-                throw new DriverException(lastError);
+                throw new DeviceException(lastError);
             }
             catch (Exception ex)
             {
                 logger.LogMessage(-1, ResourceLookup.RVJCSRliqt(1072) + ex.Message);
                 lastError = JoinParts(new string[] { Messages.gxMog0H8wV(), errorSuffix });
-                throw new DriverException(lastError);
+                throw new DeviceException(lastError);
             }
 
             return response;
