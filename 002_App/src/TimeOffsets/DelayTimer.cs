@@ -107,8 +107,8 @@ namespace TimeOffsets
 
 
         /// <summary>
-        /// Ratio, tick count and sample count come from the metrics source, so it must not be null;
-        /// with LicenceSettings these are BackoffFactor, WarningDays and GraceDays.
+        /// Ratio, hour and minute come from the metrics source, so it must not be null; with
+        /// ServiceSettings these are BackoffSeconds, WarningDays and PoolSize.
         /// </summary>
         double App.Config.IClock.GetRatio()
         {
