@@ -1,73 +1,92 @@
 using System;
-using System.Collections.Generic;
-using System.Net;
-using System.Reflection;
 using System.Xml;
+using System.Collections.Generic;
+using System.Text;
+using System.Reflection;
+using FileLogging;
+using System.Data;
+using System.Net;
+
 using App.Configuration;
 using App.Output;
 using App.Settings2;
+using ComponentState;
 using DFBb7h5tWVSdaaNEPmU;
-using FileLogging;
-using Localization2;
-using Metrics;
-using RegistryProbes;
 using Text.Base64.State;
+
+using Notifications;
+using RegistryProbes;
+
 using TlsProtocols;
 
 namespace SettingsSync
 {
+    using Metrics;
+
     /// <summary>
-    /// The library's settings: the licence server endpoint, the proxy, the web service and the
-    /// timeout profiles. The constructor sets defaults first and then calls Load, so stored values
-    /// replace them.
+    /// Holds the licence manager's settings. The constructor sets defaults first and then calls
+    /// Load, so stored values replace them.
     /// </summary>
-    internal class ServiceSettings : IMetrics
+    class ServiceSettings : IMetrics
     {
-        private FileLogWriter logger;
+        
+        private INotificationSink notificationSink;
         private ILicenceInfo licenceInfo;
+
+
+
         private ConfigXmlStore configStore;
         private RegistryChecker registryChecker;
 
         /// <summary>
-        /// Each pair holds the values read from the file and the limits they are kept within.
+        /// The snapshots are copies made when the profile was built, so they keep the original
+        /// values even after a profile is changed.
         /// </summary>
         internal CodecState ScheduledTimeouts;
-        internal CodecState RetryTimeouts;
         internal CodecState WMEA3BbVmn;
-        internal CodecState SX9ArmsuT2;
         internal CodecState ClientTimeouts;
+        internal CodecState RetryTimeouts;
+        internal CodecState SX9ArmsuT2;
         internal CodecState ExtendedTimeouts;
 
-        internal IpEndpointSettings ServiceConfig;
+
+        public IpEndpointSettings ServiceConfig;
+        public StateSnapshot NetworkInfo;
 
         internal double BackoffSeconds;
+
+        internal string DefaultHost;
+        internal string ContactEmail;
         internal string Password;
+
+        internal int PrimarySeconds;
+        internal int ArchiveSeconds;
+        internal int RetryLimit;
         internal int PoolSize;
         internal int WarningDays;
 
-        internal string DefaultValue;
+        internal string DefaultLicence;
         internal string CurrentValue;
         internal string PendingValue;
         internal string SelectedValue;
 
         internal string LabelText;
         internal string Prefix;
+
         internal string CompanyName;
         internal string Tag;
         internal string dlMAWoalGM;
 
-        /// <summary>
-        /// Proxy mode, address, port and authentication; the proxy user and password (FirstPart,
-        /// SecondPart) are kept in the protected registry store when authentication is on.
-        /// </summary>
         internal object Key;
         internal string Token;
         internal string Secret;
+
         internal object ExpectedTag;
         internal string FirstPart;
         internal string SecondPart;
 
-        internal bool IsEnabled;
+        public bool IsEnabled;
+
         private bool isLoaded;
         internal string AssemblyVersion;
 
@@ -78,79 +97,185 @@ namespace SettingsSync
         internal TlsVersion MaxProtocol;
         internal DateTime LastChecked;
 
-        internal ServiceSettings(FileLogWriter logger, ILicenceInfo info)
+        private string GetDefaultAddress()
         {
+            return Localization2.ResourceLookup.GetString(64976);
+        }
+
+        private string GetDefaultLabel()
+        {
+            return Localization2.ResourceLookup.GetString(1640);
+        }
+
+        private string GetDefaultHostName()
+        {
+            return Localization2.ResourceLookup.GetString(1158);
+        }
+
+
+        private AuthMode GetDefaultAccessMode()
+        {
+            return AuthMode.None;
+        }
+
+        private double GetDefaultBackoffFactor()
+        {
+            return 7;
+        }
+
+        internal bool GetIsLoaded()
+        {
+            return isLoaded;
+        }
+
+        internal void SetIsLoaded(bool loaded)
+        {
+            isLoaded = loaded;
+        }
+
+
+        public ServiceSettings(FileLogWriter logger, ILicenceInfo info)
+        {
+            notificationSink = null;
+            licenceInfo = null;
+
+
+            configStore = null;
+            registryChecker = null;
+
+            PrimarySeconds = 300;
+            ArchiveSeconds = 1800;
+
+            RetryLimit = 5;
             PoolSize = 11;
             WarningDays = 90;
+            
+            
             MinProtocol = TlsVersion.ALLTLS;
             MaxProtocol = TlsVersion.ALLTLS;
 
-            this.logger = logger;
+            notificationSink = logger;
             licenceInfo = info;
-            configStore = new ConfigXmlStore(licenceInfo);
-            registryChecker = new RegistryChecker(logger);
 
-            // Values in seconds: the third and fourth are 2 h (7200).
-            RetryTimeouts = Profile(300, 900, 2 * 60 * 60, 2 * 60 * 60);
+
+            configStore = new ConfigXmlStore(licenceInfo);
+            registryChecker = new RegistryChecker(notificationSink);
+
+
+            // Values in seconds: the third and fourth fields are 2 h (7200), the first follows
+            // PrimarySeconds (300).
+            RetryTimeouts = new CodecState
+            {
+                FirstField = PrimarySeconds,
+                SecondField = 900,
+                ThirdField = 2 * 60 * 60,
+                FourthField = 2 * 60 * 60,
+                FifthField = 20,
+                SixthField = 10,
+                SeventhField = 5
+            };
+
+
             ScheduledTimeouts = new CodecState(RetryTimeouts);
-            SX9ArmsuT2 = Profile(0, 0, 10 * 60, 2 * 60);
+
+
+            SX9ArmsuT2 = new CodecState
+            {
+                FirstField = 0,
+                SecondField = 0,
+                ThirdField = 10*60,
+                FourthField = 2 * 60,
+                FifthField = 20,
+                SixthField = 10,
+                SeventhField = 5
+            };
+
             WMEA3BbVmn = new CodecState(SX9ArmsuT2);
-            ExtendedTimeouts = Profile(1800, 0, 10 * 60, 2 * 60);
+
+
+            ExtendedTimeouts = new CodecState
+            {
+                FirstField = ArchiveSeconds,
+                SecondField = 0,
+                ThirdField = 10 * 60,
+                FourthField = 2 * 60,
+                FifthField = 20,
+                SixthField = 10,
+                SeventhField = 5
+            };
+
             ClientTimeouts = new CodecState(ExtendedTimeouts);
+
 
             ServiceConfig = new IpEndpointSettings(logger, licenceInfo);
 
-            // Runs before the endpoint defaults are set, so the licence folder and files exist
-            // when Load reads them.
+            NetworkInfo = new StateSnapshot(logger, licenceInfo);
+
+            // Runs before the default server options are set, so the licence folder and files
+            // exist when Load reads them.
             EnsureLicenceFiles();
 
-            ServiceConfig.IpAddressRaw = ResourceLookup.GetString(1158);
-            ServiceConfig.PortRaw = ResourceLookup.GetString(64976);
-            ServiceConfig.HostRaw = ResourceLookup.GetString(1640);
-            ServiceConfig.IpVersionRaw = AuthMode.None;
+            ServiceConfig.IpAddressRaw = GetDefaultHostName();
+            ServiceConfig.PortRaw = GetDefaultAddress();
+            ServiceConfig.HostRaw = GetDefaultLabel();
+            ServiceConfig.IpVersionRaw = GetDefaultAccessMode();
 
-            BackoffSeconds = 7;
-            DefaultValue = ResourceLookup.GetString(64990);
+            BackoffSeconds = GetDefaultBackoffFactor();
+
+            DefaultLicence = Localization2.ResourceLookup.GetString(64990);
+
             LabelText = "";
             Prefix = "";
-            CompanyName = ResourceLookup.GetString(1682);
+
+            CompanyName = Localization2.ResourceLookup.GetString(1682);
             Tag = "";
             dlMAWoalGM = "";
+
+            DefaultHost = GetDefaultAddress();
+            ContactEmail = "";
             Password = "";
             LastChecked = new DateTime();
+
             IsEnabled = false;
             // Set to true here, but Load replaces it with the registry check result.
             isLoaded = true;
-            Key = ResourceLookup.GetString(1640);
+
+            Key = Localization2.ResourceLookup.GetString(1640);
             Token = "";
             Secret = "";
-            ExpectedTag = ResourceLookup.GetString(1640);
+
+            ExpectedTag = Localization2.ResourceLookup.GetString(1640);
             FirstPart = "";
             SecondPart = "";
+
             HasInvalidAddress = false;
             ServerAddress = null;
 
-            Load();
 
+            Load();
+            
             object[] attributes = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(AssemblyFileVersionAttribute), false);
             if (attributes != null && attributes.Length > 0)
+
             {
-                AssemblyVersion = ((AssemblyFileVersionAttribute)attributes[0]).Version;
+                AssemblyFileVersionAttribute fileVersionAttribute = (AssemblyFileVersionAttribute)attributes[0];
+
+                AssemblyVersion = fileVersionAttribute.Version;
+
             }
 
             // A current value equal to the default is cleared and saved, so the default is never
             // stored as a choice.
-            if (CurrentValue != null && CurrentValue.Equals(DefaultValue))
+            if (CurrentValue != null && CurrentValue.Equals(DefaultLicence))
             {
                 CurrentValue = "";
-                Save();
+                SaveLicence();
             }
-            UpdateSelectedValue();
-        }
 
-        private static CodecState Profile(int first, int second, int third, int fourth)
-        {
-            return new CodecState { FirstField = first, SecondField = second, ThirdField = third, FourthField = fourth, FifthField = 20, SixthField = 10, SeventhField = 5 };
+            // Must run after Load and the clean-up above, because it uses the final licence
+            // values.
+            UpdateActiveLicence();
+
         }
 
         int IMetrics.GetCounter()
@@ -173,75 +298,94 @@ namespace SettingsSync
             return MaxProtocol;
         }
 
-        internal bool GetIsLoaded()
-        {
-            return isLoaded;
-        }
 
-        /// <summary>
-        /// Any error while creating the folder or files is ignored, so a later load may find
-        /// nothing.
-        /// </summary>
         internal void EnsureLicenceFiles()
         {
-            if (System.IO.Directory.Exists(licenceInfo.Licences))
+            // This loop runs at most once; the break statements only let the checks end early. Any
+            // error while creating the folder or files is ignored, so later loads may find
+            // nothing.
+            while (true)
             {
-                return;
-            }
-            try
-            {
+                if (System.IO.Directory.Exists(licenceInfo.Licences))
+                {
+
+                    break;
+                }
+
                 try
                 {
-                    System.IO.Directory.CreateDirectory(licenceInfo.Licences);
-                    licenceInfo.SetLicenceKey(licenceInfo.Licences);
+                    if (!System.IO.Directory.Exists(licenceInfo.Licences))
+                    {
+                        try
+                        {
+                            System.IO.Directory.CreateDirectory(licenceInfo.Licences);
+                            licenceInfo.SetLicenceKey(licenceInfo.Licences);
+                        }
+                        catch
+                        {
+
+                        }
+                    }
+
+                    if (!System.IO.File.Exists(licenceInfo.GetVendor()))
+                    {
+                        XmlDocument versionDocument = configStore.CreateDocument();
+                        versionDocument.Save(licenceInfo.GetVendor());
+
+                        // Each newly created empty file is passed to SetActivationKey right after it
+                        // is saved.
+                        licenceInfo.SetActivationKey(licenceInfo.GetVendor());
+                    }
+
+                    if (!System.IO.File.Exists(licenceInfo.GetSerialNumber()))
+                    {
+                        XmlDocument editionDocument = configStore.CreateDocument();
+                        editionDocument.Save(licenceInfo.GetSerialNumber());
+
+                        licenceInfo.SetActivationKey(licenceInfo.GetSerialNumber());
+                    }
                 }
                 catch
                 {
+
                 }
-                foreach (string path in new[] { licenceInfo.GetVendor(), licenceInfo.GetSerialNumber() })
-                {
-                    if (!System.IO.File.Exists(path))
-                    {
-                        configStore.CreateDocument().Save(path);
-                        licenceInfo.SetActivationKey(path);
-                    }
-                }
-            }
-            catch
-            {
+
+                break;
             }
         }
 
+
         /// <summary>
-        /// Priority order: pending, then current, then default; a null or empty value falls
-        /// through to the next one.
+        /// Priority order: pending, then current, then default; a null or empty value falls through
+        /// to the next one.
         /// </summary>
-        internal void UpdateSelectedValue()
+        internal void UpdateActiveLicence()
         {
-            if (PendingValue != null && PendingValue.Length > 0)
+            if (PendingValue is string && PendingValue.Length > 0)
             {
                 SelectedValue = PendingValue;
             }
-            else if (CurrentValue != null && CurrentValue.Length > 0)
+            else if (CurrentValue is string && CurrentValue.Length > 0)
             {
                 SelectedValue = CurrentValue;
             }
             else
             {
-                SelectedValue = DefaultValue;
+                SelectedValue = DefaultLicence;
             }
         }
 
-        internal void SetCurrentValue(string value)
+        internal void SetCurrentValue(string licence)
         {
             // Saves only when the value changes, but the selected value is always recomputed.
-            if (CurrentValue == null || !CurrentValue.Equals(value))
+            if(CurrentValue == null || !CurrentValue.Equals(licence))
             {
-                CurrentValue = value;
-                Save();
+                CurrentValue = licence;
+                SaveLicence();
             }
-            UpdateSelectedValue();
+            UpdateActiveLicence();
         }
+
 
         /// <summary>
         /// All errors are swallowed, so a failed load keeps the constructor's defaults.
@@ -251,62 +395,108 @@ namespace SettingsSync
             try
             {
                 configStore.Load(this);
-                if (ExpectedTag.Equals(ResourceLookup.GetString(1682)))
+
+                if (ExpectedTag.Equals(Localization2.ResourceLookup.GetString(1682)))
                 {
-                    List<string> pair = registryChecker.LoadProtectedPair();
-                    FirstPart = pair[0];
-                    SecondPart = pair[1];
+                    List<string> contacts = registryChecker.LoadProtectedPair();
+                    // Assumes the protected store returns at least two entries; fewer throws, and
+                    // that error is silently caught.
+                    FirstPart = contacts[0];
+                    SecondPart = contacts[1];
                 }
-                isLoaded = registryChecker.IsAbsentAcrossViews();
+
+                SetIsLoaded(registryChecker.IsAbsentAcrossViews());
             }
             catch
             {
+
             }
+
         }
 
-        internal void Save()
+        internal void SaveLicence()
         {
             try
             {
                 configStore.SaveSettings(this);
-                if (ExpectedTag.Equals(ResourceLookup.GetString(1682)))
+
+                if (ExpectedTag.Equals(Localization2.ResourceLookup.GetString(1682)))
                 {
-                    registryChecker.SaveProtectedPair(new List<string> { FirstPart, SecondPart });
+                    List<string> contacts = new List<string>();
+                    contacts.Add(FirstPart);
+                    contacts.Add(SecondPart);
+                    registryChecker.SaveProtectedPair(contacts);
                 }
+
+                // Runs only when saving succeeds, so HasInvalidAddress reflects the last settings
+                // that were saved.
                 ParseVersion();
             }
             catch
             {
+
             }
         }
 
-        /// <summary>
-        /// Checks the server address: four dot-separated numbers from 0 to 255, or the default
-        /// host name, which is not checked.
-        /// </summary>
         internal void ParseVersion()
         {
             HasInvalidAddress = false;
             ServerAddress = null;
-            string host = (string)ServiceConfig.IpAddressRaw;
-            if (host == null || host.Length == 0 || host.Equals(ResourceLookup.GetString(1158)))
+
+            while (true)
             {
-                return;
-            }
-            string[] parts = host.Split(new string[] { ResourceLookup.GetString(27012) }, StringSplitOptions.None);
-            if (parts.Length != 4)
-            {
-                HasInvalidAddress = true;
-                return;
-            }
-            for (int i = 0; i < parts.Length && !HasInvalidAddress; i++)
-            {
-                int octet;
-                HasInvalidAddress = !int.TryParse(parts[i], out octet) || octet < 0 || octet > 255;
-            }
-            if (!HasInvalidAddress)
-            {
-                ServerAddress = IPAddress.Parse(host);
+                if (ServiceConfig.IpAddress == null)
+                {
+                    break;
+                }
+
+                if (ServiceConfig.IpAddress.Length == 0)
+                {
+                    break;
+                }
+
+                if (ServiceConfig.IpAddress.Equals(GetDefaultHostName()))
+                {
+                    break;
+                }
+
+                string[] separators = new string[] { Localization2.ResourceLookup.GetString(27012) };
+
+                string[] parts = ServiceConfig.IpAddress.Split(separators, StringSplitOptions.None);
+
+                if (parts.Length != 4)
+                {
+                    HasInvalidAddress = true;
+                    break;
+                }
+
+
+                for (int index = 0; index < parts.Length && !HasInvalidAddress; index++)
+                {
+                    int octet = 0;
+                    // int.TryParse accepts a leading sign and surrounding white space, so parts
+                    // such as "+1" pass this check.
+                    if (int.TryParse(parts[index], out octet))
+                    {
+                        if (octet < 0 || octet > 255)
+                        {
+                            HasInvalidAddress = true;
+                        }
+                    }
+                    else
+                    {
+                        HasInvalidAddress = true;
+                    }
+                }
+
+                if (!HasInvalidAddress)
+                {
+                    // IPAddress.Parse can still reject text that passed the loop above (for
+                    // example a part with spaces); the exception is caught by SaveLicence.
+                    ServerAddress = IPAddress.Parse(ServiceConfig.IpAddress);
+                }
+
+                break;
             }
         }
     }
