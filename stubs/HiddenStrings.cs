@@ -20,6 +20,25 @@ namespace Localization2
     }
 }
 
+// The dispatcher's own lookups of hidden names, written as its helpers (the other helpers of
+// this kind return the constants they stand for in AsyncInvoker.4.cs and .5.cs).
+namespace App.Configuration2
+{
+    internal partial class AsyncInvoker
+    {
+        internal static object GetSessionStatus() => nameof(GetSessionStatus);
+        internal static object GetSessionExpiry() => nameof(GetSessionExpiry);
+        internal static object GetServiceInterface() => nameof(GetServiceInterface);
+        internal static object GetNetLicences() => nameof(GetNetLicences);
+        internal static object GetServerState() => nameof(GetServerState);
+        internal static object GetProductCount() => nameof(GetProductCount);
+        internal static object GetSessionToken() => nameof(GetSessionToken);
+        internal static object GetSessionKey() => nameof(GetSessionKey);
+        internal static object GetReportData() => nameof(GetReportData);
+        internal static object GetQueryStatus() => nameof(GetQueryStatus);
+    }
+}
+
 namespace uBmkBnHkmIGY0C86eGl
 {
     internal static class ResourceLookup

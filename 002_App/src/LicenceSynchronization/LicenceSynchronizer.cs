@@ -8,16 +8,20 @@ using App.Readers;
 using App.Records;
 using Licensing6;
 using Localization2;
-using PageCache;
 using Providers;
 using Scheduling;
 using Tokenizing;
 
 namespace LicenceSynchronization
 {
-    internal class LicenceSynchronizer : PageCacheLoader
+    internal class LicenceSynchronizer : App.Import.ImportTaskBase
     {
         private object _restContext;
+
+        internal LicenceSynchronizer(Logging.ILogger logger, App.Configuration2.AsyncInvoker invoker, ILicenceInfo info, ValueSourceRule rule, App.Config.IClock clock, int userLimit) : base(logger, info, userLimit)
+        {
+            _restContext = rule;
+        }
 
         internal override List<MessageNode> GetRecords()
         {

@@ -6,9 +6,18 @@ using System.Threading;
 using System.Xml;
 
 namespace Licensing {
-    class LicenceImporter : PageCache.PageCacheLoader {
+    class LicenceImporter : App.Import.ImportTaskBase {
         object tokenizer;
         List<string> processedFiles;
+
+        internal LicenceImporter(Logging.ILogger logger, App.Configuration2.AsyncInvoker invoker, App.Output.ILicenceInfo info, Providers.ValueSourceRule rule, App.Config.IClock clock, int userLimit) : base(logger, info, userLimit) {
+            tokenizer = rule;
+            processedFiles = new List<string>();
+        }
+
+        internal override List<App.Records.MessageNode> GetRecords() {
+            return Records;
+        }
 
         internal override List<App.Records.MessageNode> LoadRecords(DateTime referenceDate) {
             Records.Clear();

@@ -16,20 +16,32 @@ namespace talveNia
 	/// </summary>
 	public static class talveNiaAccess
 	{
-		static CallBackMethod callback;
+		private static readonly object creating = new object();
 
 		/// <summary>
-		/// Answers a request with its reply. The command dispatcher (App.Configuration2.AsyncInvoker)
-		/// is not built yet, so no handler answers and the reply is empty.
+		/// Answers a request with its reply, through the one dispatcher of the process, which the
+		/// first call creates.
 		/// </summary>
 		public static byte[] Call(byte[] request, int timeout)
 		{
-			return new byte[0];
+			return GetInvoker().Call(request);
 		}
 
 		public static void RegisterCallBackMethod(CallBackMethod method)
 		{
-			callback = method;
+			GetInvoker().RegisterCallback(method);
+		}
+
+		private static App.Configuration2.AsyncInvoker GetInvoker()
+		{
+			lock (creating)
+			{
+				if (App.Configuration2.AsyncInvoker.IsInstanceNull())
+				{
+					new App.Configuration2.AsyncInvoker(new SecurityAccess.UsersAccessGranter());
+				}
+				return App.Configuration2.AsyncInvoker.GetInstance6();
+			}
 		}
 	}
 }

@@ -44,7 +44,7 @@ namespace App.Configuration2
       do
       {
         comparand = callBackMethod;
-        sum = (CallBackMethod) this.RemoveHandler(comparand, e);
+        sum = (CallBackMethod) AsyncInvoker.CombineHandlers(comparand, e);
         // CompareExchange returns the value it found, so a mismatch means another thread won and
         // the loop rebuilds from that newer value.
         callBackMethod = Interlocked.CompareExchange<CallBackMethod>(ref this.callback, sum, comparand);
@@ -133,7 +133,7 @@ namespace App.Configuration2
       if (!((FileLogWriter) this.logger).isActive)
         return;
       this.SetEntryValue(this.logger, 1100, this.FormatString(ResourceLookup.GetString(1198), ((AppConfigurator) this.Mapper).IsSyncEnabled.ToString()));
-      ((FileLogWriter) this.logger).FlushPending(1101, string.Format((string) this.GetResourceString(1236), (object) ((AppConfigurator) this.Mapper).IsEnabled.ToString()));
+      ((FileLogWriter) this.logger).FlushPending(1101, string.Format((string) AsyncInvoker.GetResourceString(1236), (object) ((AppConfigurator) this.Mapper).IsEnabled.ToString()));
     }
 
     internal XmlDocument LoadManifestDocument() => (XmlDocument) this.GetCurrentValue(this.Mapper);

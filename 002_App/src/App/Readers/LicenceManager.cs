@@ -67,14 +67,14 @@ namespace App.Readers
             {
                 XmlDocument o = new XmlDocument();
                 o.Load(e);
-                l = ((LicenceCaching.ILicenceCache)cache).GetLastUpdated(o);
+                l = ((LicenceCaching.ILicenceCache)cache).ReadTimestamp(o);
             }
             return l;
         }
 
         internal DateTime GetDocumentTimestamp(XmlDocument e)
         {
-            DateTime o = ((LicenceCaching.ILicenceCache)cache).GetLastUpdated(e);
+            DateTime o = ((LicenceCaching.ILicenceCache)cache).ReadTimestamp(e);
             return o;
         }
 
@@ -103,9 +103,9 @@ namespace App.Readers
             // A mode of 1 passes an empty string to the cache calls. Any other mode passes
             // resource 8352.
             string @as = l == 1 ? "" : (string)GetLocalizedString(8352);
-            ((LicenceCaching.ILicenceCache)cache).Initialize(by);
-            ((LicenceCaching.ILicenceCache)cache).Update(by, o, @as);
-            ((LicenceCaching.ILicenceCache)cache).RecordEntry(by, o, @as);
+            ((LicenceCaching.ILicenceCache)cache).Prepare(by);
+            ((LicenceCaching.ILicenceCache)cache).Register(by, o, @as);
+            ((LicenceCaching.ILicenceCache)cache).GetTimestamp(by, o, @as);
             XmlDocument @do = MergeLicences(by, e);
             ((Licensing4.LicenceSigner)signer).WriteLicence(@do, dp, dq);
             SaveWithFileTimes(@do, o);
@@ -126,9 +126,9 @@ namespace App.Readers
                     dp.Load(ds);
                 }
                 string @do = l == 1 ? "" : Localization2.ResourceLookup.GetString(8352);
-                ((LicenceCaching.ILicenceCache)cache).Initialize(dp);
-                ((LicenceCaching.ILicenceCache)cache).Update(dp, o, @do);
-                ((LicenceCaching.ILicenceCache)cache).RecordEntry(dp, o, @do);
+                ((LicenceCaching.ILicenceCache)cache).Prepare(dp);
+                ((LicenceCaching.ILicenceCache)cache).Register(dp, o, @do);
+                ((LicenceCaching.ILicenceCache)cache).GetTimestamp(dp, o, @do);
                 XmlDocument dv = KeepMatchingLicences(dp, e);
                 ((Licensing4.LicenceSigner)signer).WriteLicence(dv, dt, du);
                 SaveWithFileTimes(dv, o);
@@ -161,9 +161,9 @@ namespace App.Readers
             // The cache is initialised, updated and recorded against the source document before
             // entries are removed from it. The entries to drop are matched by the name attribute.
             string dr = o == 1 ? "" : Localization2.ResourceLookup.GetString(8352);
-            ((LicenceCaching.ILicenceCache)cache).Initialize(l);
-            ((LicenceCaching.ILicenceCache)cache).Update(l, x, dr);
-            ((LicenceCaching.ILicenceCache)cache).RecordEntry(l, x, dr);
+            ((LicenceCaching.ILicenceCache)cache).Prepare(l);
+            ((LicenceCaching.ILicenceCache)cache).Register(l, x, dr);
+            ((LicenceCaching.ILicenceCache)cache).GetTimestamp(l, x, dr);
             dq = RemoveLicences(l, e);
             ((Licensing4.LicenceSigner)signer).WriteLicence(dq, by, @do);
             return dq;
@@ -633,13 +633,13 @@ namespace App.Readers
         internal static object AppendChildNode(object e, object l) { return ((XmlNode)e).AppendChild((XmlNode)l); }
         internal static bool MoveNextNode(object e) { return ((System.Collections.IEnumerator)e).MoveNext(); }
         internal static void RecordUsage(object e, object l, DateTime o, DateTime x) { ((Licensing4.LicenceSigner)e).WriteLicence((XmlDocument)l, o, x); }
-        internal static DateTime GetLastUpdated(object e, object l) { return ((LicenceCaching.ILicenceCache)e).GetLastUpdated((XmlDocument)l); }
+        internal static DateTime GetLastUpdated(object e, object l) { return ((LicenceCaching.ILicenceCache)e).ReadTimestamp((XmlDocument)l); }
         internal static DateTime GetNow() { return DateTime.Now; }
         internal static void Pause(int e) { System.Threading.Thread.Sleep(e); }
         internal static object GetLocalizedString(int e) { return Localization2.ResourceLookup.GetString(e); }
-        internal static void InitializeCache(object e, object l) { ((LicenceCaching.ILicenceCache)e).Initialize((XmlDocument)l); }
-        internal static void UpdateCache(object e, object l, object o, object x) { ((LicenceCaching.ILicenceCache)e).Update((XmlDocument)l, (string)o, (string)x); }
-        internal static DateTime RecordCacheEntry(object e, object l, object o, object x) { return ((LicenceCaching.ILicenceCache)e).RecordEntry((XmlDocument)l, (string)o, (string)x); }
+        internal static void InitializeCache(object e, object l) { ((LicenceCaching.ILicenceCache)e).Prepare((XmlDocument)l); }
+        internal static void UpdateCache(object e, object l, object o, object x) { ((LicenceCaching.ILicenceCache)e).Register((XmlDocument)l, (string)o, (string)x); }
+        internal static DateTime RecordCacheEntry(object e, object l, object o, object x) { return ((LicenceCaching.ILicenceCache)e).GetTimestamp((XmlDocument)l, (string)o, (string)x); }
         internal static bool FileExists(object e) { return File.Exists((string)e); }
         internal static void SaveXml(object e, object l) { ((XmlDocument)e).Save((string)l); }
         internal static object GetFileTimeAttribute() { return App.Licensing.LicenceCatalog.FileTimes; }

@@ -126,6 +126,11 @@ internal class MessageNode : LicenseInfo
         return (string)rawValue;
     }
 
+    internal void SetFingerprintValue(string value)
+    {
+        rawValue = value;
+    }
+
     internal string GetErrorSource()
     {
         return (string)errorSource;

@@ -452,7 +452,7 @@ namespace App.Updating
                 lastError = JoinParts(new string[] { Messages.nNGomVW1QE(), errorSuffix });
                 throw new DeviceException(ex.Message);
             }
-            catch (DriverException ex)
+            catch (DeviceException ex)
             {
                 logger.LogMessage(-1, ResourceLookup.RVJCSRliqt(1072) + ex.Message);
                 lastError = ex.Message;

@@ -7,7 +7,7 @@ using Commands;
 using ExpiryReminders;
 using Fields;
 using Logging;
-using Requests;
+using GU8JesOCrhnThQ4r3xP;
 using ResourceNamespace;
 
 namespace App.Watching
@@ -28,7 +28,7 @@ namespace App.Watching
                 Monitor.Enter(pendingItems, ref lockTaken);
                 if (context != null)
                 {
-                    context.LogMessage(1527, "");
+                    ((ILogger)context).LogMessage(1527, "");
                 }
                 isReady2 = pendingItems.Count <= 0;
             }
@@ -43,7 +43,7 @@ namespace App.Watching
             // by the request.
             if (!isReady2)
             {
-                source.FlushPending();
+                ((AsyncInvoker)source).FlushPending();
                 Reconnect();
             }
             bool secondLockTaken = false;
@@ -55,7 +55,7 @@ namespace App.Watching
                 Monitor.Enter(pendingItems, ref secondLockTaken);
                 if (context != null)
                 {
-                    context.LogMessage(1527, "");
+                    ((ILogger)context).LogMessage(1527, "");
                 }
                 isReady2 = pendingItems.Count <= 0;
             }
@@ -89,11 +89,11 @@ namespace App.Watching
             // creation. Later calls only restart it.
             if (pendingRequest == null)
             {
-                pendingRequest = new PendingRequest(this, Messages.GetEndpoint(), "", owner);
+                pendingRequest = new PendingRequest(this, Messages.GetEndpoint(), "", (IClock)owner);
                 ((PendingRequest)pendingRequest).SetFields(new List<ConfigField>
                 {
-                    new ConfigField(CommandKind.Remaining, owner.GetRemaining()),
-                    new ConfigField(CommandKind.Delay, owner.GetDelay())
+                    new ConfigField(CommandKind.Remaining, ((IClock)owner).GetRemaining()),
+                    new ConfigField(CommandKind.Delay, ((IClock)owner).GetDelay())
                 });
             }
             ((PendingRequest)pendingRequest).Start();

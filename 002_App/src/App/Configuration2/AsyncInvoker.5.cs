@@ -1,0 +1,314 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using System.Xml;
+using App.Config;
+using App.Output;
+using App.Records;
+using App.Sessions;
+using App.Watching;
+using Constants;
+using ExpiryNotices;
+using ExpiryReminders;
+using FileLogging;
+using LicenseReporting;
+using Licensing3;
+using Logging;
+using m2WsomOsv85rtIYNnbG;
+using Queue;
+using SettingsSync;
+using TaskScheduling;
+using XmlProcessing;
+using XmlTransforms;
+
+namespace App.Configuration2
+{
+    /// <summary>
+    /// The dispatcher's core: construction, the step from a request document to the handler of
+    /// its command, the poll timer behind the Refresh cycle and the session workers.
+    /// </summary>
+    internal partial class AsyncInvoker : App.Settings.LogWriterBase
+    {
+        /// <summary>The time the next Refresh loads the licences for.</summary>
+        internal DateTime fpsHq9mn7T;
+        /// <summary>The user-count limit the licence readers check entries against; no file sets it.</summary>
+        internal int w4GHm0UGIL;
+        private Timer pollTimer;
+        private bool pollingPaused;
+
+        internal AsyncInvoker(ILicenceInfo info)
+        {
+            Owner = new object();
+            Entries = new List<MessageNode>();
+            CurrentTime = DateTime.MinValue;
+            EndDate = DateTime.MinValue;
+            fpsHq9mn7T = DateTime.MinValue;
+            logger = new FileLogWriter();
+            Context = info;
+            ConfigSource = new LicenseXmlWriter((ILogger)logger);
+            IsLicensed = true;
+            instance = this;
+            SharedState = this;
+            Instance = this;
+        }
+
+        /// <summary>
+        /// Answers one request: the command named on the request's function node goes to its
+        /// handler, and the handler's document is the reply. A request that fails or names no known
+        /// command gets an empty reply.
+        /// </summary>
+        internal byte[] Call(byte[] request)
+        {
+            XmlDocument reply = null;
+            try
+            {
+                RunSyncCycle();
+                XmlDocument document = new XmlDocument();
+                document.XmlResolver = null;
+                document.Load(new MemoryStream(request));
+                XmlNode fct = (XmlNode)SelectFirstNode(GetDocumentRoot(document), GetDefaultKey());
+                SetStartTime(GetNow());
+                reply = HandleCommand(fct.Attributes[LicenseStatus.Name].Value, fct);
+            }
+            catch (Exception ex)
+            {
+                ((FileLogWriter)logger).FlushPending(-1, (string)JoinStrings(Localization2.ResourceLookup.RVJCSRliqt(1072), GetExceptionMessage(ex)));
+            }
+            if (reply == null)
+            {
+                return new byte[0];
+            }
+            MemoryStream output = new MemoryStream();
+            reply.Save(output);
+            return output.ToArray();
+        }
+
+        private XmlDocument HandleCommand(string name, XmlNode fct)
+        {
+            if (name == LicenseStatus.FctGetNetCfg) return BuildAttributedDocument();
+            if (name == LicenseStatus.FctSetNetCfg) { LoadProxySettings(fct); return BuildAttributedDocument(); }
+            if (name == LicenseStatus.UpdateLicense) { ProcessLicenses(fct); return ((LicenseXmlWriter)ConfigSource).ParseXml(name); }
+            if (name == LicenseStatus.FctGetLic) return (XmlDocument)GetLockedValue(Catalog);
+            if (name == LicenseStatus.FctGetProdLic) return (XmlDocument)GetSyncValue(Catalog);
+            if (name == LicenseStatus.FctGetLicKeys) return BuildTaskDocument(fct);
+            if (name == LicenseStatus.FctGetLicForActCheck) return ParseLicenseDocument(fct);
+            if (name == LicenseStatus.FctGetProdForActCheck) return LoadProducts(fct);
+            if (name == LicenseStatus.FetchFingerprint) return LoadRootDocument();
+            if (name == LicenseStatus.CompareFingerprint) return ConvertNodeToDocument(fct);
+            if (name == LicenseStatus.FctInstProd) return ((LicenseDocumentBuilder)Catalog).CreateProductLicenseXml();
+            if (name == LicenseStatus.FctInstProdAndSP) return ((LicenseDocumentBuilder)Catalog).CreateLicenseStateXml();
+            if (name == LicenseStatus.FctInstProdAndSP32) return ((LicenseDocumentBuilder)Catalog).CreateProductPartsXml();
+            if (name == LicenseStatus.FctInstProdAndSP64) return ((LicenseDocumentBuilder)Catalog).CreateSubscriptionXml();
+            if (name == LicenseStatus.FctWellKnownProducts) return ((LicenseDocumentBuilder)Catalog).CreateWellKnownProductsXml();
+            if (name == LicenseStatus.FctGetNetSvcLic) return BuildConfigDocument();
+            if (name == LicenseStatus.FctGetNetLicState) return LoadXmlDocument(2);
+            if (name == LicenseStatus.FctGetDongles) return FctGetDongles();
+            string requestType = GetWebRequestType(name);
+            if (requestType != null)
+            {
+                // The function node, with its attributes and children, is the document the web
+                // exchange signs and sends.
+                XmlDocument webRequest = new XmlDocument();
+                webRequest.AppendChild(webRequest.ImportNode(fct, true));
+                XmlDocument webReply = ((IXmlTransform)Signature).Transform(webRequest, requestType);
+                return webReply != null ? webReply : ((LicenseXmlWriter)ConfigSource).ParseXml(name);
+            }
+            return null;
+        }
+
+        private static string GetWebRequestType(string name)
+        {
+            if (name == LicenseStatus.FctReqWebLic) return App.Licensing2.LicenseProvider.GetLic;
+            if (name == LicenseStatus.FctReqWebProd) return App.Licensing2.LicenseProvider.GetProd;
+            if (name == LicenseStatus.FctReqWebDeacLic) return App.Licensing2.LicenseProvider.DeacLic;
+            if (name == LicenseStatus.FctReqWebTS) return App.Licensing2.LicenseProvider.GetDemoInfo;
+            if (name == LicenseStatus.FctReqWebUpdates) return App.Licensing2.LicenseProvider.GetUpdates;
+            if (name == LicenseStatus.FctReqWebDLUpdate) return App.Licensing2.LicenseProvider.DLUpdate;
+            if (name == LicenseStatus.FctReqWebCustLicInfo) return App.Licensing2.LicenseProvider.CustLicInfo;
+            if (name == LicenseStatus.FctReqWebCustReports) return App.Licensing2.LicenseProvider.CustLicReports;
+            return null;
+        }
+
+        /// <summary>
+        /// Starts the session workers and the first Refresh; the last step of RunSyncCycle.
+        /// </summary>
+        internal void Initialize()
+        {
+            if (Gate == null)
+                Gate = new ExpiryMonitor((ILogger)logger, this, (ILicenceInfo)Context, (IClock)Context2, (IQueue)BufferPoolRef);
+            if (PendingQueue == null)
+                PendingQueue = new ChangeWatcher((ILogger)logger, this, (IClock)Context2);
+            if (SecondaryRefresh == null)
+                SecondaryRefresh = new PeerSyncWorker((ILogger)logger, this, (IClock)Context2);
+            if (pollTimer == null)
+                pollTimer = new Timer(OnPollTimer, null, Timeout.Infinite, Timeout.Infinite);
+            Target = pollTimer;
+            AppDomain.CurrentDomain.ProcessExit += HandleShutdown;
+            Reconfigure(TimeSpan.Zero, false);
+        }
+
+        private void OnPollTimer(object state)
+        {
+            if (!pollingPaused)
+                SetStartTime(GetNow());
+        }
+
+        /// <summary>Sets the poll timer to run a Refresh after the delay, or runs it now.</summary>
+        internal void Reconfigure(TimeSpan delay, bool now)
+        {
+            if (now)
+                OnPollTimer(null);
+            else
+                pollTimer?.Change(delay, Timeout.InfiniteTimeSpan);
+        }
+
+        internal void PausePolling() => pollingPaused = true;
+
+        internal void StopPollTimer()
+        {
+            pollingPaused = false;
+            pollTimer?.Change(Timeout.Infinite, Timeout.Infinite);
+        }
+
+        /// <summary>Tells the host that the licences changed: 200 is the code its callback refreshes on.</summary>
+        internal void RaiseHeartbeat() => StartAsync(200);
+
+        /// <summary>
+        /// Hands the expiry date of every loaded licence to the reminder and change workers.
+        /// </summary>
+        internal void FlushPending()
+        {
+            List<ExpiryNotice> notices = new List<ExpiryNotice>();
+            lock (Owner)
+            {
+                foreach (MessageNode entry in Entries)
+                {
+                    if (entry.GetEndDate() != DateTime.MinValue)
+                        notices.Add(new ExpiryNotice(entry.ProdName, entry.GetLevel(), entry.GetRank(), entry.GetTier(), -1, entry.GetEndDate()));
+                }
+            }
+            ((WorkerSessionBase)Gate)?.ApplyItems(notices);
+            ((WorkerSessionBase)PendingQueue)?.ApplyItems(new List<ExpiryNotice>());
+        }
+
+        internal override bool TryLog(string p0)
+        {
+            instanceMutex = new Mutex(false, p0);
+            return ((Mutex)instanceMutex).WaitOne();
+        }
+
+        internal override void Log(string p0) => ((Mutex)instanceMutex).ReleaseMutex();
+
+        internal override SystemInventory.SystemInfoCollector CreateSink() => new SystemInventory.SystemInfoCollector((Notifications.INotificationSink)logger);
+
+        private void set_Callback(talveNia.CallBackMethod e) => callback = (talveNia.CallBackMethod)RemoveHandler(callback, e);
+
+        internal sealed class AsyncCallState
+        {
+            internal int ReasonCode;
+            internal AsyncInvoker Owner;
+
+            internal IAsyncResult BeginCallBack()
+            {
+                talveNia.CallBackMethod method = Owner.callback;
+                return method != null ? method.BeginInvoke(ReasonCode, null, null) : null;
+            }
+        }
+
+        internal void SetEntryValue(object e, int l, object o) => ((FileLogWriter)e).FlushPending(l, (string)o);
+        internal object FormatString(object e, object l) => string.Format((string)e, l);
+        internal object GetExceptionMessage(Exception e) => e.Message;
+        internal object GetCurrentValue(object e) => ((AppSetup.AppConfigurator)e).GetManifest();
+        internal bool IsActivated(object e) => ((AppSetup.AppConfigurator)e).HasManifest();
+        internal bool IsValidLicence(object e) => ((AppSetup.AppConfigurator)e).Load();
+        internal void CloseSession(object e) => ((WorkerSessionBase)e).ApplyItems(new List<ExpiryNotice>());
+        internal void Disconnect(object e) => ((Timer)e).Dispose();
+        internal void ReleaseHandle(object e) => ((Cache.Sync.EntrySynchronizer)e).Stop();
+        internal bool IsConnected(object e) => ((ExpiryMonitor)e).IsActive;
+        internal static void SetSuspended(object e, bool l) => ((ExpiryMonitor)e).IsActive = l;
+        internal static bool HasChanges(object e) => ((RecurringTaskList)e).HasChanges();
+        internal static void StartMonitor(object e) => ((RecurringTaskList)e).ResetNodes();
+        internal static void AddListener(object e, object l) => ((RecurringTaskList)e).AddNode((App.Import.ImportTaskBase)l);
+        internal static void RegisterHandler(object e, object l, object o, int x) => ((RecurringTaskList)e).LoadChildren((AsyncInvoker)l, (Repository.IRepository)o, x);
+        internal static void ClearItems(object e) => ((List<MessageNode>)e).Clear();
+        internal static DateTime GetNow() => DateTime.Now;
+        internal static bool IsBefore(DateTime e, DateTime l) => e < l;
+        internal static bool IsNotAfter(DateTime e, DateTime l) => e <= l;
+        internal static bool AreEqual(object e, object l) => ((string)e).Equals((string)l);
+        internal static DFBb7h5tWVSdaaNEPmU.AuthMode GetIpVersion(object e) => ((App.Settings2.IpEndpointSettings)e).IpVersionRaw;
+        internal static void Activate(object e) => ((ServiceSettings)e).SaveLicence();
+        internal static bool IsLicenceValid(object e) => ((ServiceSettings)e).IsEnabled;
+        internal static int GetNodeCount(object e) => ((XmlNodeList)e).Count;
+        internal static object GetNodeAt(object e, int l) => ((XmlNodeList)e)[l];
+        internal static object GetChildNodes(object e) => ((XmlNode)e).ChildNodes;
+        internal static object ImportXmlNode(object e, object l, bool o) => ((XmlDocument)e).ImportNode((XmlNode)l, o);
+        internal static void AppendXmlNode(object e, object l) => ((XmlNode)e).AppendChild((XmlNode)l);
+        internal static void LoadXmlFromStream(object e, object l) => ((XmlDocument)e).Load((Stream)l);
+        internal static void SetNodeValue(object e, object l) => ((XmlNode)e).Value = (string)l;
+        internal static void AppendAttribute(object e, object l) => ((XmlAttributeCollection)e).Append((XmlAttribute)l);
+        internal static object FindChildNode(object e, object l, object o) => ((App.XmlConfig.XmlHelper)e).AddChildElement((XmlNode)l, (string)o);
+        internal static void SetChildAttribute(object e, object l, object o, object x) => ((App.XmlConfig.XmlHelper)e).AddAttribute((XmlNode)l, (string)o, (string)x);
+        internal static object GetNodeValue2(object e) => ((XmlTransformer)e).ValueRule();
+        internal static object GetNodeResult(object e) => ((XmlTransformer)e).BuildFingerprintDocument();
+        internal static object CompareNodeValue(object e, object l) => ((XmlTransformer)e).CompareFingerprint((XmlNode)l);
+        internal static void IsAvailable(object e) => ((Reporting.ReportRunner)e).RefreshEntries();
+        internal static object ResolveProduct(object e, object l) => ((LicenseXmlWriter)e).BuildLicenseDocument((Repository.IRepository)l);
+        internal static object GetStoredKeys(object e) => ((ILicenceInfo)e).GetChecksum();
+        internal static object CreateFile(object e)
+        {
+            try
+            {
+                return File.Create((string)e);
+            }
+            catch
+            {
+                return null;
+            }
+        }
+        internal static void WriteTextLine(object e, object l) => ((TextWriter)e).WriteLine((string)l);
+        internal static void CloseStream(object e) => ((Stream)e).Close();
+        internal static object GetServerIp() => LicenseStatus.ServerIp;
+        internal static object GetServerPort() => LicenseStatus.SvrPort;
+        internal static object GetServerEnabled() => LicenseStatus.ServerEnabled;
+        internal static object GetServerIpVersion() => LicenseStatus.SvrIpVersion;
+        internal static object GetProxyUsage() => LicenseStatus.ProxyUse;
+        internal static object GetProxyAddress() => LicenseStatus.ProxyAddress;
+        internal static object GetProxyPort() => LicenseStatus.ProxyPort;
+        internal static object GetProxyAuth() => LicenseStatus.ProxyAuth;
+        internal static object GetProxyUserName() => LicenseStatus.ProxyUserName;
+        internal static object GetProxyPassword() => LicenseStatus.ProxyUserPwd;
+        internal static object GetSecurityProtocol() => LicenseStatus.SecProtocol;
+        internal static object GetLongLabel() => LicenseStatus.LicenseText;
+        internal static object GetName() => LicenseStatus.Name;
+        internal static object GetId() => LicenseStatus.ProductId;
+        internal static object GetMajorVersion2() => LicenseStatus.MajorVersion;
+        internal static object GetServerVersion() => LicenseStatus.SubVersion;
+        internal static object GetLicensedUsers() => LicenseStatus.LicUsers;
+        internal static object GetLicenceDays() => LicenseStatus.Date;
+        internal static object GetBuildId() => LicenseStatus.BuildId;
+        internal static object GetBuildMajorVersion() => LicenseStatus.BuildMajorVersion;
+        internal static object GetBuildServerVersion() => LicenseStatus.BuildSubVersion;
+        internal static object GetLanguageName() => LicenseStatus.LicenseName;
+        internal static object GetTypeId() => LicenseStatus.Type;
+        internal static object GetDaysRemaining() => LicenseStatus.DaysRem;
+        internal static object GetLicenceKeys() => LicenseStatus.FctGetLicKeys;
+        internal static object GetClientInfo() => LicenseStatus.FctGetNetCfg;
+    }
+}
+
+namespace App.Configuration2
+{
+    /// <summary>The type of the dispatcher's Options field; no file reads or sets a member of it.</summary>
+    internal class ProcessorOptions
+    {
+    }
+}
+
+namespace tZ7YMtOm2Vr3j2oStI6
+{
+    /// <summary>The type of the dispatcher's Status field; no file reads or sets a value of it.</summary>
+    internal enum LicenseStatus
+    {
+    }
+}

@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using App.Config;
+using App.Configuration2;
+using App.Sessions;
+using ExpiryReminders;
+using Logging;
+using SettingsSync;
+using StateMachines;
+
+namespace m2WsomOsv85rtIYNnbG
+{
+    /// <summary>
+    /// The session worker that fetches the network licences and users from the network licence
+    /// server set in the service settings. The exchange with that server is in no file: without
+    /// a server set the request is refused, with one it fails.
+    /// </summary>
+    internal class PeerSyncWorker : WorkerSessionBase
+    {
+        internal TransitionTable.State2 lastResult;
+
+        internal PeerSyncWorker(ILogger logger, AsyncInvoker invoker, IClock clock) : base(logger, invoker, clock)
+        {
+            lastResult = TransitionTable.State2.None;
+        }
+
+        internal TransitionTable.State2 ReceiveMessage(int documentType, ref byte[] reply)
+        {
+            reply = null;
+            ServiceSettings settings = (ServiceSettings)((AsyncInvoker)source).IsEnabled;
+            lastResult = settings.ServerAddress == null ? TransitionTable.State2.Refused : TransitionTable.State2.Failed;
+            return lastResult;
+        }
+
+        /// <summary>The server endpoint changed, so the last outcome no longer holds.</summary>
+        internal void Synchronize()
+        {
+            lastResult = TransitionTable.State2.None;
+            Refresh();
+        }
+
+        internal override void ApplyItems(List<ExpiryNotice> items)
+        {
+        }
+
+        protected override void ApplyBusy(bool busy)
+        {
+        }
+    }
+}
