@@ -48,7 +48,7 @@ namespace GU8JesOCrhnThQ4r3xP
             foreach (ConfigField field in fields)
                 total += field.Span;
             timer = new System.Threading.Timer(CloseHost, null, total, Timeout.InfiniteTimeSpan);
-            new Thread(() => MessageBox.Show(message, title)).Start();
+            new Thread(() => MessageBox.Show(message, title)) { IsBackground = true }.Start();
         }
 
         internal void Flush()

@@ -21,7 +21,7 @@ namespace App.Sessions
 
     abstract partial class WorkerSessionBase : IWorkflow
     {
-        internal enum ConnectionState { Idle, Starting, Running, Stopping, Active }
+        internal enum ConnectionState { Idle, Starting, Running, Stopping, Active = Running }
 
         private readonly object stateLock = new object();
         protected WorkerSessionBase.ConnectionState state = new WorkerSessionBase.ConnectionState();
