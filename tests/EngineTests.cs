@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using App.Configuration2;
+using ExpiryNotices;
+using ExpiryReminders;
+using Xunit;
+
+namespace miroTor.Tests
+{
+    /// <summary>
+    /// talveNia's engine as talveNiaAccess builds it: the dispatcher, the reminder job, the web
+    /// exchange, the dongle scan and the fingerprint.
+    /// </summary>
+    public class EngineTests
+    {
+        static AsyncInvoker Engine()
+        {
+            // The first call builds the dispatcher and its helpers. The function node is looked up
+            // under a hidden name, so no command is answered and the reply is empty.
+            byte[] reply = talveNia.talveNiaAccess.Call(Encoding.UTF8.GetBytes("<request><function/></request>"), 100);
+            Assert.Empty(reply);
+            return AsyncInvoker.GetInstance6();
+        }
+
+        [Fact]
+        public void DispatcherBuildsItsWorkersAndCallsTheRegisteredCallback()
+        {
+            AsyncInvoker engine = Engine();
+            Assert.IsType<ExpiryMonitor>(engine.Gate);
+            Assert.IsType<Licensing3.LicenseDocumentBuilder>(engine.Catalog);
+            int heard = 0;
+            ManualResetEventSlim called = new ManualResetEventSlim();
+            talveNia.talveNiaAccess.RegisterCallBackMethod(code => { heard = code; called.Set(); });
+            engine.RaiseHeartbeat();
+            Assert.True(called.Wait(5000));
+            Assert.Equal(200, heard);
+        }
+
+        sealed class AlarmQueue : Queue.IQueue
+        {
+            internal List<ExpiryNotice> Rows = new List<ExpiryNotice>();
+            public void Clear() => Rows.Clear();
+            public void AddRange(List<ExpiryNotice> notices) => Rows.AddRange(notices);
+            public int GetCount() => Rows.Count;
+        }
+
+        static ExpiryNotice Ending(string name, TimeSpan fromNow) => new ExpiryNotice(name, 100, 5, 0, -1, DateTime.Now + fromNow);
+
+        static ExpiryMonitor Monitor(AlarmQueue queue, string folder)
+        {
+            AsyncInvoker engine = Engine();
+            return new ExpiryMonitor(null, engine, new TempLicenceInfo(folder), (App.Config.IClock)engine.Context2, queue);
+        }
+
+        [Fact]
+        public void ReminderQueuesTheLicencesThatEndWithinAMonth()
+        {
+            AlarmQueue queue = new AlarmQueue();
+            ExpiryMonitor monitor = Monitor(queue, TempLicenceInfo.NewFolder());
+            monitor.ApplyItems(new List<ExpiryNotice> { Ending("soon", TimeSpan.FromDays(5)), Ending("later", TimeSpan.FromDays(60)) });
+            Assert.Equal(new[] { "soon" }, queue.Rows.ConvertAll(row => (string)row.m_Name).ToArray());
+            Assert.True(monitor.IsRunning());
+            monitor.ApplyItems(new List<ExpiryNotice>());
+        }
+
+        [Fact]
+        public void ReminderStepsFollowTheDaysLeftAndAreShownOnce()
+        {
+            string folder = TempLicenceInfo.NewFolder();
+            ExpiryMonitor monitor = Monitor(new AlarmQueue(), folder);
+            TimeSpan hour = TimeSpan.FromHours(1);
+            List<ExpiryNotice> due = new List<ExpiryNotice>
+            {
+                Ending("a", TimeSpan.FromDays(20)), Ending("b", TimeSpan.FromDays(5)), Ending("c", TimeSpan.FromDays(3) + hour),
+                Ending("d", TimeSpan.FromDays(1) + hour), Ending("e", hour),
+            };
+            for (int i = 0; i < due.Count; i++)
+                due[i].Start = i;
+            monitor.MergeEntries(due);
+            // New entries stay to be shown, and the store keeps the step of each, last first.
+            Assert.Equal(5, due.Count);
+            Schedule.EntryStore store = Schedule.EntryStore.Load(null, new TempLicenceInfo(folder));
+            Assert.Equal(new[] { 0, 1, 3, 10, 31 }, store.Entries.ConvertAll(entry => entry.Rank).ToArray());
+            // A second pass in the same step shows nothing again.
+            monitor.MergeEntries(due);
+            Assert.Empty(due);
+        }
+
+        [Fact]
+        public void ClockJumpOfMoreThanADayStopsTheReminderSession()
+        {
+            FieldInfo lastCheck = typeof(ExpiryMonitor).GetField("lastCheck", BindingFlags.NonPublic | BindingFlags.Instance);
+            ExpiryMonitor monitor = Monitor(new AlarmQueue(), TempLicenceInfo.NewFolder());
+            // The alert a jump raises closes the host once its time has run out; here that time
+            // is a day, and the alert is withdrawn at the end.
+            GU8JesOCrhnThQ4r3xP.PendingRequest alert = new GU8JesOCrhnThQ4r3xP.PendingRequest(monitor, "", "", null);
+            alert.SetFields(new List<Fields.ConfigField> { new Fields.ConfigField(Commands.CommandKind.RemainingTime, TimeSpan.FromDays(1)) });
+            typeof(App.Sessions.WorkerSessionBase).GetField("pendingRequest", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(monitor, alert);
+            lastCheck.SetValue(monitor, DateTime.Now.AddHours(-23));
+            App.Sessions.WorkerSessionBase.ApplyBusyOn(monitor, false);
+            Assert.True(monitor.IsRunning());
+            lastCheck.SetValue(monitor, DateTime.Now.AddHours(25));
+            App.Sessions.WorkerSessionBase.ApplyBusyOn(monitor, false);
+            Assert.False(monitor.IsRunning());
+            alert.Flush();
+        }
+
+        [Fact]
+        public void WebRequestReachesTheLicenceServerWhichRefusesIt()
+        {
+            AsyncInvoker engine = Engine();
+            Transforming.ITransformer session = (Transforming.ITransformer)((App.Updating.UpdateDownloader)engine.Signature).client;
+            using (StandIns.LicenceWebServer server = new StandIns.LicenceWebServer())
+            {
+                session.SetKey(server.Url);
+                System.Net.WebException refused = Assert.Throws<System.Net.WebException>(() => session.Transform(new byte[] { 1, 2, 3 }));
+                Assert.Equal(System.Net.HttpStatusCode.Forbidden, ((System.Net.HttpWebResponse)refused.Response).StatusCode);
+                Assert.Equal(1, server.Requests);
+            }
+        }
+
+        [Fact]
+        public void DongleScanWithoutAKeyListsNoDevice()
+        {
+            Reporting.ReportRunner runner = (Reporting.ReportRunner)Engine().Descriptor;
+            runner.RefreshEntries();
+            Assert.Empty(((Repository.IRepository)runner).GetAll());
+        }
+
+        static void SetResult(SystemInventory.SystemInfoCollector collector, SystemInventory.SystemInfoCollector.QueryKind kind, long hash, string value)
+        {
+            List<SystemInventory.SystemInfoCollector.QueryResult> results = (List<SystemInventory.SystemInfoCollector.QueryResult>)typeof(SystemInventory.SystemInfoCollector).GetField("results", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(collector);
+            results.RemoveAll(result => result.Kind == kind);
+            SystemInventory.SystemInfoCollector.QueryResult added = new SystemInventory.SystemInfoCollector.QueryResult(kind);
+            SystemInventory.SystemInfoCollector.ResultRow row = new SystemInventory.SystemInfoCollector.ResultRow();
+            row.Hash = hash;
+            row.Values["v"] = value;
+            added.ColumnNames.Add("v");
+            added.Rows.Add(row);
+            results.Add(added);
+        }
+
+        [Fact]
+        public void FingerprintCompareCountsTheFieldsEachModeNeeds()
+        {
+            Providers.ValueSourceRule rule = ((XmlProcessing.XmlTransformer)Engine().Resolver2).ValueRule();
+            SystemInventory.SystemInfoCollector machine = rule.GetSource();
+            SetResult(machine, SystemInventory.SystemInfoCollector.QueryKind.VolumeSerial, 0, "C0FFEE");
+            SetResult(machine, SystemInventory.SystemInfoCollector.QueryKind.BiosSerial, 0x1234, "");
+            SetResult(machine, SystemInventory.SystemInfoCollector.QueryKind.Processor, 0, "CPU7");
+            SetResult(machine, SystemInventory.SystemInfoCollector.QueryKind.NetworkAddress, 0, "10.0.0.7");
+            SetResult(machine, SystemInventory.SystemInfoCollector.QueryKind.ProductIdentity, 0x11, "");
+            SetResult(machine, SystemInventory.SystemInfoCollector.QueryKind.ProductSerial, 0x22, "");
+            SetResult(machine, SystemInventory.SystemInfoCollector.QueryKind.DiskSignature, 0x33, "");
+            SetResult(machine, SystemInventory.SystemInfoCollector.QueryKind.MachineSid, 0x44, "");
+            SetResult(machine, SystemInventory.SystemInfoCollector.QueryKind.MacAddress, 0, "00-11");
+            List<string> fields = new List<string> { "C0FFEE", "0000000000001234", "CPU7", "10.0.0.7", "0000000000000011, 0000000000000022, 0000000000000033, 0000000000000044", "00-11" };
+            Assert.True(rule.TryMatch(fields, 0));
+            // One field changed: all six no longer agree, and mode 1, which never counts the
+            // processor or the network, is left with three of its four.
+            fields[5] = "00-99";
+            Assert.False(rule.TryMatch(fields, 0));
+            Assert.False(rule.TryMatch(fields, 1));
+            Assert.True(rule.TryMatch(fields, 2));
+        }
+    }
+}
