@@ -39,6 +39,24 @@ namespace App.Configuration2
     }
 }
 
+// The obfuscator's lookups of hidden whole numbers that two system-information replies
+// carry; their values are hidden, and 0 stands in for each.
+namespace Cache.Sync
+{
+    internal partial class EntrySynchronizer
+    {
+        internal static int ReadFlagB() => 0;
+    }
+}
+
+namespace FlowStates
+{
+    internal partial class StateTracker
+    {
+        internal static int ResolveOffset() => 0;
+    }
+}
+
 namespace uBmkBnHkmIGY0C86eGl
 {
     internal static class ResourceLookup

@@ -3,7 +3,7 @@ namespace FlowStates
     /// <summary>
     /// One requested version range (width, height, depth) and the licence that answers it.
     /// </summary>
-    internal class StateTracker
+    internal partial class StateTracker
     {
         internal int Width;
         internal int Height;

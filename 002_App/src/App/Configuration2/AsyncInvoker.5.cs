@@ -104,6 +104,9 @@ namespace App.Configuration2
             if (name == LicenseStatus.FctGetNetSvcLic) return BuildConfigDocument();
             if (name == LicenseStatus.FctGetNetLicState) return LoadXmlDocument(2);
             if (name == LicenseStatus.FctGetDongles) return FctGetDongles();
+            if (name == LicenseStatus.FctWMIstate) return new SystemInfo.SystemInfoCollector((ILogger)logger).BuildWmiDocument();
+            if (name == LicenseStatus.ReadUpgradeCode()) return new SystemInfo.SystemInfoCollector((ILogger)logger).BuildInfoDocument();
+            if (name == LicenseStatus.ReadActivationToken()) return new SystemInfo.SystemInfoCollector((ILogger)logger).BuildDocumentFromNode(fct);
             string requestType = GetWebRequestType(name);
             if (requestType != null)
             {

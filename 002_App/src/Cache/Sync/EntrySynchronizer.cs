@@ -9,7 +9,7 @@ namespace Cache.Sync
     /// Holds the entry synchronisation that the dispatcher starts when the host's configuration
     /// enables it; what it synchronises is in no file, and it is never enabled (AppConfigurator).
     /// </summary>
-    internal class EntrySynchronizer
+    internal partial class EntrySynchronizer
     {
         private ILogger logger;
         private AsyncInvoker invoker;
