@@ -89,5 +89,22 @@ namespace miroTor.Tests
             Assert.Equal(acknowledged, unstarted.slot & acknowledged);
             Assert.Equal(0, otherProduct.slot & acknowledged);
         }
+
+        [Fact]
+        public void LicenceFileFailingItsCheckFailsTheLoadAndTheRequestDateIsRecorded()
+        {
+            // The licence sources of a Refresh, as the dispatcher adds them.
+            string folder = TempLicenceInfo.NewFolder();
+            TempLicenceInfo info = new TempLicenceInfo(folder);
+            // The main licence file is checked before it is read; this one carries no signature.
+            System.IO.File.WriteAllText(info.GetFeatures(), "<licences><licence/></licences>");
+            TaskScheduling.RecurringTaskList sources = new TaskScheduling.RecurringTaskList(null, info, null, 0);
+            LicenceSynchronization.LicenceSynchronizer files = new LicenceSynchronization.LicenceSynchronizer(null, null, info, null, null, 0);
+            sources.AddNode(files);
+
+            Assert.Empty(sources.GetEntriesForDate(DateTime.Now));
+            Assert.Equal(App.Import.ImportTaskBase.ImportPhase.Failed, files.Phase);
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(folder, "licence_last_request_date.txt")));
+        }
     }
 }

@@ -102,7 +102,7 @@ namespace App.Configuration2
             if (name == LicenseStatus.FctInstProdAndSP64) return ((LicenseDocumentBuilder)Catalog).CreateSubscriptionXml();
             if (name == LicenseStatus.FctWellKnownProducts) return ((LicenseDocumentBuilder)Catalog).CreateWellKnownProductsXml();
             if (name == LicenseStatus.FctGetNetSvcLic) return BuildConfigDocument();
-            if (name == LicenseStatus.FctGetNetLicState) return LoadXmlDocument(2);
+            if (name == LicenseStatus.FctGetNetLicState) return LoadXmlDocument(1);
             if (name == LicenseStatus.FctGetDongles) return FctGetDongles();
             if (name == LicenseStatus.FctWMIstate) return new SystemInfo.SystemInfoCollector((ILogger)logger).BuildWmiDocument();
             if (name == LicenseStatus.ReadUpgradeCode()) return new SystemInfo.SystemInfoCollector((ILogger)logger).BuildInfoDocument();
