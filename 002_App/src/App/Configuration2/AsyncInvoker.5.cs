@@ -88,7 +88,9 @@ namespace App.Configuration2
         {
             if (name == LicenseStatus.FctGetNetCfg) return BuildAttributedDocument();
             if (name == LicenseStatus.FctSetNetCfg) { LoadProxySettings(fct); return BuildAttributedDocument(); }
-            if (name == LicenseStatus.UpdateLicense) { ProcessLicenses(fct); return ((LicenseXmlWriter)ConfigSource).ParseXml(name); }
+            // Both carry their licences under the same node: the new ones are merged, the ones
+            // listed for removal are taken out of the licence file.
+            if (name == LicenseStatus.UpdateLicense || name == LicenseStatus.FctDelDeactLic) { ProcessLicenses(fct); return ((LicenseXmlWriter)ConfigSource).ParseXml(name); }
             if (name == LicenseStatus.FctGetLic) return (XmlDocument)GetLockedValue(Catalog);
             if (name == LicenseStatus.FctGetProdLic) return (XmlDocument)GetSyncValue(Catalog);
             if (name == LicenseStatus.FctGetLicKeys) return BuildTaskDocument(fct);
