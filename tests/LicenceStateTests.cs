@@ -91,6 +91,24 @@ namespace miroTor.Tests
         }
 
         [Fact]
+        public void ResolverAnswersARequestWithTheLicenceThatCoversIt()
+        {
+            DateTime none = DateTime.MinValue;
+            Licensing3.LicenseDocumentBuilder builder = new Licensing3.LicenseDocumentBuilder(null, null, null, null);
+            builder.RebuildLicenses(new List<MessageNode>
+            {
+                Entry(Kinds.EntryKind.Net, 100, 5, 0, none, none),
+                Entry(Kinds.EntryKind.Single, 200, 5, 0, none, none),
+            });
+            FlowStates.StateTracker request = new FlowStates.StateTracker(200, 5, 0);
+            Assert.True(builder.TryApplyLicense(ref request));
+            Assert.Equal(new[] { 200, 5 }, new[] { request.Marker, request.Counter });
+            // Net licences are not handed out for a single request.
+            FlowStates.StateTracker net = new FlowStates.StateTracker(100, 5, 0);
+            Assert.False(builder.TryApplyLicense(ref net));
+        }
+
+        [Fact]
         public void LicenceFileFailingItsCheckFailsTheLoadAndTheRequestDateIsRecorded()
         {
             // The licence sources of a Refresh, as the dispatcher adds them.
