@@ -27,7 +27,8 @@ namespace GU8JesOCrhnThQ4r3xP
         {
             this.owner = owner;
             this.message = message;
-            this.title = title;
+            // As in WindowWatcher, an empty title keeps the default one.
+            this.title = title != "" ? title : Localization2.ResourceLookup.GetDefaultTitle();
             this.clock = clock;
             fields = new List<ConfigField>();
         }

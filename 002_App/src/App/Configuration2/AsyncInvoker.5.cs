@@ -180,7 +180,10 @@ namespace App.Configuration2
         internal void RaiseHeartbeat() => StartAsync(200);
 
         /// <summary>
-        /// Hands the expiry date of every loaded licence to the reminder and change workers.
+        /// Hands the expiry date of every loaded licence to the reminder worker. No file says
+        /// which entries the change worker watches, so it is handed none. The workers get them on
+        /// the thread pool: Refresh calls this under Owner, and the reminder worker calls it under
+        /// its own list's lock, which its ApplyItems takes.
         /// </summary>
         internal void FlushPending()
         {
@@ -193,8 +196,11 @@ namespace App.Configuration2
                         notices.Add(new ExpiryNotice(entry.ProdName, entry.GetLevel(), entry.GetRank(), entry.GetTier(), -1, entry.GetEndDate()));
                 }
             }
-            ((WorkerSessionBase)Gate)?.ApplyItems(notices);
-            ((WorkerSessionBase)PendingQueue)?.ApplyItems(new List<ExpiryNotice>());
+            ThreadPool.QueueUserWorkItem(state =>
+            {
+                ((WorkerSessionBase)Gate)?.ApplyItems(notices);
+                ((WorkerSessionBase)PendingQueue)?.ApplyItems(new List<ExpiryNotice>());
+            });
         }
 
         internal override bool TryLog(string p0)
