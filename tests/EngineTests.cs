@@ -90,16 +90,39 @@ namespace miroTor.Tests
             Assert.Empty(due);
         }
 
+        /// <summary>
+        /// The notice a session raises closes the host once its time has run out; here that time
+        /// is a day, and the tests withdraw it at the end.
+        /// </summary>
+        static GU8JesOCrhnThQ4r3xP.PendingRequest DayLongNotice(App.Sessions.WorkerSessionBase session)
+        {
+            GU8JesOCrhnThQ4r3xP.PendingRequest notice = new GU8JesOCrhnThQ4r3xP.PendingRequest(session, "", "", null);
+            notice.SetFields(new List<Fields.ConfigField> { new Fields.ConfigField(Commands.CommandKind.RemainingTime, TimeSpan.FromDays(1)) });
+            typeof(App.Sessions.WorkerSessionBase).GetField("pendingRequest", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(session, notice);
+            return notice;
+        }
+
+        [Fact]
+        public void ChangeWatcherRaisesItsNoticeWhileEntriesArePending()
+        {
+            AsyncInvoker engine = Engine();
+            App.Watching.ChangeWatcher watcher = new App.Watching.ChangeWatcher(null, engine, (App.Config.IClock)engine.Context2);
+            GU8JesOCrhnThQ4r3xP.PendingRequest notice = DayLongNotice(watcher);
+            watcher.ApplyItems(new List<ExpiryNotice> { Ending("pending", TimeSpan.FromDays(5)) });
+            App.Sessions.WorkerSessionBase.ApplyBusyOn(watcher, true);
+            Assert.False(watcher.IsRunning());
+            watcher.ApplyItems(new List<ExpiryNotice>());
+            App.Sessions.WorkerSessionBase.ApplyBusyOn(watcher, true);
+            Assert.True(watcher.IsRunning());
+            notice.Flush();
+        }
+
         [Fact]
         public void ClockJumpOfMoreThanADayStopsTheReminderSession()
         {
             FieldInfo lastCheck = typeof(ExpiryMonitor).GetField("lastCheck", BindingFlags.NonPublic | BindingFlags.Instance);
             ExpiryMonitor monitor = Monitor(new AlarmQueue(), TempLicenceInfo.NewFolder());
-            // The alert a jump raises closes the host once its time has run out; here that time
-            // is a day, and the alert is withdrawn at the end.
-            GU8JesOCrhnThQ4r3xP.PendingRequest alert = new GU8JesOCrhnThQ4r3xP.PendingRequest(monitor, "", "", null);
-            alert.SetFields(new List<Fields.ConfigField> { new Fields.ConfigField(Commands.CommandKind.RemainingTime, TimeSpan.FromDays(1)) });
-            typeof(App.Sessions.WorkerSessionBase).GetField("pendingRequest", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(monitor, alert);
+            GU8JesOCrhnThQ4r3xP.PendingRequest alert = DayLongNotice(monitor);
             lastCheck.SetValue(monitor, DateTime.Now.AddHours(-23));
             App.Sessions.WorkerSessionBase.ApplyBusyOn(monitor, false);
             Assert.True(monitor.IsRunning());
