@@ -36,6 +36,8 @@ namespace App.Configuration2
         internal static object GetSessionKey() => nameof(GetSessionKey);
         internal static object GetReportData() => nameof(GetReportData);
         internal static object GetQueryStatus() => nameof(GetQueryStatus);
+        internal static object GetLicenceDays() => nameof(GetLicenceDays);
+        internal static object GetLanguageName() => nameof(GetLanguageName);
     }
 }
 

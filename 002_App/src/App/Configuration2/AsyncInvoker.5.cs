@@ -296,12 +296,10 @@ namespace App.Configuration2
         internal static object GetMajorVersion2() => LicenseStatus.MajorVersion;
         internal static object GetServerVersion() => LicenseStatus.SubVersion;
         internal static object GetLicensedUsers() => LicenseStatus.LicUsers;
-        internal static object GetLicenceDays() => LicenseStatus.Date;
         internal static object GetBuildId() => LicenseStatus.BuildId;
         internal static object GetBuildMajorVersion() => LicenseStatus.BuildMajorVersion;
         internal static object GetBuildServerVersion() => LicenseStatus.BuildSubVersion;
-        internal static object GetLanguageName() => LicenseStatus.LicenseName;
-        internal static object GetTypeId() => LicenseStatus.Type;
+        internal static object GetTypeId() => LicenseStatus.TypeID;
         internal static object GetDaysRemaining() => LicenseStatus.DaysRem;
         internal static object GetLicenceKeys() => LicenseStatus.FctGetLicKeys;
         internal static object GetClientInfo() => LicenseStatus.FctGetNetCfg;
