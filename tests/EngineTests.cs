@@ -137,6 +137,8 @@ namespace miroTor.Tests
         {
             AsyncInvoker engine = Engine();
             Transforming.ITransformer session = (Transforming.ITransformer)((App.Updating.UpdateDownloader)engine.Signature).client;
+            // The proxy setting says no proxy, so the request goes straight to this machine.
+            ((SettingsSync.ServiceSettings)engine.IsEnabled).Key = Localization2.ResourceLookup.GetString(24692);
             using (StandIns.LicenceWebServer server = new StandIns.LicenceWebServer())
             {
                 session.SetKey(server.Url);
