@@ -51,10 +51,9 @@ namespace LicenceCaching
             }
         }
 
-        /// <summary>The time the file was last signed, after checking it as Register does.</summary>
+        /// <summary>The time the file was last signed; its callers check the file with Register first.</summary>
         internal DateTime GetTimestamp(XmlDocument document, string path, string key)
         {
-            Register(document, path, key);
             return ReadTimestamp(document);
         }
 

@@ -52,12 +52,9 @@ namespace XmlProcessing
             return document;
         }
 
-        private static void SetAttribute(XmlDocument document, string name, string value)
+        private void SetAttribute(XmlDocument document, string name, string value)
         {
-            XmlNode fct = document.DocumentElement.SelectSingleNode(LicenseStatus.ReadSecondaryEntry());
-            XmlAttribute attribute = document.CreateAttribute(name);
-            attribute.Value = value;
-            fct.Attributes.Append(attribute);
+            new App.XmlConfig.XmlHelper(logger).AddAttribute(document.DocumentElement.SelectSingleNode(LicenseStatus.ReadSecondaryEntry()), name, value);
         }
     }
 }

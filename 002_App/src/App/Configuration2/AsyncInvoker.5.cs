@@ -246,7 +246,7 @@ namespace App.Configuration2
         internal static DateTime GetNow() => DateTime.Now;
         internal static bool IsBefore(DateTime e, DateTime l) => e < l;
         internal static bool IsNotAfter(DateTime e, DateTime l) => e <= l;
-        internal static bool AreEqual(object e, object l) => ((string)e).Equals((string)l);
+        internal static bool AreEqual(object e, object l) => StringEquals(e, l);
         internal static DFBb7h5tWVSdaaNEPmU.AuthMode GetIpVersion(object e) => ((App.Settings2.IpEndpointSettings)e).IpVersionRaw;
         internal static void Activate(object e) => ((ServiceSettings)e).SaveLicence();
         internal static bool IsLicenceValid(object e) => ((ServiceSettings)e).IsEnabled;

@@ -79,22 +79,10 @@ namespace App.Import
             Changed = changed;
         }
 
-        /// <summary>The names of the licences in the licence file.</summary>
+        /// <summary>The ids of the licences in the licence file; null when there is no file.</summary>
         internal virtual List<string> EnumerateBioUnits()
         {
-            List<string> names = new List<string>();
-            if (!File.Exists((string)FilePath))
-                return names;
-            XmlDocument document = new XmlDocument();
-            document.XmlResolver = null;
-            document.Load((string)FilePath);
-            XmlNode licences = document.DocumentElement.SelectSingleNode(App.Licensing.LicenceCatalog.Licences);
-            if (licences != null)
-            {
-                foreach (XmlNode node in licences.SelectNodes(App.Licensing.LicenceCatalog.ReadProductText()))
-                    names.Add(node.Attributes[LicenceData.Attributes.AttributeNames.LN].Value);
-            }
-            return names;
+            return new LicenceManager(SourceFile).ReadLicenceIds((string)FilePath);
         }
 
         internal virtual void ProcessNode(string name, List<Tuple<string, string>> attributes, XmlNode node, List<Tuple<string, string>> fingerprint, List<List<Tuple<string, string>>> products)
