@@ -108,13 +108,16 @@ namespace miroTor.Tests
             AsyncInvoker engine = Engine();
             App.Watching.ChangeWatcher watcher = new App.Watching.ChangeWatcher(null, engine, (App.Config.IClock)engine.Context2);
             GU8JesOCrhnThQ4r3xP.PendingRequest notice = DayLongNotice(watcher);
+            notice.SetFields(new List<Fields.ConfigField> { new Fields.ConfigField(Commands.CommandKind.Remaining, TimeSpan.FromMilliseconds(200)), new Fields.ConfigField(Commands.CommandKind.Delay, TimeSpan.FromDays(1)) });
             watcher.ApplyItems(new List<ExpiryNotice> { Ending("pending", TimeSpan.FromDays(5)) });
             App.Sessions.WorkerSessionBase.ApplyBusyOn(watcher, true);
             Assert.False(watcher.IsRunning());
             watcher.ApplyItems(new List<ExpiryNotice>());
             App.Sessions.WorkerSessionBase.ApplyBusyOn(watcher, true);
             Assert.True(watcher.IsRunning());
-            notice.Flush();
+            // The session runs again, so the notice's next step withdraws it instead of going on.
+            Thread.Sleep(1000);
+            Assert.Null(typeof(GU8JesOCrhnThQ4r3xP.PendingRequest).GetField("timer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(notice));
         }
 
         [Fact]
@@ -148,11 +151,22 @@ namespace miroTor.Tests
             }
         }
 
-        [Fact]
-        public void DongleScanWithoutAKeyListsNoDevice()
+        sealed class CodeLog : Logging.ILogger
         {
-            Reporting.ReportRunner runner = (Reporting.ReportRunner)Engine().Descriptor;
+            internal List<int> Codes = new List<int>();
+            public void LogMessage(int level, string message) { lock (Codes) Codes.Add(level); }
+            public void LogError(int level, string message) { lock (Codes) Codes.Add(level); }
+        }
+
+        [Fact]
+        public void DongleScanRunsForTheEnginesStartTimeAndFindsNoKey()
+        {
+            // The scan runs once for each start time the engine records (log 1554), and without
+            // a key it lists no device.
+            CodeLog log = new CodeLog();
+            Reporting.ReportRunner runner = new Reporting.ReportRunner(log, Engine(), new TempLicenceInfo(TempLicenceInfo.NewFolder()));
             runner.RefreshEntries();
+            Assert.Contains(1554, log.Codes);
             Assert.Empty(((Repository.IRepository)runner).GetAll());
         }
 

@@ -6,13 +6,13 @@ using System.Windows.Forms;
 using App.Config;
 using App.Sessions;
 using Fields;
+using Workflow;
 
 namespace GU8JesOCrhnThQ4r3xP
 {
     /// <summary>
     /// A notice that a session worker raises (after WindowWatch/WindowWatcher, its other
-    /// version): the message is shown, and once its timed steps have run out the host program's
-    /// main window is closed. Flush withdraws it.
+    /// version): the message is shown and its timed steps drive the session. Flush withdraws it.
     /// </summary>
     internal class PendingRequest
     {
@@ -22,6 +22,7 @@ namespace GU8JesOCrhnThQ4r3xP
         private IClock clock;
         private List<ConfigField> fields;
         private System.Threading.Timer timer;
+        private int step;
 
         internal PendingRequest(WorkerSessionBase owner, string message, string title, IClock clock)
         {
@@ -40,27 +41,53 @@ namespace GU8JesOCrhnThQ4r3xP
 
         internal void Submit() => Start();
 
-        /// <summary>Shows the notice and closes the host after the sum of the steps; a running notice is left as it is.</summary>
+        /// <summary>
+        /// Shows the notice and runs its steps, as WindowWatcher does: each step hands its command
+        /// to the session and lasts its span; a running notice is left as it is.
+        /// </summary>
         internal void Start()
         {
             if (timer != null)
                 return;
-            TimeSpan total = TimeSpan.Zero;
-            foreach (ConfigField field in fields)
-                total += field.Span;
-            timer = new System.Threading.Timer(CloseHost, null, total, Timeout.InfiniteTimeSpan);
+            step = 0;
+            timer = new System.Threading.Timer(OnStep, null, Timeout.Infinite, Timeout.Infinite);
             new Thread(() => MessageBox.Show(message, title)) { IsBackground = true }.Start();
+            NextStep();
+        }
+
+        /// <summary>A session that runs again withdraws its notice.</summary>
+        private void OnStep(object state)
+        {
+            if (((IWorkflow)owner).IsRunning())
+                Flush();
+            else
+                NextStep();
+        }
+
+        /// <summary>
+        /// After the last step the host program's main window is closed, but only while the
+        /// session says it is complete.
+        /// </summary>
+        private void NextStep()
+        {
+            System.Threading.Timer current = timer;
+            if (current == null)
+                return;
+            if (step < fields.Count)
+            {
+                ((IWorkflow)owner).Execute(fields[step].Kind);
+                current.Change(fields[step++].Span, Timeout.InfiniteTimeSpan);
+                return;
+            }
+            if (((IWorkflow)owner).IsComplete())
+                Process.GetCurrentProcess().CloseMainWindow();
+            Flush();
         }
 
         internal void Flush()
         {
             timer?.Dispose();
             timer = null;
-        }
-
-        private void CloseHost(object state)
-        {
-            Process.GetCurrentProcess().CloseMainWindow();
         }
     }
 }

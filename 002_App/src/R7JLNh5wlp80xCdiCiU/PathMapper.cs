@@ -7,8 +7,9 @@ namespace R7JLNh5wlp80xCdiCiU
 {
     /// <summary>
     /// The product catalogue the licence documents name products from: product names come from
-    /// the well-known product table. Which products are installed on the machine is read from a
-    /// source that no file holds, so none are listed.
+    /// the well-known product table. Stand-in: which products are installed on the machine is
+    /// read from a source that no file holds (miroTor's RegistryAppReader lists none either), so
+    /// none are listed.
     /// </summary>
     internal class PathMapper : ICatalog
     {

@@ -24,6 +24,7 @@ namespace TaskScheduling
         private ILicenceInfo info;
         private IClock clock;
         private int userLimit;
+        private bool carriedChanges;
 
         internal RecurringTaskList(ILogger logger, ILicenceInfo info, IClock clock, int userLimit)
         {
@@ -34,8 +35,13 @@ namespace TaskScheduling
             this.userLimit = userLimit;
         }
 
+        /// <summary>
+        /// An update imported into the sources of one Refresh is reported by the next one, which
+        /// replaces those sources.
+        /// </summary>
         internal void ResetNodes()
         {
+            carriedChanges = Nodes.Exists(node => node.Changed);
             Nodes.Clear();
             logger?.LogMessage(101001, "");
         }
@@ -69,7 +75,7 @@ namespace TaskScheduling
 
         internal bool HasChanges()
         {
-            bool result = false;
+            bool result = carriedChanges;
             foreach (ImportTaskBase node in Nodes)
                 result |= node.Changed;
             return result;

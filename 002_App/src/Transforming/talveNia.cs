@@ -103,7 +103,11 @@ namespace TlsProtocols
 		SSL3,
 		Tls,
 		Tls11,
-		Tls12
+		Tls12,
+		// The names miroTor sends (Security.SslProtocol) for the same values.
+		TLS = Tls,
+		TLS11 = Tls11,
+		TLS12 = Tls12
 	}
 }
 namespace App.Config

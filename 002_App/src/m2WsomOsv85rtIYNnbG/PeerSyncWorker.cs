@@ -1,3 +1,4 @@
+// Stand-in (in part): the exchange with the network licence server is in no file; see the summary below.
 using System.Collections.Generic;
 using App.Config;
 using App.Configuration2;
@@ -11,8 +12,8 @@ namespace m2WsomOsv85rtIYNnbG
 {
     /// <summary>
     /// The session worker that fetches the network licences and users from the network licence
-    /// server set in the service settings. The exchange with that server is in no file: without
-    /// a server set the request is refused, with one it fails.
+    /// server set in the service settings. Stand-in: the exchange with that server (a host of its
+    /// own) is in no file, so without a server set the request is refused, with one it fails.
     /// </summary>
     internal class PeerSyncWorker : WorkerSessionBase
     {

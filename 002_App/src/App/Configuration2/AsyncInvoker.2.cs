@@ -77,7 +77,7 @@ namespace App.Configuration2
         // The timer takes the settings object as its metrics source, so ServiceSettings must be
         // created first.
         if (this.Context2 == null)
-          this.Context2 = (object) new DelayTimer((IMetrics) this.IsEnabled);
+          this.Context2 = (object) new DelayTimer(((ServiceSettings) this.IsEnabled).ScheduledTimeouts, (IMetrics) this.IsEnabled);
         if (this.Descriptor == null)
           this.Descriptor = (object) new ReportRunner((ILogger) this.logger, this, (ILicenceInfo) this.Context);
         // Needs the timer from Context2 as its clock, so it must follow the DelayTimer creation.

@@ -30,8 +30,8 @@ namespace App.Configuration2
     /// </summary>
     internal partial class AsyncInvoker : App.Settings.LogWriterBase
     {
-        /// <summary>The time the next Refresh loads the licences for.</summary>
-        internal DateTime fpsHq9mn7T;
+        /// <summary>The time the next Refresh loads the licences for: the start date the dongle scan compares.</summary>
+        internal DateTime fpsHq9mn7T { get => StartDate; set => StartDate = value; }
         /// <summary>The user-count limit the licence readers check entries against; no file sets it.</summary>
         internal int w4GHm0UGIL;
         private Timer pollTimer;
