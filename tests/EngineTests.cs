@@ -205,6 +205,10 @@ namespace miroTor.Tests
             Assert.False(rule.TryMatch(fields, 0));
             Assert.False(rule.TryMatch(fields, 1));
             Assert.True(rule.TryMatch(fields, 2));
+            // The fingerprint GetFP hands out splits into the same six fields that CmpFP compares.
+            List<string> own = new List<string>();
+            DelimitedText.DelimitedTextParser.SplitOnSemicolons(rule.GetToken(), ref own);
+            Assert.True(rule.TryMatch(own, 0));
         }
     }
 }

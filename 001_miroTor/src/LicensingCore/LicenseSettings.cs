@@ -5,11 +5,12 @@ namespace LicensingCore
     /// <summary>
     /// Every member returns a fixed literal, so callers get the same interned string each time. The
     /// values are wire or storage keys shared with other components, so the text matters, not the
-    /// member name.
+    /// member name. The names the source lost (blank ResourceTextNN and the function node) are
+    /// talveNia's LicenseStatus entries at the same place in its table.
     /// </summary>
     class LicenseSettings
     {
-        static public string ResourceText01() { return ""; }
+        static public string ResourceText01() { return ResourceStrings.StringTable.GetString(41380); }
         /// <summary>
         /// Library name the Fct* entry point names below are resolved against; renaming either side
         /// breaks the lookup.
@@ -19,7 +20,7 @@ namespace LicensingCore
         /// Name of the function element under the root, whose Name attribute carries the Fct
         /// value. The other names are the ones the callers use for it.
         /// </summary>
-        static public string EndPoint() { return nameof(EndPoint); }
+        static public string EndPoint() { return Constants.LicenseStatus.ReadSecondaryEntry(); }
         static public string PON4jefyt9() { return EndPoint(); }
         static public string GetRequestNodeName() { return EndPoint(); }
         static public string GetResponsePath() { return EndPoint(); }
@@ -84,7 +85,7 @@ namespace LicensingCore
         static public string ResourceText07() { return "System.Data.SqlClient"; }
         static public string ResourceText08() { return ""; }
         static public string ResourceText09() { return "zalvero"; }
-        static public string ResourceText10() { return ""; }
+        static public string ResourceText10() { return Constants.LicenseStatus.ReadExtraEntry(); }
         static public string ResourceText11() { return ""; }
         static public string ResourceText12() { return ""; }
         static public string ResourceText13() { return ""; }
@@ -93,7 +94,7 @@ namespace LicensingCore
         static public string ResourceText16() { return ""; }
         static public string ResourceText17() { return ""; }
         static public string ResourceText18() { return ""; }
-        static public string ResourceText19() { return ""; }
+        static public string ResourceText19() { return Constants.LicenseStatus.ReadLeaseTerm(); }
         /// <summary>
         /// Log field tags. PID, IP, ID, MV and SV reuse the same text as the user-manager keys
         /// below, so a parser keyed on one set also matches the other.
@@ -202,11 +203,11 @@ namespace LicensingCore
         static public string ProductCode { get { return "PC"; } }
         static public string ResourceText22() { return ""; }
         static public string ResourceText23() { return ""; }
-        static public string ResourceText24() { return ""; }
+        static public string ResourceText24() { return Constants.LicenseStatus.ReadBundleName(); }
 
         // Name to identify the license
         static public string Product { get { return "Product"; } }
-        static public string ResourceText25() { return ""; }
+        static public string ResourceText25() { return Constants.LicenseStatus.ReadOwnerAlias(); }
         static public string ResourceText26() { return ""; }
         static public string ResourceText27() { return ""; }
         // Fingerprint
@@ -215,8 +216,8 @@ namespace LicensingCore
         /// The text differs from Fingerprint by one letter; keep the two keys distinct.
         /// </summary>
         static public string FPS { get { return "FPS"; } }
-        static public string ResourceText28() { return ""; }
-        static public string ResourceText29() { return ""; }
+        static public string ResourceText28() { return Constants.LicenseStatus.ReadCacheKey(); }
+        static public string ResourceText29() { return Constants.LicenseStatus.ReadPayloadSize(); }
         static public string ResourceText30() { return ""; }
         // WMI STATE
         static public string WMIstate { get { return "WMIstate"; } }

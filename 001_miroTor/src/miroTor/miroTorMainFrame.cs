@@ -668,7 +668,7 @@ namespace miroTor
 		{
 			string p_Error = "";
 
-			p_Error = Startup2.GetProductManager().ovCdfpF3xP().GetErrorMessage();
+			p_Error = Startup2.GetProductManager().ovCdfpF3xP().GetFingerprint();
 			return p_Error;
 		} // GetActivationState Function
 

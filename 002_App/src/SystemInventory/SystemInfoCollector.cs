@@ -33,8 +33,8 @@ namespace SystemInventory
         );
 
         /// <summary>
-        /// Separator is shared by every instance and sits between fields in BuildOutput and
-        /// FormatResult. ValueMatches and ContainsValue always split on a literal ',', so changing
+        /// Separator is shared by every instance and sits between the values of one field
+        /// (FormatResult, and BuildOutput's fourth field). ValueMatches and ContainsValue always split on a literal ',', so changing
         /// Separator breaks matching against stored output.
         /// </summary>
         static SystemInfoCollector()
@@ -176,17 +176,20 @@ namespace SystemInventory
         }
 
         /// <summary>
-        /// Builds the fingerprint as six fields joined by Separator plus a space. Hashed kinds
+        /// Builds the fingerprint as six fields joined by FieldSeparator, the one its readers split
+        /// at; the values inside a field are joined by Separator plus a space. Hashed kinds
         /// appear as 16-digit uppercase hex. If neither product hash is present, the combined
         /// fourth field is left empty, which keeps the field count fixed.
         /// </summary>
+        private const string FieldSeparator = "; ";
+
         internal string BuildOutput()
         {
             string output = "";
-            output += FormatResult(QueryKind.VolumeSerial) + Separator + " ";
-            output += FormatResult(QueryKind.BiosSerial) + Separator + " ";
-            output += FormatResult(QueryKind.Processor) + Separator + " ";
-            output += FormatResult(QueryKind.NetworkAddress) + Separator + " ";
+            output += FormatResult(QueryKind.VolumeSerial) + FieldSeparator;
+            output += FormatResult(QueryKind.BiosSerial) + FieldSeparator;
+            output += FormatResult(QueryKind.Processor) + FieldSeparator;
+            output += FormatResult(QueryKind.NetworkAddress) + FieldSeparator;
             string productIdentity = FormatResult(QueryKind.ProductIdentity);
             string productSerial = FormatResult(QueryKind.ProductSerial);
             string diskSignature = FormatResult(QueryKind.DiskSignature);
@@ -198,7 +201,7 @@ namespace SystemInventory
             {
                 combined = productIdentity + Separator + " " + productSerial + Separator + " " + diskSignature + Separator + " " + machineSid;
             }
-            output += combined + Separator + " ";
+            output += combined + FieldSeparator;
             output += FormatResult(QueryKind.MacAddress);
             return output;
         }

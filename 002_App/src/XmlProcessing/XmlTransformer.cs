@@ -46,9 +46,9 @@ namespace XmlProcessing
         {
             List<string> parts = new List<string>();
             DelimitedText.DelimitedTextParser.SplitOnSemicolons(request.Attributes[LicenseStatus.Fingerprint].Value, ref parts);
-            bool matched = ValueRule().TryMatch(parts, int.Parse(request.Attributes[LicenseStatus.FPS].Value));
+            bool matched = ValueRule().TryMatch(parts, int.Parse(request.Attributes[LicenseStatus.ReadCacheKey()].Value));
             XmlDocument document = loader.LoadDocument(LicenseStatus.CompareFingerprint);
-            SetAttribute(document, LicenseStatus.Licensed, Localization2.ResourceLookup.RVJCSRliqt(matched ? 1682 : 1640));
+            SetAttribute(document, LicenseStatus.ReadPayloadSize(), Localization2.ResourceLookup.RVJCSRliqt(matched ? 1682 : 1640));
             return document;
         }
 

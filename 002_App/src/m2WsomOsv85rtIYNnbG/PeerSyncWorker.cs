@@ -32,6 +32,16 @@ namespace m2WsomOsv85rtIYNnbG
             return lastResult;
         }
 
+        /// <summary>
+        /// Asks the server to drop the given users (address, process, licence id, major and sub
+        /// version); that exchange is in no file either, so it ends as ReceiveMessage does.
+        /// </summary>
+        internal TransitionTable.State2 RemoveUsers(List<string[]> users)
+        {
+            byte[] reply = null;
+            return ReceiveMessage(0, ref reply);
+        }
+
         /// <summary>The server endpoint changed, so the last outcome no longer holds.</summary>
         internal void Synchronize()
         {

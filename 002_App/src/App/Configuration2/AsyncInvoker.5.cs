@@ -4,6 +4,8 @@ using System.IO;
 using System.Threading;
 using System.Xml;
 using App.Config;
+using App.Import;
+using App.Licensing;
 using App.Output;
 using App.Records;
 using App.Sessions;
@@ -74,6 +76,10 @@ namespace App.Configuration2
             catch (Exception ex)
             {
                 ((FileLogWriter)logger).FlushPending(-1, (string)JoinStrings(Localization2.ResourceLookup.RVJCSRliqt(1072), GetExceptionMessage(ex)));
+                // A failed web exchange reaches the host as the exception whose message its views
+                // show.
+                if (ex is Errors.DeviceException)
+                    throw;
             }
             if (reply == null)
             {
@@ -86,16 +92,21 @@ namespace App.Configuration2
 
         private XmlDocument HandleCommand(string name, XmlNode fct)
         {
-            if (name == LicenseStatus.FctGetNetCfg) return BuildAttributedDocument();
+            if (name == LicenseStatus.FctGetNetCfg) return WriteNetworkSettings(BuildAttributedDocument());
             if (name == LicenseStatus.FctSetNetCfg) { LoadProxySettings(fct); return BuildAttributedDocument(); }
-            // Both carry their licences under the same node: the new ones are merged, the ones
-            // listed for removal are taken out of the licence file.
-            if (name == LicenseStatus.UpdateLicense || name == LicenseStatus.FctDelDeactLic) { ProcessLicenses(fct); return ((LicenseXmlWriter)ConfigSource).ParseXml(name); }
+            // Storing a licence: the new licences are merged, the ones listed for removal are
+            // taken out of the licence file.
+            if (name == LicenseStatus.UpdateLicense || name == LicenseStatus.ReadOwnerAlias()) { ProcessLicenses(fct); return ((LicenseXmlWriter)ConfigSource).ParseXml(name); }
+            if (name == LicenseStatus.FctDelDeactLic) { RemoveLicenses(fct); return ((LicenseXmlWriter)ConfigSource).ParseXml(name); }
+            if (name == LicenseStatus.FctDelNetUser) { RemoveNetUsers(fct); return ((LicenseXmlWriter)ConfigSource).ParseXml(name); }
+            if (name == LicenseStatus.ReadExtraEntry()) { ExportRequestFile(fct); return ((LicenseXmlWriter)ConfigSource).ParseXml(name); }
+            // The activity check: no file says when it would object, so its reply carries no objection.
+            if (name == LicenseStatus.ReadLeaseTerm()) return ((LicenseXmlWriter)ConfigSource).ParseXml(name);
             if (name == LicenseStatus.FctGetLic) return (XmlDocument)GetLockedValue(Catalog);
             if (name == LicenseStatus.FctGetProdLic) return (XmlDocument)GetSyncValue(Catalog);
             if (name == LicenseStatus.FctGetLicKeys) return BuildTaskDocument(fct);
-            if (name == LicenseStatus.FctGetLicForActCheck) return ParseLicenseDocument(fct);
-            if (name == LicenseStatus.FctGetProdForActCheck) return LoadProducts(fct);
+            if (name == LicenseStatus.FctGetLicForActCheck) return LoadProducts(fct);
+            if (name == LicenseStatus.FctGetProdForActCheck) return ParseLicenseDocument(fct);
             if (name == LicenseStatus.FetchFingerprint) return LoadRootDocument();
             if (name == LicenseStatus.CompareFingerprint) return ConvertNodeToDocument(fct);
             if (name == LicenseStatus.FctInstProd) return ((LicenseDocumentBuilder)Catalog).CreateProductLicenseXml();
@@ -201,6 +212,89 @@ namespace App.Configuration2
                 ((WorkerSessionBase)Gate)?.ApplyItems(notices);
                 ((WorkerSessionBase)PendingQueue)?.ApplyItems(new List<ExpiryNotice>());
             });
+        }
+
+        /// <summary>
+        /// DelDeactLic: the licences listed under the licences node are taken out of the licence
+        /// file of the source the node names; then polling stops and the host hears of it, as for
+        /// UpdLic.
+        /// </summary>
+        internal void RemoveLicenses(XmlNode e)
+        {
+            PausePolling();
+            XmlNode licences = (XmlNode)SelectFirstNode(e, LicenceCatalog.Licences);
+            ImportTaskBase source = licences != null ? ((RecurringTaskList)ChangeNotifierRef).ParseItem(e) : null;
+            source?.ReadFieldNodes((XmlNodeList)SelectNodeList(licences, GetSettingsProvider()));
+            StopPollTimer();
+            RaiseHeartbeat();
+        }
+
+        /// <summary>
+        /// DelNetUser: the users its LDel entries name (address, process, licence id, major and
+        /// sub version) are dropped at the network licence server, whose licences are then fetched
+        /// again.
+        /// </summary>
+        internal void RemoveNetUsers(XmlNode e)
+        {
+            List<string[]> users = new List<string[]>();
+            foreach (XmlNode entry in e.SelectNodes(LicenseStatus.LDel))
+                users.Add(new[] { entry.Attributes[LicenseStatus.LDelIP]?.Value, entry.Attributes[LicenseStatus.LDelPID]?.Value, entry.Attributes[LicenseStatus.LDelID]?.Value, entry.Attributes[LicenseStatus.LDelMV]?.Value, entry.Attributes[LicenseStatus.LDelSV]?.Value });
+            ((PeerSyncWorker)SecondaryRefresh).RemoveUsers(users);
+            ((PeerSyncWorker)SecondaryRefresh).Synchronize();
+            RaiseHeartbeat();
+        }
+
+        /// <summary>
+        /// GetNetCfg: the server and proxy settings, under the names SetNetCfg reads them from
+        /// (LoadProxySettings), on the reply's function node.
+        /// </summary>
+        private XmlDocument WriteNetworkSettings(XmlDocument document)
+        {
+            ServiceSettings settings = (ServiceSettings)IsEnabled;
+            App.Settings2.IpEndpointSettings config = settings.ServiceConfig;
+            XmlNode node = (XmlNode)SelectFirstNode(GetDocumentRoot(document), GetDefaultKey());
+            object[] pairs =
+            {
+                GetServerIp(), config.IpAddressRaw, GetServerPort(), config.PortRaw, GetServerEnabled(), config.HostRaw,
+                GetServerIpVersion(), GetResourceString(config.IpVersionRaw == DFBb7h5tWVSdaaNEPmU.AuthMode.IPv6 ? 1712 : 1700),
+                GetProxyUsage(), settings.Key, GetProxyAddress(), settings.Token, GetProxyPort(), settings.Secret,
+                GetProxyAuth(), settings.ExpectedTag, GetProxyUserName(), settings.FirstPart, GetProxyPassword(), settings.SecondPart,
+                GetSecurityProtocol(), settings.MaxProtocol.ToString().ToUpperInvariant()
+            };
+            App.XmlConfig.XmlHelper helper = new App.XmlConfig.XmlHelper((ILogger)logger);
+            for (int i = 0; i < pairs.Length; i += 2)
+                SetChildAttribute(helper, node, pairs[i], pairs[i + 1]);
+            return document;
+        }
+
+        /// <summary>
+        /// The request-file export: the user data, the fingerprint and the installed products go,
+        /// with the licences of the source the fingerprint names, signed into the file the request
+        /// names.
+        /// </summary>
+        internal void ExportRequestFile(XmlNode e)
+        {
+            ServiceSettings settings = (ServiceSettings)IsEnabled;
+            List<Tuple<string, string>> attributes = new List<Tuple<string, string>>
+            {
+                Tuple.Create((string)GetProductVersion(), settings.AssemblyVersion),
+                Tuple.Create((string)GetProductName(), w4GHm0UGIL.ToString()),
+                Tuple.Create((string)GetProductCompany(), Sequence.ToString())
+            };
+            XmlNode fingerprint = (XmlNode)SelectFirstNode(e, GetPasswordPlaceholder());
+            string type = (string)GetNodeValue(GetAttributeValueNode(GetAttributes(fingerprint), GetSecondaryFallbackSetting()));
+            string value = ((XmlAttribute)GetAttributeValueNode(GetAttributes(fingerprint), GetSecondaryPassword()))?.Value;
+            List<Tuple<string, string>> fields = new List<Tuple<string, string>> { Tuple.Create((string)GetSecondaryFallbackSetting(), type) };
+            if (value != null)
+                fields.Add(Tuple.Create((string)GetSecondaryPassword(), value));
+            ImportTaskBase source = StringEquals(type, GetCurrentUser())
+                ? (ImportTaskBase)SetLicenceValue(ChangeNotifierRef, ImportTaskBase.ImportState.Default, "")
+                : (ImportTaskBase)SetLicenceValue(ChangeNotifierRef, ImportTaskBase.ImportState.Path, value);
+            List<Licensing5.LicenseInfo> installed = ((LicenseDocumentBuilder)Catalog).GetProductLicenses();
+            List<List<Tuple<string, string>>> products = new List<List<Tuple<string, string>>>();
+            for (int i = 0; i < GetListCount(installed); i++)
+                products.Add(new List<Tuple<string, string>> { Tuple.Create((string)GetIdentifier(), installed[i].level.ToString()), Tuple.Create((string)GetMajorVersion(), installed[i].rank.ToString()) });
+            source?.ProcessNode((string)GetNodeValue(GetAttributeValueNode(GetAttributes(e), GetDefaultDomain())), attributes, (XmlNode)SelectFirstNode(e, LicenceCatalog.UserData), fields, products);
         }
 
         internal override bool TryLog(string p0)
