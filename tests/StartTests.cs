@@ -12,6 +12,9 @@ namespace miroTor.Tests
             Activation.ActivationState state = Startup2.GetAppState().GetServiceSettings();
             state.ApplyResponse(@"C:\miroTor.exe&nts=Administrator");
             Assert.Equal(View.VwAdmin, state.CurrentView);
+            // The activation wizard opens in the web activation view that hosts it.
+            state.ApplyResponse(@"C:\miroTor.exe&nts=ActivationWizard");
+            Assert.Equal(View.VwProdActiv_Web, state.CurrentView);
             // The first segment still holds the program path, so a parameter counts only after &.
             state.ApplyResponse(@"C:\miroTor.exe nts=Administrator");
             Assert.Equal(View.VwProductLicences, state.CurrentView);

@@ -11,8 +11,16 @@ namespace Activation
 {
     internal partial class ActivationState
     {
-        internal enum LicenceKind { Single, TstWebAct, Freeware, Network, Buy, NewOrder, TopUp }
-        internal enum ActivationMode { Initial, FirstPhase, TestWebActivation, ReturnResult, StartService, Upgrade, Transfer, Pro, Internal, Offline, Server, Setup, PortalCommand, WebBased, Embedded, License }
+        /// <summary>
+        /// The kinds act= sets, under the names the web wizard reads them by: a trial or freeware
+        /// request is a new order, a set of products with serial numbers a top-up.
+        /// </summary>
+        internal enum LicenceKind { Single, TstWebAct, Freeware, Network, Buy = TstWebAct, NewOrder = Freeware, TopUp = Single }
+        /// <summary>
+        /// act= starts the portal's command (FirstPhase, PortalCommand to the web wizard); wwz=
+        /// the setup activation (TestWebActivation, Setup to its view).
+        /// </summary>
+        internal enum ActivationMode { Initial, FirstPhase, TestWebActivation, ReturnResult, StartService, Upgrade, Transfer, Pro, Internal, Offline, Server, WebBased, Embedded, License, Setup = TestWebActivation, PortalCommand = FirstPhase }
         internal enum DisplayState { Offline, LicenseManager, WEB_ACT_NONE, WEB_ACT_OPEN_BACKUP_FILE, WEB_ACT_CREATE_HISTORIC_BACKUP }
         internal enum UpdateMode { Undefined, Disabled }
 

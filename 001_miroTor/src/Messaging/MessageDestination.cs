@@ -1,7 +1,7 @@
 namespace zjSlDlovX1BdLc7h4tt
 {
     /// <summary>
-    /// Where IMessenger.ShowMessage shows its text.
+    /// Where IMessenger.ShowMessage shows its text: each view names the message box its own way.
     /// </summary>
-    internal enum MessageDestination { Default, MessageBox, OK, Screen }
+    internal enum MessageDestination { MessageBox, Default = MessageBox, OK = MessageBox, Screen = MessageBox }
 }

@@ -14,7 +14,11 @@ namespace ServiceStatus
 {
 	partial class ServiceStatusChecker : oKbaI5o2vARNbJ8RqbY.BaseInetWorker
 	{
-		internal enum ServiceState { Unknown, Installed, Running, Internet, Password }
+		/// <summary>
+		/// DetectService names a found service Password and a service enabled in the download
+		/// file Internet; the views ask for the same states as Installed and Running.
+		/// </summary>
+		internal enum ServiceState { Unknown, Installed, Running, Internet = Running, Password = Installed }
 
 		private ServiceState _state;
 		

@@ -17,7 +17,7 @@ namespace miroTor
             VwProductLicences,
             VwProdActiv_InfoView,
             VwProdActiv_Web,
-            VwProdActiv_WebWizard,
+            VwProdActiv_WebWizard = VwProdActiv_Web,
             VwActivatationMail,
             VwAdminNetwork,
             AdminNetworkLic,
