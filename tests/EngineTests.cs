@@ -170,6 +170,37 @@ namespace miroTor.Tests
             Assert.Empty(((Repository.IRepository)runner).GetAll());
         }
 
+        sealed class MemoryDongle : Content.IStorage
+        {
+            internal byte[] Data = Encoding.UTF8.GetBytes("<licence/>");
+            public string GetPath() => "DONGLE-7";
+            public string GetName() => "E:";
+            public string GetExtension() => "";
+            public Stream OpenStream() => new MemoryStream(Data);
+            public void Write(MemoryStream stream) => Data = stream.ToArray();
+        }
+
+        sealed class ScannedDongles : Repository.IRepository
+        {
+            public List<Content.IStorage> GetAll() => new List<Content.IStorage> { new MemoryDongle() };
+            public Content.IStorage Find(string name) => null;
+            public void SetReadOnly(bool value) { }
+        }
+
+        [Fact]
+        public void EachScannedDongleIsALicenceSourceWhoseLicencesMustPassTheCheck()
+        {
+            AsyncInvoker engine = Engine();
+            TaskScheduling.RecurringTaskList sources = new TaskScheduling.RecurringTaskList(null, new TempLicenceInfo(TempLicenceInfo.NewFolder()), (App.Config.IClock)engine.Context2, 1);
+            sources.LoadChildren(engine, new ScannedDongles(), 1);
+            // A request that names the dongle's fingerprint goes to the dongle's source.
+            App.Import.ImportTaskBase dongle = sources.FindItem(App.Import.ImportTaskBase.ImportState.Path, "DONGLE-7");
+            Assert.IsType<App.Import.DongleLicenceSource>(dongle);
+            // The dongle's licences are not signed, so its load fails and adds none.
+            Assert.Empty(sources.GetEntriesForDate(DateTime.Now));
+            Assert.Equal(App.Import.ImportTaskBase.ImportPhase.Failed, dongle.Phase);
+        }
+
         static void SetResult(SystemInventory.SystemInfoCollector collector, SystemInventory.SystemInfoCollector.QueryKind kind, long hash, string value)
         {
             List<SystemInventory.SystemInfoCollector.QueryResult> results = (List<SystemInventory.SystemInfoCollector.QueryResult>)typeof(SystemInventory.SystemInfoCollector).GetField("results", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(collector);

@@ -52,12 +52,14 @@ namespace TaskScheduling
             logger?.LogMessage(101002, "");
         }
 
-        /// <summary>
-        /// Dongle licences would be added here as sources of their own; the source class for
-        /// them is in no file, so the sources stay the licence files.
-        /// </summary>
+        /// <summary>One licence source for each dongle the scan found, as Schema/NodeRegistry adds them.</summary>
         internal void LoadChildren(App.Configuration2.AsyncInvoker parent, Repository.IRepository source, int level)
         {
+            List<Content.IStorage> dongles = source.GetAll();
+            if (dongles.Count > 0)
+                logger?.LogMessage(101007, "");
+            foreach (Content.IStorage dongle in dongles)
+                Nodes.Add(new DongleLicenceSource(logger, info, dongle, level));
         }
 
         internal List<MessageNode> GetEntriesForDate(DateTime date)

@@ -67,11 +67,16 @@ namespace App.Import
         {
             if (nodes == null || nodes.Count == 0)
                 return;
+            new LicenceManager(SourceFile).UpdateLicenceFile(ReadNames(nodes), 1, (string)FilePath);
+            SetChangeFlag(true);
+        }
+
+        protected static List<string> ReadNames(XmlNodeList nodes)
+        {
             List<string> names = new List<string>();
             foreach (XmlNode node in nodes)
                 names.Add(node.Attributes[LicenceData.Attributes.AttributeNames.LN].Value);
-            new LicenceManager(SourceFile).UpdateLicenceFile(names, 1, (string)FilePath);
-            SetChangeFlag(true);
+            return names;
         }
 
         internal virtual void SetChangeFlag(bool changed)
