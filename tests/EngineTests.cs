@@ -170,33 +170,25 @@ namespace miroTor.Tests
             Assert.Empty(((Repository.IRepository)runner).GetAll());
         }
 
-        sealed class MemoryDongle : Content.IStorage
-        {
-            internal byte[] Data = Encoding.UTF8.GetBytes("<licence/>");
-            public string GetPath() => "DONGLE-7";
-            public string GetName() => "E:";
-            public string GetExtension() => "";
-            public Stream OpenStream() => new MemoryStream(Data);
-            public void Write(MemoryStream stream) => Data = stream.ToArray();
-        }
-
-        sealed class ScannedDongles : Repository.IRepository
-        {
-            public List<Content.IStorage> GetAll() => new List<Content.IStorage> { new MemoryDongle() };
-            public Content.IStorage Find(string name) => null;
-            public void SetReadOnly(bool value) { }
-        }
-
         [Fact]
         public void EachScannedDongleIsALicenceSourceWhoseLicencesMustPassTheCheck()
         {
             AsyncInvoker engine = Engine();
-            TaskScheduling.RecurringTaskList sources = new TaskScheduling.RecurringTaskList(null, new TempLicenceInfo(TempLicenceInfo.NewFolder()), (App.Config.IClock)engine.Context2, 1);
-            sources.LoadChildren(engine, new ScannedDongles(), 1);
+            TempLicenceInfo info = new TempLicenceInfo(TempLicenceInfo.NewFolder());
+            // A key the scan matched, its drive a folder here, holding a licence document.
+            Reporting.ReportRunner runner = new Reporting.ReportRunner(null, engine, info);
+            DeviceModel.DeviceRecord key = new DeviceModel.DeviceRecord(null) { DriveLetter = TempLicenceInfo.NewFolder(), DeviceId = 1289673290, SerialLow = 2, SerialHigh = 1 };
+            runner.Entries.Add(key);
+            ((Content.IStorage)key).Write(new MemoryStream(Encoding.UTF8.GetBytes("<licence/>")));
+            Assert.Single(Directory.GetFiles((string)key.DriveLetter));
+            Assert.Same(key, ((Repository.IRepository)runner).Find(key.GetLabel()));
+            TaskScheduling.RecurringTaskList sources = new TaskScheduling.RecurringTaskList(null, info, (App.Config.IClock)engine.Context2, 1);
+            sources.LoadChildren(engine, runner, 1);
             // A request that names the dongle's fingerprint goes to the dongle's source.
-            App.Import.ImportTaskBase dongle = sources.FindItem(App.Import.ImportTaskBase.ImportState.Path, "DONGLE-7");
+            App.Import.ImportTaskBase dongle = sources.FindItem(App.Import.ImportTaskBase.ImportState.Path, key.GetLabel());
             Assert.IsType<App.Import.DongleLicenceSource>(dongle);
-            // The dongle's licences are not signed, so its load fails and adds none.
+            // The document read from the key is not signed: the signature check fails (here at its
+            // hidden node name), so the load fails and adds no licence.
             Assert.Empty(sources.GetEntriesForDate(DateTime.Now));
             Assert.Equal(App.Import.ImportTaskBase.ImportPhase.Failed, dongle.Phase);
         }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using ContentSources;
 using Logging;
 
@@ -89,6 +90,42 @@ namespace DeviceModel
      if (text == null)
       return false;
      return label.Equals(text);
+    }
+
+   /// <summary>
+   /// A request names the dongle by its label, the fingerprint GetDongles hands out.
+   /// </summary>
+   public override string GetPath()
+    {
+     return GetLabel();
+    }
+
+   /// <summary>
+   /// The serial text follows the drive in a licence's device text.
+   /// </summary>
+   public override string GetExtension()
+    {
+     return (string)Buffer;
+    }
+
+   /// <summary>
+   /// The dongle's licences are kept under the name of the engine's licence file at the root of
+   /// the key's drive.
+   /// </summary>
+   public override Stream OpenStream()
+    {
+     return File.OpenRead(GetLicenceFile());
+    }
+
+   public override void Write(MemoryStream stream)
+    {
+     File.WriteAllBytes(GetLicenceFile(), stream.ToArray());
+    }
+
+   private string GetLicenceFile()
+    {
+     string engineFile = ((App.Output.ILicenceInfo)App.Configuration2.AsyncInvoker.GetInstance6().Context).GetFeatures();
+     return Path.Combine(GetName() + Path.DirectorySeparatorChar, Path.GetFileName(engineFile));
     }
 
    internal static string LookupString(int id)

@@ -41,6 +41,9 @@ namespace App.Import
                 LicenceCaching.ILicenceCache cache = new LicenceCaching.ILicenceCache(SourceFile);
                 cache.Prepare(document);
                 Records.AddRange(new Licensing6.LicenseReader(SourceFile).ReadLicenceEntries(document, 1, SourceIndex, this));
+                // Each licence's device text names the dongle it was read from.
+                foreach (MessageNode record in Records)
+                    record.errorSource = dongle.GetPath();
                 LastUpdated = cache.ReadTimestamp(document);
                 Scheduling.Scheduler scheduler = new Scheduling.Scheduler();
                 scheduler.UpdateDueDates(Records, date, LastUpdated);
