@@ -211,9 +211,13 @@ internal class RemoteXmlClient
 		MemoryStream memoryStream = new MemoryStream();
 		msXml.Save(memoryStream);
 		MemoryStream memoryStream2 = new MemoryStream();
-		// The result of Call is returned, but parsing goes ahead even when it fails. In that case
-		// the reply stream is empty, and Load throws on it.
+		// The result of Call is returned, and parsing is skipped when it fails, because the reply
+		// stream is then empty.
 		num = Call(memoryStream, ref memoryStream2);
+		if (num != 0)
+		{
+			return num;
+		}
 		XmlDocument xmlDocument = new XmlDocument();
 		xmlDocument.Load(memoryStream2);
 		XmlNode xmlNode = xmlDocument.DocumentElement.SelectSingleNode(ResourceStrings.StringTable.GetString(424));
@@ -521,6 +525,10 @@ internal class RemoteXmlClient
 		msXml.Save(memoryStream);
 		MemoryStream memoryStream2 = new MemoryStream();
 		num = Call(memoryStream, ref memoryStream2);
+		if (num != 0)
+		{
+			return num;
+		}
 		XmlDocument xmlDocument = new XmlDocument();
 		xmlDocument.Load(memoryStream2);
 		XmlNode xmlNode = xmlDocument.DocumentElement.SelectSingleNode(ResourceStrings.StringTable.GetString(424));
