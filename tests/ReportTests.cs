@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Drawing;
 using LicenceReportSorting;
 using Xunit;
 using Comparer = LicenceReportSorting.LicenceReportSorter.LicenceRowComparer;
@@ -38,6 +39,10 @@ namespace miroTor.Tests
             Assert.Equal(2, view.ReportGrid.Rows.Count);
             Assert.Equal(1, view.ReportGrid.Rows[0].Cells[0].Value);
             Assert.Same(summary.Rows[1], view.ReportGrid.Rows[1].Tag);
+            // A grid exactly as wide as its gradient paints the gradient alone.
+            view.ReportGrid.ClientSize = new Size(300, 200);
+            using (Bitmap bitmap = new Bitmap(400, 300))
+                view.ReportGrid.DrawToBitmap(bitmap, new Rectangle(0, 0, 400, 300));
         }
 
         [Fact]

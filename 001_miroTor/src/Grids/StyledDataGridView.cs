@@ -89,9 +89,9 @@ namespace Grids
 
             Rectangle GLinearGradient = new Rectangle(0, 0, bounds.Width, bounds.Height);
 
-            // When the grid is narrower than the split width, one gradient spans the whole width
+            // When the grid is no wider than the split width, one gradient spans the whole width
             // instead.
-            if ((gNoSplitAreaWidth == 0) || (gNoSplitAreaWidth > GLinearGradient.Width))
+            if ((gNoSplitAreaWidth == 0) || (gNoSplitAreaWidth >= GLinearGradient.Width))
             {
                 using (LinearGradientBrush brush = new LinearGradientBrush(GLinearGradient, startColor, vBrushColor, LinearGradientMode.Horizontal))
                 {
