@@ -284,8 +284,8 @@ namespace LicenseActivationUi
 				if (this.visible) {
 					bulletIcon.Visible = value;
 					linkLabel.Visible = value;
-					collapseIcon.Visible = value;
-					expandIcon.Visible = value;
+					collapseIcon.Visible = value && this.children != null;
+					expandIcon.Visible = value && this.children != null;
 
 					if (this.children != null) {
 						// Children of a collapsed group are hidden whatever value is passed, so
