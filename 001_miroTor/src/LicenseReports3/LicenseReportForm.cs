@@ -339,7 +339,7 @@ namespace LicenseReports3
 
 			if (ReportGrid.Columns[e.ColumnIndex].Name.Equals (ResourceStrings.StringTable.Get (24612)))
 			{
-				string value = e.Value.ToString();
+				string value = Convert.ToString (e.Value);
 				if (value.Equals (ResourceStrings.StringTable.Get (21834)))
 				{
 					e.CellStyle.ForeColor=Color.Red;
@@ -347,7 +347,7 @@ namespace LicenseReports3
 			}
 			else if (ReportGrid.Columns[e.ColumnIndex].Name.Equals (ResourceStrings.StringTable.Get (24580)))
 			{
-				string value = e.Value.ToString();
+				string value = Convert.ToString (e.Value);
 				if (value.Equals (ResourceStrings.StringTable.Get (21834)))
 				{
 					e.CellStyle.ForeColor=Color.Green;
