@@ -239,7 +239,8 @@ namespace Licensing4
                             // hold null entries. Later loops skip nulls.
                             var refL = FindProduct(instIdentifierL);
                             lic.Matches.Add(refL);
-                            LinkDependencies(xmlWLref, refL);
+                            if (refL != null)
+                                LinkDependencies(xmlWLref, refL);
                         }
 
                         break;
