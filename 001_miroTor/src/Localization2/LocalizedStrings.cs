@@ -657,7 +657,7 @@ namespace Localization2 {
                 // "xx-YY" is tested as "xx". The comparison string comes from the same key that is
                 // used for the configured setting below, so both paths test against the same
                 // value.
-                if (Thread.CurrentThread.CurrentUICulture.Name.Substring(0, 2).Equals(ResourceStrings.StringTable.Cjvtf0fWIq(2580))) {
+                if (Thread.CurrentThread.CurrentUICulture.Name.Length >= 2 && Thread.CurrentThread.CurrentUICulture.Name.Substring(0, 2).Equals(ResourceStrings.StringTable.Cjvtf0fWIq(2580))) {
                     flag = 1;
                 }
             } else {
