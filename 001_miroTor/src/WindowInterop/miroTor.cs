@@ -48,9 +48,8 @@ namespace WindowInterop
                 // The receiver can read this value as the dwData tag of the message.
                 copyData.Tag = (IntPtr)1852405620;
                 copyData.Payload = text;
-                // Length + 1 counts one byte per character plus the terminating null. This holds
-                // only while every character converts to a single ANSI byte.
-                copyData.DataSize = text.Length + 1;
+                // The ANSI byte count of the text plus the terminating null.
+                copyData.DataSize = System.Text.Encoding.Default.GetByteCount(text) + 1;
                 // 74 is WM_COPYDATA. SendMessage blocks until the target window has handled the
                 // message.
                 SendMessage(window, 74u, 0u, ref copyData);
