@@ -254,7 +254,7 @@ namespace miroTor
         private void KeyGrid_CellEndEdit(object e, DataGridViewCellEventArgs o)
         {
             List<LicenseReportStore.ReportEntry> list = LicenseOrder.EntryLists[LicenseOrder.ActiveListIndex];
-            if (o.RowIndex >= 0 && o.RowIndex < displayKeys.Count && o.ColumnIndex == 1)
+            if (o.RowIndex >= 0 && o.RowIndex < displayKeys.Count && o.ColumnIndex == 0)
             {
                 // The string from StringTable entry 910 is stripped from the edited key before the
                 // duplicate check, so a key that differs only by that text counts as a duplicate.
