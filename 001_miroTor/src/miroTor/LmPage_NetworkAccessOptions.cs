@@ -107,7 +107,7 @@ namespace miroTor
 
             if (m_changed == true)
             {
-                if (tbLinkIPv6.Enabled == true)
+                if (tbLinkIPv6.IsStyleEnabled == true)
                 {
                     SaveSettings();
                 }
