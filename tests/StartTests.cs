@@ -53,6 +53,9 @@ namespace miroTor.Tests
             Licensing3.LicenseManager2 setup = Startup2.GetProductManager().GetNetworkService();
             Assert.Equal(path, setup.FilePath);
             Assert.Equal(0, setup.ErrorCode);
+            // A change of the setup before its page is shown is left to the page's Load.
+            new miroTor.LmPage_SetupProducts();
+            setup.RecalculateAndNotify();
             System.IO.File.Delete(path);
         }
     }

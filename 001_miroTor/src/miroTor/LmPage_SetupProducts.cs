@@ -49,11 +49,13 @@ namespace miroTor
 
         /// <summary>
         /// The config manager calls this from a background thread, so Invoke marshals updateProd
-        /// onto the UI thread. Invoke blocks the caller until the update has run. It throws if the
-        /// window handle has not been created yet.
+        /// onto the UI thread. Invoke blocks the caller until the update has run. Before the
+        /// window handle exists the call is skipped, since Load rebuilds the rows from the config.
         /// </summary>
         internal void RefreshFromBackground()
         {
+            if (!this.IsHandleCreated)
+                return;
             MethodInvoker d = new MethodInvoker(delegate
             {
                 updateProd();
