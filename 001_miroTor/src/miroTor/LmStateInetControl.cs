@@ -22,7 +22,7 @@ namespace miroTor
 
 
             // Hooks are registered in the constructor and never removed, so the checker keeps this
-            // control alive and will still call it after disposal.
+            // control alive and still calls it after disposal; the hooks then return at once.
             Launcher.Startup2.GetProductManager().gW9dboiliq().AddPreHook(
                 new oKbaI5o2vARNbJ8RqbY.BaseInetWorker.Callback(RefreshOnPreRun));
             Launcher.Startup2.GetProductManager().gW9dboiliq().AddPostHook(
@@ -39,6 +39,8 @@ namespace miroTor
         /// </summary>
         internal void RefreshOnPreRun()
         {
+            if (this.IsDisposed || !this.IsHandleCreated)
+                return;
             MethodInvoker mi = new MethodInvoker(DoInetAccessControlChecking);
             this.Invoke(mi);
         }
@@ -49,6 +51,8 @@ namespace miroTor
         /// </summary>
         internal void RefreshOnPostRun()
         {
+            if (this.IsDisposed || !this.IsHandleCreated)
+                return;
             MethodInvoker mi = new MethodInvoker(DoInetAccessControlChecked);
             this.Invoke(mi);
         }
