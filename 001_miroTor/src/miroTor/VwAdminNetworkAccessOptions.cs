@@ -51,7 +51,7 @@ namespace miroTor
             {
                 // saveLink is enabled only when CheckInput found the edits valid, so pending valid
                 // changes are saved silently before the view is left.
-                if (saveLink.Enabled)
+                if (saveLink.IsStyleEnabled)
                 {
                     DoSave();
                 }
