@@ -277,9 +277,9 @@ namespace miroTor
             // lblFile
             // 
             this.lblFile.BackColor = System.Drawing.Color.Transparent;
-            resources.ApplyResources(this.lblFile, "ukAppOKBtn1");
+            resources.ApplyResources(this.lblFile, "lblFile");
             this.lblFile.ForeColor = System.Drawing.Color.Black;
-            this.lblFile.Name = "ukAppOKBtn1";
+            this.lblFile.Name = "lblFile";
             // 
             // ukAppOKBtn1
             // 
