@@ -87,7 +87,6 @@ private void CollectNetworkTables()
         group.ColumnNames.Add("GraphicsCardCaption");
         group.ColumnNames.Add("AdapterRAM");
         group.ColumnNames.Add("DriverVersion");
-        group.ColumnNames.Add("DriverVersion");
         try
         {
             if (Logger != null)
@@ -112,7 +111,7 @@ private void CollectNetworkTables()
                     catch { strValue = ""; }
                     properties.Fields.Add(group.ColumnNames[i], strValue);
                     i++;
-                } while (i <= 3);
+                } while (i <= 2);
                 break;
             }
         }
