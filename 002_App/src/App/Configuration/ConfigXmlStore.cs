@@ -247,11 +247,12 @@ namespace App.Configuration
 				}
 
 				// Saving goes to the path read at the start. Any failure, including a cast or a
-				// missing file, is swallowed by the empty catch, so callers get no signal.
+				// missing file, is passed on to the caller.
 				SaveDocument(this.document, path);
 			}
 			catch
 			{
+				throw;
 			}
 		}
 
