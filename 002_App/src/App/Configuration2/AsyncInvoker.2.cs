@@ -130,7 +130,7 @@ namespace App.Configuration2
       if (this.IsActivated(this.Mapper))
         this.IsValidLicence(this.Mapper);
       // Both progress entries are skipped while the file logger is inactive.
-      if (!((FileLogWriter) this.logger).isActive)
+      if (this.logger == null || !((FileLogWriter) this.logger).isActive)
         return;
       this.SetEntryValue(this.logger, 1100, this.FormatString(ResourceLookup.GetString(1198), ((AppConfigurator) this.Mapper).IsSyncEnabled.ToString()));
       ((FileLogWriter) this.logger).FlushPending(1101, string.Format((string) AsyncInvoker.GetResourceString(1236), (object) ((AppConfigurator) this.Mapper).IsEnabled.ToString()));
