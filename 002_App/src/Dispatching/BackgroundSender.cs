@@ -70,7 +70,8 @@ namespace Dispatching
                     {
                         // A new worker is started when none exists or the last one has not started
                         // or has finished; otherwise the open window is refreshed in place.
-                        if (workerThread == null || (((Thread)workerThread).ThreadState & (ThreadState.Unstarted | ThreadState.Stopped)) != 0)
+                        Thread worker = (Thread)workerThread;
+                        if (worker == null || (worker.ThreadState & (ThreadState.Unstarted | ThreadState.Stopped)) != 0)
                         {
                             workerThread = new Thread(SendLoop);
                             ((Thread)workerThread).Start(list);
@@ -80,7 +81,22 @@ namespace Dispatching
                         }
                         else
                         {
-                            ((MainForm)mainForm).RefreshServices(list);
+                            // Waits until the running worker has created the window or has finished.
+                            while (mainForm == null && worker.IsAlive)
+                            {
+                                Thread.Sleep(10);
+                            }
+                            MainForm form = (MainForm)mainForm;
+                            if (form != null)
+                            {
+                                form.RefreshServices(list);
+                            }
+                            else
+                            {
+                                workerThread = new Thread(SendLoop);
+                                ((Thread)workerThread).Start(list);
+                                Thread.Sleep(100);
+                            }
                         }
                     }
                     catch
@@ -97,8 +113,9 @@ namespace Dispatching
         // 获取窗口中的行数
         private int GetRowCount()
         {
-            // With no window open mainForm is null and this call throws NullReferenceException.
-            return ((MainForm)mainForm).CountServiceRows();
+            // With no window open mainForm is null and the count is zero.
+            MainForm form = (MainForm)mainForm;
+            return form == null ? 0 : form.CountServiceRows();
         }
 
         // 工作线程：
