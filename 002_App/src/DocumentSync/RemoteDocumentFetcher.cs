@@ -362,7 +362,7 @@ namespace DocumentSync {
             bool matches = false;
             try {
                 string stamp = document.DocumentElement.Attributes[XmlNames.TS].Value;
-                string expected = timestamp.ToString();
+                string expected = timestamp.ToString(GetResourceText(364), CultureInfo.InvariantCulture);
                 matches = expected.Equals(stamp);
             }
             catch {
