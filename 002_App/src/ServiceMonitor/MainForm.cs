@@ -224,11 +224,11 @@ namespace ServiceMonitor
                 }
                 else
                 {
-                    // Cells 3 and 4 hold the notice's ForeColor and BackColor in that order, yet
-                    // here cell 3 sets the back colour and cell 4 the fore colour; both must hold
+                    // Cells 3 and 4 hold the notice's ForeColor and BackColor in that order, so
+                    // cell 4 sets the back colour and cell 3 the fore colour; both must hold
                     // an int ARGB value or the cast throws.
-                    e.CellStyle.BackColor = Color.FromArgb((int)this._dgAlarm.Rows[e.RowIndex].Cells[3].Value);
-                    e.CellStyle.ForeColor = Color.FromArgb((int)this._dgAlarm.Rows[e.RowIndex].Cells[4].Value);
+                    e.CellStyle.BackColor = Color.FromArgb((int)this._dgAlarm.Rows[e.RowIndex].Cells[4].Value);
+                    e.CellStyle.ForeColor = Color.FromArgb((int)this._dgAlarm.Rows[e.RowIndex].Cells[3].Value);
                 }
             }
         }
