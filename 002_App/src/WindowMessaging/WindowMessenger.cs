@@ -25,8 +25,8 @@ namespace WindowMessaging
             CopyDataStruct copyData = default(CopyDataStruct);
             copyData.DataValue = (IntPtr)1852405620;
             copyData.Data = s;
-            // Length plus one counts the terminating null of the ANSI string, so "abc" gives 4.
-            copyData.DataLength = s.Length + 1;
+            // ANSI byte count plus one counts the terminating null of the ANSI string, so "abc" gives 4.
+            copyData.DataLength = System.Text.Encoding.Default.GetByteCount(s) + 1;
             // 74 is WM_COPYDATA. SendMessage waits for the receiver, so the marshalled text stays
             // valid until then.
             SendMessage(intPtr, 74u, 0u, ref copyData);
