@@ -113,8 +113,8 @@ namespace WindowWatch
 
         internal void Restart()
         {
-            // The running flag is cleared only when the tick loop ends, so a second Restart while
-            // the loop is active is ignored.
+            // The running flag is cleared when the tick loop ends or on Halt, so a second Restart
+            // while the loop is active is ignored.
             if (running) return;
             running = true;
             halted = false;
@@ -132,6 +132,7 @@ namespace WindowWatch
         {
             halted = true;
             StopTimer(timer);
+            running = false;
             CloseAllPlacements();
         }
 
