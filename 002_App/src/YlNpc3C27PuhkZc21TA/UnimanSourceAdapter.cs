@@ -6,8 +6,8 @@ namespace YlNpc3C27PuhkZc21TA
 {
     /// <summary>
     /// Adapter over one XML data source. Every public step takes a named lock and catches all
-    /// exceptions. An AbandonedMutexException clears the release flag, so ReleaseLock is skipped.
-    /// Any other exception is only logged, and the lock is still released.
+    /// exceptions. Each exception is only logged, and the lock is still released; after an
+    /// AbandonedMutexException the mutex is owned as well.
     /// </summary>
     class UnimanSourceAdapter : ImportBase
     {
@@ -110,7 +110,6 @@ namespace YlNpc3C27PuhkZc21TA
             catch (System.Threading.AbandonedMutexException du)
             {
                 logger?.Log(106002, Resources.ResourceStrings.GetString(1072) + du.Message);
-                @as = false;
             }
             catch (System.Exception dv)
             {
@@ -162,7 +161,6 @@ namespace YlNpc3C27PuhkZc21TA
             }
             catch (System.Threading.AbandonedMutexException dt)
             {
-                l = false;
                 logger?.Log(106007, Resources.ResourceStrings.GetString(1072) + dt.Message);
             }
             catch (System.Exception du)
@@ -211,7 +209,6 @@ namespace YlNpc3C27PuhkZc21TA
             }
             catch (System.Threading.AbandonedMutexException dr)
             {
-                dv = false;
                 logger?.Log(106012, Resources.ResourceStrings.GetString(1072) + dr.Message);
             }
             catch (System.Exception dw)
@@ -284,7 +281,6 @@ namespace YlNpc3C27PuhkZc21TA
             }
             catch (System.Threading.AbandonedMutexException du)
             {
-                l = false;
                 logger?.Log(106017, Resources.ResourceStrings.GetString(1072) + du.Message);
             }
             catch (System.Exception dv)
@@ -311,9 +307,9 @@ namespace YlNpc3C27PuhkZc21TA
             {
                 return;
             }
-            // Refresh when forced, or when the Hours component of the gap is at least 4. Example:
-            // a gap of 5h10m gives Hours = 5, so the refresh runs.
-            bool ec = e || o.Hours >= 4;
+            // Refresh when forced, or when the total gap is at least 4 hours. Example:
+            // a gap of 5h10m gives TotalHours above 5, so the refresh runs.
+            bool ec = e || o.TotalHours >= 4;
             if (!ec)
             {
                 return;
@@ -361,7 +357,6 @@ namespace YlNpc3C27PuhkZc21TA
             catch (System.Threading.AbandonedMutexException dz)
             {
                 logger?.Log(106022, Resources.ResourceStrings.GetString(1072) + dz.Message);
-                x = false;
             }
             catch (System.Exception eg)
             {
@@ -393,7 +388,6 @@ namespace YlNpc3C27PuhkZc21TA
             catch (System.Threading.AbandonedMutexException dr)
             {
                 logger?.Log(106027, Resources.ResourceStrings.GetString(1072) + dr.Message);
-                by = false;
             }
             catch (System.Exception ds)
             {
@@ -427,7 +421,6 @@ namespace YlNpc3C27PuhkZc21TA
             catch (System.Threading.AbandonedMutexException by)
             {
                 logger?.Log(106032, Resources.ResourceStrings.GetString(1072) + by.Message);
-                e = false;
             }
             catch (System.Exception @do)
             {
