@@ -588,9 +588,8 @@ namespace App.Updating
             {
                 string echoedTime = document.DocumentElement.Attributes[LicenceData.Attributes.AttributeNameTable.TS].Value;
 
-                // The comparison uses the default ToString of the timestamp. The document must
-                // have been stamped with that same string for the result to be true.
-                string expectedTime = timestamp.ToString();
+                // The timestamp is formatted as SerializeWithTimestamp stamps the request.
+                string expectedTime = timestamp.ToString(ResourceLookup.RVJCSRliqt(364), CultureInfo.InvariantCulture);
 
                 matches = expectedTime.Equals(echoedTime);
             }
