@@ -135,9 +135,8 @@ namespace App.Configuration2
             catch (AbandonedMutexException exc)
             {
                 ((FileLogWriter)logger)?.FlushPending(10490, ResourceLookup.RVJCSRliqt(1072) + exc.Message);
-                // After an abandoned mutex the closing log steps are skipped; any other exception
-                // still runs them.
-                runIntegrity = false;
+                // An abandoned mutex is still owned, so the closing log steps run, as after any
+                // other exception.
             }
             catch (Exception exc)
             {
