@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using App.Records;
 using Xunit;
 
@@ -119,10 +120,22 @@ namespace miroTor.Tests
             TaskScheduling.RecurringTaskList sources = new TaskScheduling.RecurringTaskList(null, info, null, 0);
             LicenceSynchronization.LicenceSynchronizer files = new LicenceSynchronization.LicenceSynchronizer(null, null, info, null, null, 0);
             sources.AddNode(files);
+            // A process that ended while holding the licence files' mutex left it abandoned; a
+            // load takes it and frees it again.
+            Mutex held = new Mutex(false, "29860");
+            Thread owner = new Thread(() => held.WaitOne());
+            owner.Start();
+            owner.Join();
+            sources.GetEntriesForDate(DateTime.Now);
 
             Assert.Empty(sources.GetEntriesForDate(DateTime.Now));
             Assert.Equal(App.Import.ImportTaskBase.ImportPhase.Failed, files.Phase);
             Assert.True(System.IO.File.Exists(System.IO.Path.Combine(folder, "licence_last_request_date.txt")));
+            bool free = false;
+            Thread other = new Thread(() => { free = held.WaitOne(0); if (free) held.ReleaseMutex(); });
+            other.Start();
+            other.Join();
+            Assert.True(free);
         }
     }
 }

@@ -94,15 +94,14 @@ namespace LicenceSynchronization
             catch (AbandonedMutexException ex)
             {
                 SourceFile?.LogMessage(111004, ResourceLookup.GetString(1072) + ex.Message);
-                fResult = false;
             }
             catch (Exception ex)
             {
                 SourceFile?.LogMessage(111005, ResourceLookup.GetString(1072) + ex.Message);
             }
 
-            // Only an AbandonedMutexException clears fResult; any other exception is logged and
-            // the request date is still recorded, even after a partial load or a Failed phase.
+            // Any exception, an abandoned mutex included, is logged and the request date is still
+            // recorded, even after a partial load or a Failed phase.
             if (fResult)
                 SetSetting(@"licence_last_request_date.txt");
 
@@ -150,15 +149,13 @@ namespace LicenceSynchronization
             catch (AbandonedMutexException ex)
             {
                 SourceFile?.LogMessage(104019, ResourceLookup.GetString(1072) + ex.Message);
-                fResult = false;
             }
             catch (Exception ex)
             {
                 SourceFile?.LogMessage(104020, ResourceLookup.GetString(1072) + ex.Message);
             }
 
-            // As in LoadRecords, only an AbandonedMutexException stops the request date from being
-            // recorded.
+            // As in LoadRecords, the request date is recorded after any exception.
             if (fResult)
                 SetSetting(@"online_access_request_date.txt");
         }
