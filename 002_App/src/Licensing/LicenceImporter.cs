@@ -85,9 +85,8 @@ namespace Licensing {
             }
             catch (AbandonedMutexException ex) {
                 SourceFile?.LogMessage(105003, Localization2.ResourceLookup.RVJCSRliqt(1072) + ex.Message);
-                // Only an abandoned mutex blocks the setting below; other exceptions are logged
-                // and the setting is still written.
-                success = false;
+                // An abandoned mutex is still owned, so the setting below is written and the
+                // mutex freed, as after any other exception.
             }
             catch (Exception ex) {
                 SourceFile?.LogMessage(105004, Localization2.ResourceLookup.RVJCSRliqt(1072) + ex.Message);
