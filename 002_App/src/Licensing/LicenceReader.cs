@@ -67,7 +67,6 @@ namespace Licensing
 				}
 			} catch (AbandonedMutexException ex) {
 				n2CkaPPuD7?.eVqTLFaUCo(111004, StringTable.StringTable.nnE0oHTT89(1072) + ex.Message);
-				flag = false;
 			} catch (Exception ex2) {
 				n2CkaPPuD7?.eVqTLFaUCo(111005, StringTable.StringTable.nnE0oHTT89(1072) + ex2.Message);
 			}
@@ -102,7 +101,6 @@ namespace Licensing
 				}
 			} catch (AbandonedMutexException ex) {
 				n2CkaPPuD7?.eVqTLFaUCo(104019, StringTable.StringTable.nnE0oHTT89(1072) + ex.Message);
-				flag = false;
 			} catch (Exception ex2) {
 				n2CkaPPuD7?.eVqTLFaUCo(104020, StringTable.StringTable.nnE0oHTT89(1072) + ex2.Message);
 			}
