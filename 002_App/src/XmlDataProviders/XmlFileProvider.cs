@@ -109,7 +109,6 @@ internal class XmlFileProvider : pwiqOYPpYPuTu6jZn55.FetchStatus
 		catch (AbandonedMutexException ex)
 		{
 			n2CkaPPuD7?.eVqTLFaUCo(106002, StringTable.StringTable.nnE0oHTT89(1072) + ex.Message);
-			flag = false;
 		}
 		catch (Exception ex2)
 		{
@@ -163,7 +162,6 @@ internal class XmlFileProvider : pwiqOYPpYPuTu6jZn55.FetchStatus
 			{
 				LogError(n2CkaPPuD7, 106007, ConcatText(GetText(1072), ex.Message));
 			}
-			flag = false;
 		}
 		catch (Exception ex2)
 		{
@@ -214,7 +212,6 @@ internal class XmlFileProvider : pwiqOYPpYPuTu6jZn55.FetchStatus
 			{
 				n2CkaPPuD7.eVqTLFaUCo(106012, (string)GetText(1072) + (string)GetExceptionMessage(ex));
 			}
-			flag = false;
 		}
 		catch (Exception ex2)
 		{
@@ -287,7 +284,6 @@ internal class XmlFileProvider : pwiqOYPpYPuTu6jZn55.FetchStatus
 			{
 				LogError(n2CkaPPuD7, 106017, ConcatText(StringTable.StringTable.nnE0oHTT89(1072), ex.Message));
 			}
-			flag = false;
 		}
 		catch (Exception ex2)
 		{
@@ -354,7 +350,6 @@ internal class XmlFileProvider : pwiqOYPpYPuTu6jZn55.FetchStatus
 			{
 				LogError(n2CkaPPuD7, 106022, ConcatText(GetText(1072), GetExceptionMessage(ex)));
 			}
-			flag = false;
 		}
 		catch (Exception ex2)
 		{
@@ -390,7 +385,6 @@ internal class XmlFileProvider : pwiqOYPpYPuTu6jZn55.FetchStatus
 			{
 				n2CkaPPuD7.eVqTLFaUCo(106027, StringTable.StringTable.nnE0oHTT89(1072) + ex.Message);
 			}
-			flag = false;
 		}
 		catch (Exception ex2)
 		{
@@ -426,7 +420,6 @@ internal class XmlFileProvider : pwiqOYPpYPuTu6jZn55.FetchStatus
 			{
 				n2CkaPPuD7.eVqTLFaUCo(106032, StringTable.StringTable.nnE0oHTT89(1072) + ex.Message);
 			}
-			flag = false;
 		}
 		catch (Exception ex2)
 		{
