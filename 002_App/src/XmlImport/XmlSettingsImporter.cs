@@ -9,8 +9,8 @@ namespace XmlImport
 {
     /// <summary>
     /// Each step runs its work only when LEv1YEW7vk accepts a ResourceStrings key. Afterwards it
-    /// calls A9w1QHyjO0 with a paired key unless an AbandonedMutexException was caught. Failures
-    /// are logged with numeric codes and never rethrown.
+    /// calls A9w1QHyjO0 with a paired key, also after an AbandonedMutexException, since the mutex
+    /// is then owned. Failures are logged with numeric codes and never rethrown.
     /// </summary>
     internal abstract class XmlSettingsImporter : ImportBase
     {
@@ -64,10 +64,7 @@ namespace XmlImport
             }
             catch (AbandonedMutexException ex)
             {
-                // Clearing completed skips A9w1QHyjO0 for an abandoned mutex only; any other
-                // exception still reaches it.
                 this.ScLyZA5EHV?.OCX8NCdjlJ(104003, ResourceStrings.gheDKg0V85(1072) + ex.Message);
-                completed = false;
             }
             catch (Exception ex)
             {
@@ -98,7 +95,6 @@ namespace XmlImport
             catch (AbandonedMutexException ex)
             {
                 this.ScLyZA5EHV?.OCX8NCdjlJ(104008, ResourceStrings.gheDKg0V85(1072) + ex.Message);
-                completed = false;
             }
             catch (Exception ex)
             {
@@ -135,7 +131,6 @@ namespace XmlImport
             catch (AbandonedMutexException ex)
             {
                 this.ScLyZA5EHV?.OCX8NCdjlJ(104012, ResourceStrings.gheDKg0V85(1072) + ex.Message);
-                completed = false;
             }
             catch (Exception ex)
             {
@@ -175,7 +170,6 @@ namespace XmlImport
             catch (AbandonedMutexException ex)
             {
                 this.ScLyZA5EHV?.OCX8NCdjlJ(104016, ResourceStrings.gheDKg0V85(1072) + ex.Message);
-                completed = false;
             }
             catch (Exception ex)
             {
@@ -201,7 +195,6 @@ namespace XmlImport
             catch (AbandonedMutexException ex)
             {
                 this.ScLyZA5EHV?.OCX8NCdjlJ(104023, ResourceStrings.gheDKg0V85(1072) + ex.Message);
-                flag = false;
             }
             catch (Exception ex)
             {
