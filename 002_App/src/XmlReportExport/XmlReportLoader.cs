@@ -127,16 +127,14 @@ namespace XmlReportExport
             catch (AbandonedMutexException mutexException)
             {
                 C3huMUjLC9?.F3t38CUoCV(106002, TokenStore.ResourceStrings.llb1oBoAR7(1048) + mutexException.Message);
-                succeeded = false;
             }
             catch (Exception exception)
             {
                 C3huMUjLC9?.F3t38CUoCV(106003, TokenStore.ResourceStrings.llb1oBoAR7(1048) + exception.Message);
             }
 
-            // The closing call is skipped only when an AbandonedMutexException was caught. Any
-            // other exception is logged and the closing call still runs. Every method below
-            // follows the same pattern, with its own pair of log codes.
+            // An abandoned mutex is still owned, so after any exception the closing call still
+            // runs. Every method below follows the same pattern, with its own pair of log codes.
             if (succeeded)
             {
                 oHsuDHfNu6(TokenStore.ResourceStrings.llb1oBoAR7(28468));
@@ -187,7 +185,6 @@ namespace XmlReportExport
             catch (AbandonedMutexException mutexException)
             {
                 C3huMUjLC9?.F3t38CUoCV(106007, TokenStore.ResourceStrings.llb1oBoAR7(1048) + mutexException.Message);
-                succeeded = false;
             }
             catch (Exception exception)
             {
@@ -242,7 +239,6 @@ namespace XmlReportExport
             catch (AbandonedMutexException mutexException)
             {
                 C3huMUjLC9?.F3t38CUoCV(106012, TokenStore.ResourceStrings.llb1oBoAR7(1048) + mutexException.Message);
-                succeeded = false;
             }
             catch (Exception exception)
             {
@@ -304,7 +300,6 @@ namespace XmlReportExport
             catch (AbandonedMutexException mutexException)
             {
                 C3huMUjLC9?.F3t38CUoCV(106017, TokenStore.ResourceStrings.llb1oBoAR7(1048) + mutexException.Message);
-                succeeded = false;
             }
             catch (Exception exception)
             {
@@ -380,7 +375,6 @@ namespace XmlReportExport
             catch (AbandonedMutexException mutexException)
             {
                 C3huMUjLC9?.F3t38CUoCV(106022, TokenStore.ResourceStrings.llb1oBoAR7(1048) + mutexException.Message);
-                succeeded = false;
             }
             catch (Exception exception)
             {
@@ -410,7 +404,6 @@ namespace XmlReportExport
             catch (AbandonedMutexException mutexException)
             {
                 C3huMUjLC9?.F3t38CUoCV(106027, TokenStore.ResourceStrings.llb1oBoAR7(1048) + mutexException.Message);
-                succeeded = false;
             }
             catch (Exception exception)
             {
@@ -444,7 +437,6 @@ namespace XmlReportExport
             catch (AbandonedMutexException mutexException)
             {
                 C3huMUjLC9?.F3t38CUoCV(106032, TokenStore.ResourceStrings.llb1oBoAR7(1048) + mutexException.Message);
-                succeeded = false;
             }
             catch (Exception exception)
             {
