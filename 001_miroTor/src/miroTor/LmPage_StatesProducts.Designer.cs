@@ -20,13 +20,18 @@ namespace miroTor
 			Startup2.GetProductManager().GetLicenseManager().AddEndHandler(new BaseInetWorker.Callback(this.RequestProductsRefresh));
 		}
 
+		// Before the window handle exists a refresh is skipped, since Load updates the page.
 		internal void RequestStatusRefresh()
 		{
+			if (!base.IsHandleCreated)
+				return;
 			base.Invoke(new MethodInvoker(this.OnStatusRefresh));
 		}
 
 		internal void RequestProductsRefresh()
 		{
+			if (!base.IsHandleCreated)
+				return;
 			base.Invoke(new MethodInvoker(this.OnProductsRefresh));
 		}
 
