@@ -29,11 +29,15 @@ namespace miroTor
         /// </summary>
         internal void RefreshNwOnPreRun()
         {
+            if (this.IsDisposed || !this.IsHandleCreated)
+                return;
             MethodInvoker mi = new MethodInvoker(DoNwAccessControlChecking);
             this.Invoke(mi);
         }
         internal void RefreshNwOnPostRun()
         {
+            if (this.IsDisposed || !this.IsHandleCreated)
+                return;
             MethodInvoker mi = new MethodInvoker(DoNwAccessControlChecked);
             this.Invoke(mi);
         }
@@ -42,6 +46,8 @@ namespace miroTor
         /// </summary>
         internal void RefreshNwOnStartRun()
         {
+            if (this.IsDisposed || !this.IsHandleCreated)
+                return;
             MethodInvoker mi = new MethodInvoker(RefreshNwState);
             this.Invoke(mi);
         }
@@ -112,7 +118,8 @@ namespace miroTor
 
         /// <summary>
         /// Hooks are registered on Load rather than in the constructor, so no callback can reach
-        /// this control before its handle exists. Loading twice would register them twice.
+        /// this control before its handle exists; after disposal they return at once. Loading
+        /// twice would register them twice.
         /// </summary>
         private void LmStateNwControl_Load(object sender, EventArgs e)
         {
