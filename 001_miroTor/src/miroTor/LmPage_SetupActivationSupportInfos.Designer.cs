@@ -21,8 +21,11 @@ namespace miroTor
 			this.m_labelText.LabelTextAlign = ContentAlignment.TopLeft;
 		}
 
+		// The handlers stay registered after the page is disposed; a refresh then does nothing.
 		internal void RefreshOnUiThread()
 		{
+			if (!base.IsHandleCreated)
+				return;
 			base.Invoke(new MethodInvoker(this.OnRefresh));
 		}
 
