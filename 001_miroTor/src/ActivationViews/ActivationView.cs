@@ -35,9 +35,9 @@ namespace ActivationViews
 			SuspendLayout();
 			headlineLabel.Text = global::miroTor.Properties.Resources.VwHeadlineText_ActivateWithoutInetAccess;
 			contentPanel.GradientAngle = 20;
-			descriptionLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().mpGhHSbnGs();
+			descriptionLabel.ForeColor = Launcher.Startup2.GetAppState().GetThemeSettings().GetTextColor();
 			descriptionLabel.Text = global::miroTor.Properties.Resources.VwTxt_DocSpecialFunctions1 + ResourceStrings.StringTable.Cjvtf0fWIq(35074) + global::miroTor.Properties.Resources.VwTxt_DocSpecialFunctions2 + ResourceStrings.StringTable.Cjvtf0fWIq(35074) + global::miroTor.Properties.Resources.VwTxt_DocSpecialFunctions3;
-			descriptionLabel.Font = Launcher.Startup2.GetAppState().aK4uSU3MAS().A6Qh4XtApy();
+			descriptionLabel.Font = Launcher.Startup2.GetAppState().GetThemeSettings().GetBodyFont();
 			// Re-run when the language changes, since all texts and fonts come from resources and
 			// app state.
 			ResumeLayout();
@@ -45,12 +45,12 @@ namespace ActivationViews
 
 		public void LayoutControls()
 		{
-			int margin = Launcher.Startup2.GetAppState().aK4uSU3MAS().hpHhrywbBy;
+			int margin = Launcher.Startup2.GetAppState().GetThemeSettings().hpHhrywbBy;
 			// The headline is centred using its current width, so this must run after its text is
 			// set.
 			headlineLabel.Left = base.ClientSize.Width / 2 - headlineLabel.Size.Width / 2;
 			headlineLabel.Top = margin;
-			contentPanel.Top = Launcher.Startup2.GetAppState().aK4uSU3MAS().UORNACGXM6();
+			contentPanel.Top = Launcher.Startup2.GetAppState().GetThemeSettings().GetTabHeight();
 			contentPanel.Left = margin;
 			contentPanel.Width = base.ClientSize.Width - 2 * margin;
 			// The panel fills the rest of the height, leaving 5 pixels at the bottom; it can go

@@ -333,8 +333,6 @@ namespace LicenseMonitoring
         }
 
         // Other names the views use for the getters of this class.
-        internal EditionKind gobT3xwRpN() { return GetLicenseType(); }
-        internal NetworkAccessState E5OTYdb19w() { return GetAccessState(); }
         internal EditionKind GetEdition() { return GetLicenseType(); }
 
         /// <summary>

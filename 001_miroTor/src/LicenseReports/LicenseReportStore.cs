@@ -126,7 +126,7 @@ namespace LicenseReports
             LicenceXml.LicenceXmlBuilder e = new LicenceXml.LicenceXmlBuilder(Host);
             XmlDocument o = e.CreateLicenceRequest(LicensingCore.LicenseSettings.FctReqWebCustLicInfo);
             XmlNode r;
-            r = o.DocumentElement.SelectSingleNode(LicensingCore.LicenseSettings.PON4jefyt9()); // licinfo
+            r = o.DocumentElement.SelectSingleNode(LicensingCore.LicenseSettings.EndPoint()); // licinfo
             XmlNode ao;
             ao = e.AddElement(r, LicenseResources.ResourceNames.Keys); // keys, existing or newly created
             e.SetAttribute(ao, Licensing5.LicensingKeys.UpdateAndLicenceKeys.LicenceOwnerText(), CustomPassword);
@@ -155,7 +155,7 @@ namespace LicenseReports
             XmlDocument o;
             o = e.CreateLicenceRequest(LicensingCore.LicenseSettings.FctReqWebCustReports);
             XmlNode r;
-            r = o.DocumentElement.SelectSingleNode(LicensingCore.LicenseSettings.PON4jefyt9()); // licinfo
+            r = o.DocumentElement.SelectSingleNode(LicensingCore.LicenseSettings.EndPoint()); // licinfo
             XmlNode ao;
             ao = e.AddElement(r, LicenseResources.ResourceNames.Keys); // keys, existing or newly created
             e.SetAttribute(ao, Licensing5.LicensingKeys.UpdateAndLicenceKeys.LicenceOwnerText(), CustomPassword);

@@ -37,19 +37,19 @@ namespace LicenseServerViews
 
         public void UpdateDescription()
         {
-            descriptionLabel.ForeColor = Startup2.GetAppState().aK4uSU3MAS().mpGhHSbnGs();
+            descriptionLabel.ForeColor = Startup2.GetAppState().GetThemeSettings().GetTextColor();
             descriptionLabel.Text = Resources.VwText_DocNetworkServer4;
-            descriptionLabel.Font = Startup2.GetAppState().aK4uSU3MAS().A6Qh4XtApy();
+            descriptionLabel.Font = Startup2.GetAppState().GetThemeSettings().GetBodyFont();
         }
 
         public void LayoutControls()
         {
-            int num = Startup2.GetAppState().aK4uSU3MAS().hpHhrywbBy;
+            int num = Startup2.GetAppState().GetThemeSettings().hpHhrywbBy;
 
             headlineLabel.Left = base.ClientSize.Width / 2 - headlineLabel.Size.Width / 2;
             headlineLabel.Top = num;
 
-            contentPanel.Top = Startup2.GetAppState().aK4uSU3MAS().UORNACGXM6();
+            contentPanel.Top = Startup2.GetAppState().GetThemeSettings().GetTabHeight();
             contentPanel.Left = num;
             // Uses equal margins of num on both sides. Example: width 800 and num 20 give 760.
             contentPanel.Width = base.ClientSize.Width - 2 * num;

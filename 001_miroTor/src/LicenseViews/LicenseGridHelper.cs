@@ -186,8 +186,8 @@ namespace LicenseViews
 				}
 				// Not null-checked: the fill column is always added above.
 				dataGridViewColumnCollection[fillColumnName].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
-				Grid.RowTemplate.DefaultCellStyle.BackColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().GetListColor();
-				Grid.RowTemplate.DefaultCellStyle.SelectionBackColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().GetListColor();
+				Grid.RowTemplate.DefaultCellStyle.BackColor = Launcher.Startup2.GetAppState().GetThemeSettings().GetListColor();
+				Grid.RowTemplate.DefaultCellStyle.SelectionBackColor = Launcher.Startup2.GetAppState().GetThemeSettings().GetListColor();
 			}
 			/// <summary>
 			/// Table must already exist, so BuildColumns has to run first; otherwise Table is null.
@@ -404,7 +404,7 @@ namespace LicenseViews
 			}
 			if ((borders & 0x10) != 0)
 			{
-				using (Brush brush4 = new SolidBrush(Launcher.Startup2.GetAppState().aK4uSU3MAS().GetBorderColor()))
+				using (Brush brush4 = new SolidBrush(Launcher.Startup2.GetAppState().GetThemeSettings().GetBorderColor()))
 				{
 					Point[] points = new Point[3]
 					{
@@ -421,7 +421,7 @@ namespace LicenseViews
 			}
 			// Edges are drawn at Width-1 and Height-1 so the right and bottom lines fall inside
 			// the client area.
-			using (Pen pen = new Pen(new SolidBrush(Launcher.Startup2.GetAppState().aK4uSU3MAS().GetBorderColor())))
+			using (Pen pen = new Pen(new SolidBrush(Launcher.Startup2.GetAppState().GetThemeSettings().GetBorderColor())))
 			{
 				pen.Width = 1f;
 				int num = size.Width - 1;

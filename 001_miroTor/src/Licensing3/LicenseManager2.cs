@@ -954,7 +954,7 @@ namespace Licensing3
                 if (resultDoc.DocumentElement != null)
                 {
 
-                    XmlNode iviewResultNode = resultDoc.DocumentElement.SelectSingleNode(LicenseSettings.PON4jefyt9());
+                    XmlNode iviewResultNode = resultDoc.DocumentElement.SelectSingleNode(LicenseSettings.EndPoint());
                     if (iviewResultNode != null)
                     {
                         XmlNode resultNode = iviewResultNode.SelectSingleNode(LicenseSettings.ProductPathLocal);
@@ -1167,7 +1167,7 @@ namespace Licensing3
                     } // of for
                 } // of for
 
-                cmdDoc = Launcher.Startup2.GetProductManager().Ygmdl5mii3().GetLicenseStateXml();
+                cmdDoc = Launcher.Startup2.GetProductManager().GetStatusIndicator().GetLicenseStateXml();
                 if (cmdDoc != null)
                 {
 

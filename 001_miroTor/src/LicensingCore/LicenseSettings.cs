@@ -21,7 +21,6 @@ namespace LicensingCore
         /// value. The other names are the ones the callers use for it.
         /// </summary>
         static public string EndPoint() { return Constants.LicenseStatus.ReadSecondaryEntry(); }
-        static public string PON4jefyt9() { return EndPoint(); }
         static public string GetRequestNodeName() { return EndPoint(); }
         static public string GetResponsePath() { return EndPoint(); }
         static public string GetResponseXPath() { return EndPoint(); }

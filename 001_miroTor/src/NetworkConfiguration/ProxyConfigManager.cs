@@ -48,18 +48,13 @@ namespace NetworkConfiguration
         // Other names the views use for the accessors above.
         internal Theme.AppTheme GetStyle() { return GetThemeSettings(); }
         internal Theme.AppTheme GetTheme() { return GetThemeSettings(); }
-        internal Theme.AppTheme aK4uSU3MAS() { return GetThemeSettings(); }
         internal Theme.AppTheme GetScreenBase() { return GetThemeSettings(); }
         internal Theme.AppTheme getColorSecond() { return GetThemeSettings(); }
         internal Theme.AppTheme GetDesign() { return GetThemeSettings(); }
         internal Theme.AppTheme GetWorkingParameters() { return GetThemeSettings(); }
         internal Theme.AppTheme GetColorScheme() { return GetThemeSettings(); }
         internal Activation.ActivationState GetActivationState() { return GetServiceSettings(); }
-        internal Activation.ActivationState FjKuGe9xbB() { return GetServiceSettings(); }
-        internal Fleet.Endpoints.NetworkEndpoint UGSuqdV4yj() { return GetServerConfig(); }
-        internal Fleet.Endpoints.NetworkEndpoint TaWus6Ujbu() { return GetServerConfig(); }
         internal Fleet.Entries.ConfigRecord GetProxyParam() { return GetProxyConfig(); }
-        internal System.DateTime GetConfigMaxSize() { return GetLastUpdated(); }
 
         /// <summary>
         /// Both fields are cleared first and then assigned, so they carry the given sink and
@@ -93,7 +88,7 @@ namespace NetworkConfiguration
 
             // If the reply lacks this node, root is null: the endpoint keeps its defaults, and
             // each proxy read below throws and is swallowed, so the proxy record stays unchanged.
-            System.Xml.XmlNode root = ret.DocumentElement.SelectSingleNode(LicensingCore.LicenseSettings.PON4jefyt9());
+            System.Xml.XmlNode root = ret.DocumentElement.SelectSingleNode(LicensingCore.LicenseSettings.EndPoint());
 
             Fleet.Endpoints.NetworkEndpoint endpoint = new Fleet.Endpoints.NetworkEndpoint(loadutui, settingfile);
             if (root != null)
@@ -243,7 +238,7 @@ namespace NetworkConfiguration
             LicenceXml.LicenceXmlBuilder hx = new LicenceXml.LicenceXmlBuilder(loadutui);
             System.Xml.XmlDocument xml = hx.CreateLicenceRequest(LicensingCore.LicenseSettings.FctSetNetCfg);
 
-            System.Xml.XmlNode root = xml.DocumentElement.SelectSingleNode(LicensingCore.LicenseSettings.PON4jefyt9());
+            System.Xml.XmlNode root = xml.DocumentElement.SelectSingleNode(LicensingCore.LicenseSettings.EndPoint());
             hx.SetAttribute(root, LicensingCore.LicenseSettings.SvrIP, sip);
             hx.SetAttribute(root, LicensingCore.LicenseSettings.SvrPort, sport);
             hx.SetAttribute(root, LicensingCore.LicenseSettings.SvrEna, ena);
@@ -275,7 +270,7 @@ namespace NetworkConfiguration
             LicenceXml.LicenceXmlBuilder hx = new LicenceXml.LicenceXmlBuilder(loadutui);
             System.Xml.XmlDocument xml = hx.CreateLicenceRequest(LicensingCore.LicenseSettings.FctSetNetCfg);
 
-            System.Xml.XmlNode root = xml.DocumentElement.SelectSingleNode(LicensingCore.LicenseSettings.PON4jefyt9());
+            System.Xml.XmlNode root = xml.DocumentElement.SelectSingleNode(LicensingCore.LicenseSettings.EndPoint());
             hx.SetAttribute(root, LicensingCore.LicenseSettings.ProxyUse, proxyflag);
             hx.SetAttribute(root, LicensingCore.LicenseSettings.ProxyAddress, proxyaddr);
             hx.SetAttribute(root, LicensingCore.LicenseSettings.ProxyPort, proxyport);

@@ -42,12 +42,9 @@ namespace ServiceComposition
         }
 
         // Other names the views use for the getters above.
-        internal LicenseMonitoring.LicenseStateMonitor Ygmdl5mii3() { return GetStatusIndicator(); }
         internal LicenseMonitoring.LicenseStateMonitor GetLicenseService() { return GetStatusIndicator(); }
         internal LicenseMonitoring.LicenseStateMonitor GetNetworkClient() { return GetStatusIndicator(); }
         internal Licensing3.LicenseManager2 GetLicenseManager() { return GetNetworkService(); }
-        internal InetAccess.InetAccessChecker gW9dboiliq() { return GetInetAccessChecker(); }
-        internal AccountServices.WmiAccountState ovCdfpF3xP() { return GetCoreService(); }
         internal Licensing3.LicenseManager2 GetActivity() { return GetNetworkService(); }
         internal Licensing3.LicenseManager2 getConfigManager() { return GetNetworkService(); }
 

@@ -550,14 +550,11 @@ namespace Theme {
         internal Color GetForeColor() { return this.GetTextColor(); }
         internal Color GlobalFgColor() { return this.GetTextColor(); }
         internal Color getTextColor() { return this.GetTextColor(); }
-        internal Color mpGhHSbnGs() { return this.GetTextColor(); }
         internal Color GetWarningColor() { return this.GetWarnColor(); }
         internal Color GetOkColor() { return this.GetSuccessColor(); }
         internal Color getBackgroundColorOK() { return this.GetSuccessColor(); }
         internal Color GetActiveLinkColor() { return this.GetLinkColor(); }
         internal Color GetMouseOverColor() { return this.GetHoverColor(); }
-        internal Color fH4Noe1ZRv() { return this.GetCardColor(); }
-        internal Color I5aF0qd0t8() { return this.GetTextBoxColor(); }
         internal Color getBackgroundColor() { return this.GetListColor(); }
         internal Color GetRowBackColor() { return this.GetListColor(); }
         internal Color GetSubRowBackColor() { return this.GetListAltColor(); }
@@ -569,11 +566,8 @@ namespace Theme {
         internal Color GetGradientEndColor() { return this.GetDeepBlueColor(); }
         internal Font GetTextFont() { return this.GetBodyFont(); }
         internal Font GetFont() { return this.GetBodyFont(); }
-        internal Font A6Qh4XtApy() { return this.GetBodyFont(); }
         internal Font GetGridFont() { return this.GetLabelFont(); }
-        internal Font d18NCKlQJh() { return this.GetLinkFont(); }
         internal int GetContentTop() { return this.GetTabHeight(); }
-        internal int UORNACGXM6() { return this.GetTabHeight(); }
         internal int Margin { get { return this.margin; } }
         internal int MARGIN { get { return this.margin; } }
         internal int TextMargin { get { return this.margin; } }

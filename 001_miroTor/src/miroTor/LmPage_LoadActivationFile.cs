@@ -104,13 +104,13 @@ namespace miroTor {
         /// выставляет значения для стартового состояния страницы
         /// </summary>
         private void SetInitialState() {
-            filePathTextBox.BackColor = Startup2.GetAppState().aK4uSU3MAS().I5aF0qd0t8();
-            firstValueTextBox.BackColor = Startup2.GetAppState().aK4uSU3MAS().I5aF0qd0t8();
-            sixthValueTextBox.BackColor = Startup2.GetAppState().aK4uSU3MAS().I5aF0qd0t8();
-            thirdValueTextBox.BackColor = Startup2.GetAppState().aK4uSU3MAS().I5aF0qd0t8();
-            fourthValueTextBox.BackColor = Startup2.GetAppState().aK4uSU3MAS().I5aF0qd0t8();
-            secondValueTextBox.BackColor = Startup2.GetAppState().aK4uSU3MAS().I5aF0qd0t8();
-            fifthValueTextBox.BackColor = Startup2.GetAppState().aK4uSU3MAS().I5aF0qd0t8();
+            filePathTextBox.BackColor = Startup2.GetAppState().GetThemeSettings().GetTextBoxColor();
+            firstValueTextBox.BackColor = Startup2.GetAppState().GetThemeSettings().GetTextBoxColor();
+            sixthValueTextBox.BackColor = Startup2.GetAppState().GetThemeSettings().GetTextBoxColor();
+            thirdValueTextBox.BackColor = Startup2.GetAppState().GetThemeSettings().GetTextBoxColor();
+            fourthValueTextBox.BackColor = Startup2.GetAppState().GetThemeSettings().GetTextBoxColor();
+            secondValueTextBox.BackColor = Startup2.GetAppState().GetThemeSettings().GetTextBoxColor();
+            fifthValueTextBox.BackColor = Startup2.GetAppState().GetThemeSettings().GetTextBoxColor();
             descriptionLabel.SetLineCount(1);
             descriptionLabel.Text = miroTor.Properties.Resources.DescText_OpenActFile;
             descriptionLabel.SetAlignment(ContentAlignment.BottomLeft);
@@ -118,7 +118,7 @@ namespace miroTor {
             errorMessageText.Visible = false;
             errorMessageText.yq07Okewen(1);
             errorMessageText.SetTextAlignment(ContentAlignment.BottomLeft);
-            errorMessageText.BackColor = Startup2.GetAppState().aK4uSU3MAS().fH4Noe1ZRv();
+            errorMessageText.BackColor = Startup2.GetAppState().GetThemeSettings().GetCardColor();
             filePathTextBox.SetActiveState(false);
         }
 
@@ -128,7 +128,7 @@ namespace miroTor {
         private void ArrangeControls() {
             // Every outer edge of the page is inset by this shared margin, and the description
             // sits at half of it from the top.
-            int margin = Startup2.GetAppState().aK4uSU3MAS().hpHhrywbBy;
+            int margin = Startup2.GetAppState().GetThemeSettings().hpHhrywbBy;
             descriptionLabel.Left = margin;
             descriptionLabel.Top = margin / 2;
             descriptionLabel.Width = ClientSize.Width - 2 * margin;

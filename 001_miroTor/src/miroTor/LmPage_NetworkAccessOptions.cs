@@ -53,7 +53,7 @@ namespace miroTor
             // Replaces the endpoint created before InitializeComponent with one built from the
             // stored application state; the empty-string defaults below keep the later Equals
             // calls and text box assignments from meeting null.
-            m_endpoint = new NetworkEndpoint(Startup2.GetLogger(), Startup2.GetAppState().UGSuqdV4yj(), Startup2.GetConfigProvider());
+            m_endpoint = new NetworkEndpoint(Startup2.GetLogger(), Startup2.GetAppState().GetServerConfig(), Startup2.GetConfigProvider());
             if (m_endpoint.HostName == null) m_endpoint.HostName = "";
             if (m_endpoint.Label == null) m_endpoint.Label = "";
             if (m_endpoint.Address == null) m_endpoint.Address = "";
@@ -88,7 +88,7 @@ namespace miroTor
             ButtonCancel.Visible = _Ok;
             tbLinkIPv6.Visible = !_Ok;
 
-            m_endpoint = new NetworkEndpoint(Startup2.GetLogger(), Startup2.GetAppState().UGSuqdV4yj(), Startup2.GetConfigProvider());
+            m_endpoint = new NetworkEndpoint(Startup2.GetLogger(), Startup2.GetAppState().GetServerConfig(), Startup2.GetConfigProvider());
             if (m_endpoint.HostName == null) m_endpoint.HostName = "";
             if (m_endpoint.Label == null) m_endpoint.Label = "";
             if (m_endpoint.Address == null) m_endpoint.Address = "";
@@ -136,10 +136,10 @@ namespace miroTor
                 cbUsePassWordFile.Checked = false;
             }
 
-            label_BNAaddress.ForeColor = Startup2.GetAppState().aK4uSU3MAS().mpGhHSbnGs();
+            label_BNAaddress.ForeColor = Startup2.GetAppState().GetThemeSettings().GetTextColor();
             label_BNAaddress.Text = Properties.Resources.VwText_DocAdminLocal5;
-            MessageLabel1.BackColor = Startup2.GetAppState().aK4uSU3MAS().fH4Noe1ZRv();
-            label_BNAaddress.Font = Startup2.GetAppState().aK4uSU3MAS().A6Qh4XtApy();
+            MessageLabel1.BackColor = Startup2.GetAppState().GetThemeSettings().GetCardColor();
+            label_BNAaddress.Font = Startup2.GetAppState().GetThemeSettings().GetBodyFont();
 
             if (m_endpoint.Enabled == AccessMode.BNA_TCPIP)
             {
@@ -157,7 +157,7 @@ namespace miroTor
         /// </summary>
         public void DoPositionControls()
         {
-            int border = Startup2.GetAppState().aK4uSU3MAS().hpHhrywbBy;
+            int border = Startup2.GetAppState().GetThemeSettings().hpHhrywbBy;
 
             m_PanelMain.Left = 2 * border;
             m_PanelMain.Top = 8;
@@ -240,7 +240,7 @@ namespace miroTor
             Startup2.GetAppState().SaveServerConfig(m_endpoint);
             // Reloads from the stored state after saving so the working copy compares equal and
             // UpdateState clears m_changed.
-            m_endpoint.CopyFrom(Startup2.GetAppState().UGSuqdV4yj());
+            m_endpoint.CopyFrom(Startup2.GetAppState().GetServerConfig());
             AdditionalInitializeComponent();
             UpdateState();
         }
@@ -255,7 +255,7 @@ namespace miroTor
         {
             bool flagOk = false;
 
-            if (m_endpoint.IsSameAs(Startup2.GetAppState().UGSuqdV4yj()) == false)
+            if (m_endpoint.IsSameAs(Startup2.GetAppState().GetServerConfig()) == false)
             {
                 m_changed = true;
                 if (m_endpoint.Label.Equals(StringTable.Cjvtf0fWIq(21840)))
@@ -301,7 +301,7 @@ namespace miroTor
         {
             if (Visible == true)
             {
-                m_endpoint.CopyFrom(Startup2.GetAppState().UGSuqdV4yj());
+                m_endpoint.CopyFrom(Startup2.GetAppState().GetServerConfig());
                 AdditionalInitializeComponent();
                 UpdateState();
             }

@@ -147,10 +147,10 @@ namespace miroTor
         {
             // The same layout check as on becoming visible, so a periodic update also picks up a
             // larger configured size.
-            if (LastUpdated < Startup2.GetAppState().GetConfigMaxSize())
+            if (LastUpdated < Startup2.GetAppState().GetLastUpdated())
             {
                 liveUpdateLayout();
-                LastUpdated = Startup2.GetAppState().GetConfigMaxSize();
+                LastUpdated = Startup2.GetAppState().GetLastUpdated();
             }
 
             if (_refLicOrder.ConnectionType.Equals(LabelText.GetFooter()))
@@ -307,10 +307,10 @@ namespace miroTor
             {
                 // Layout is redone only when the stored value has grown since the last layout,
                 // avoiding repeated work on each show.
-                if (LastUpdated < Startup2.GetAppState().GetConfigMaxSize())
+                if (LastUpdated < Startup2.GetAppState().GetLastUpdated())
                 {
                     liveUpdateLayout();
-                    LastUpdated = Startup2.GetAppState().GetConfigMaxSize();
+                    LastUpdated = Startup2.GetAppState().GetLastUpdated();
                 }
             }
 

@@ -38,8 +38,8 @@ namespace miroTor
             
             // The frame is drawn after the base background so that it ends up on top.
             LicenseViews.LicenseGridHelper.PaintGradientFrame(e, this.ClientSize, 0,
-                Launcher.Startup2.GetAppState().aK4uSU3MAS().GetLightBlueColor(),
-                Launcher.Startup2.GetAppState().aK4uSU3MAS().GetDeepBlueColor(), true,
+                Launcher.Startup2.GetAppState().GetThemeSettings().GetLightBlueColor(),
+                Launcher.Startup2.GetAppState().GetThemeSettings().GetDeepBlueColor(), true,
                 0);
         }
 

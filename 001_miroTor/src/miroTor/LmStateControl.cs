@@ -22,7 +22,7 @@ namespace miroTor
             InitializeComponent();
             
             // The link font comes from the app's theme, which is set after InitializeComponent.
-            configLink.LinkFont = Launcher.Startup2.GetAppState().aK4uSU3MAS().d18NCKlQJh();
+            configLink.LinkFont = Launcher.Startup2.GetAppState().GetThemeSettings().GetLinkFont();
             configLink.f7prahg2VA = new Padding(0, 0, 0, 0);
         }
 

@@ -23,9 +23,9 @@ namespace miroTor
 
             // Hooks are registered in the constructor and never removed, so the checker keeps this
             // control alive and still calls it after disposal; the hooks then return at once.
-            Launcher.Startup2.GetProductManager().gW9dboiliq().AddPreHook(
+            Launcher.Startup2.GetProductManager().GetInetAccessChecker().AddPreHook(
                 new oKbaI5o2vARNbJ8RqbY.BaseInetWorker.Callback(RefreshOnPreRun));
-            Launcher.Startup2.GetProductManager().gW9dboiliq().AddPostHook(
+            Launcher.Startup2.GetProductManager().GetInetAccessChecker().AddPostHook(
                 new oKbaI5o2vARNbJ8RqbY.BaseInetWorker.Callback(RefreshOnPostRun));
 
 
@@ -66,26 +66,26 @@ namespace miroTor
         /// </summary>
         internal void RefreshInetState()
         {
-            statusLabel.Text = Launcher.Startup2.GetProductManager().gW9dboiliq().GetStateText();
-            switch (Launcher.Startup2.GetProductManager().gW9dboiliq().GetState())
+            statusLabel.Text = Launcher.Startup2.GetProductManager().GetInetAccessChecker().GetStateText();
+            switch (Launcher.Startup2.GetProductManager().GetInetAccessChecker().GetState())
             {
                 case InetAccess.InetAccessChecker.AccessState.NotChecked:
-                    statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().GetMutedColor();
+                    statusLabel.ForeColor = Launcher.Startup2.GetAppState().GetThemeSettings().GetMutedColor();
                     statusIcon.Visible = false;
                     break;
 
                 case InetAccess.InetAccessChecker.AccessState.NotAvailable:
-                    statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().GetErrorColor();
+                    statusLabel.ForeColor = Launcher.Startup2.GetAppState().GetThemeSettings().GetErrorColor();
                     statusIcon.Visible = false;
                     break;
 
                 case InetAccess.InetAccessChecker.AccessState.Available:
-                    statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().GetSuccessColor();
+                    statusLabel.ForeColor = Launcher.Startup2.GetAppState().GetThemeSettings().GetSuccessColor();
                     statusIcon.Visible = true;
                     break;
 
                 case InetAccess.InetAccessChecker.AccessState.Checking:
-                    statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().GetInfoColor();
+                    statusLabel.ForeColor = Launcher.Startup2.GetAppState().GetThemeSettings().GetInfoColor();
                     break;
             }
         }

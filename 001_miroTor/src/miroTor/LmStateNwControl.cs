@@ -59,39 +59,39 @@ namespace miroTor
         {
             // For any edition other than ZeroConfig the network state is never read, and the panel
             // always shows the disabled text.
-            if( Launcher.Startup2.GetProductManager().Ygmdl5mii3().gobT3xwRpN() == FEPbZ41XaZVPgduys1.EditionKind.ZeroConfig )
+            if( Launcher.Startup2.GetProductManager().GetStatusIndicator().GetLicenseType() == FEPbZ41XaZVPgduys1.EditionKind.ZeroConfig )
             {
-                statusLabel.Text = Launcher.Startup2.GetProductManager().Ygmdl5mii3().GetAccessStateText();
-                switch (Launcher.Startup2.GetProductManager().Ygmdl5mii3().E5OTYdb19w())
+                statusLabel.Text = Launcher.Startup2.GetProductManager().GetStatusIndicator().GetAccessStateText();
+                switch (Launcher.Startup2.GetProductManager().GetStatusIndicator().GetAccessState())
                 {
                     case c02lFnUjKVZjtDqYuR.MonpQvRnk1ukiZ8Xce.NetworkAccessState.AsSucceeded:
-                        statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().GetSuccessColor();
+                        statusLabel.ForeColor = Launcher.Startup2.GetAppState().GetThemeSettings().GetSuccessColor();
                         statusIcon.Visible = false;
                         break;
 
                     // An IP collision is the only state that shows the warning icon.
                     case c02lFnUjKVZjtDqYuR.MonpQvRnk1ukiZ8Xce.NetworkAccessState.AsIpCollision:
-                        statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().GetErrorColor();
+                        statusLabel.ForeColor = Launcher.Startup2.GetAppState().GetThemeSettings().GetErrorColor();
                         statusIcon.Visible = true;
                         break;
 
                     case c02lFnUjKVZjtDqYuR.MonpQvRnk1ukiZ8Xce.NetworkAccessState.AsIpMultipleAssigned:
-                        statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().GetErrorColor();
+                        statusLabel.ForeColor = Launcher.Startup2.GetAppState().GetThemeSettings().GetErrorColor();
                         statusIcon.Visible = false;
                         break;
 
                     case c02lFnUjKVZjtDqYuR.MonpQvRnk1ukiZ8Xce.NetworkAccessState.AsUnknown:
-                        statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().GetMutedColor();
+                        statusLabel.ForeColor = Launcher.Startup2.GetAppState().GetThemeSettings().GetMutedColor();
                         statusIcon.Visible = false;
                         break;
 
                     case c02lFnUjKVZjtDqYuR.MonpQvRnk1ukiZ8Xce.NetworkAccessState.AsFailed:
-                        statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().GetErrorColor();
+                        statusLabel.ForeColor = Launcher.Startup2.GetAppState().GetThemeSettings().GetErrorColor();
                         statusIcon.Visible = false;
                         break;
 
                     case c02lFnUjKVZjtDqYuR.MonpQvRnk1ukiZ8Xce.NetworkAccessState.AsChecking:
-                        statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().GetInfoColor();
+                        statusLabel.ForeColor = Launcher.Startup2.GetAppState().GetThemeSettings().GetInfoColor();
                         statusIcon.Visible = false;
                         break;
                 }
@@ -99,7 +99,7 @@ namespace miroTor
             else
             {
                 statusLabel.Text = miroTor.Properties.Resources.NwAccessText_Disabled;
-                statusLabel.ForeColor = Launcher.Startup2.GetAppState().aK4uSU3MAS().GetMutedColor();
+                statusLabel.ForeColor = Launcher.Startup2.GetAppState().GetThemeSettings().GetMutedColor();
                 statusIcon.Visible = false;
             }
             
@@ -123,11 +123,11 @@ namespace miroTor
         /// </summary>
         private void LmStateNwControl_Load(object sender, EventArgs e)
         {
-            Launcher.Startup2.GetProductManager().Ygmdl5mii3().AddPreHook(
+            Launcher.Startup2.GetProductManager().GetStatusIndicator().AddPreHook(
                 new oKbaI5o2vARNbJ8RqbY.BaseInetWorker.Callback(RefreshNwOnPreRun));
-            Launcher.Startup2.GetProductManager().Ygmdl5mii3().AddPostHook(
+            Launcher.Startup2.GetProductManager().GetStatusIndicator().AddPostHook(
                 new oKbaI5o2vARNbJ8RqbY.BaseInetWorker.Callback(RefreshNwOnPostRun));
-            Launcher.Startup2.GetProductManager().Ygmdl5mii3().AddStartHook(
+            Launcher.Startup2.GetProductManager().GetStatusIndicator().AddStartHook(
                 new oKbaI5o2vARNbJ8RqbY.BaseInetWorker.Callback(RefreshNwOnStartRun));
             // Paints the current state straight away, since no hook may fire for some time.
             RefreshNwState();

@@ -33,7 +33,7 @@ namespace miroTor
             // Replaces the instance built at line 30 with one seeded from the stored endpoint, so
             // the form starts from the saved values. The null checks below let later code call
             // Equals on Label and compare text without null handling.
-            config = new Fleet.Endpoints.NetworkEndpoint(Startup2.GetLogger(), Startup2.GetAppState().UGSuqdV4yj(), Startup2.GetConfigProvider());
+            config = new Fleet.Endpoints.NetworkEndpoint(Startup2.GetLogger(), Startup2.GetAppState().GetServerConfig(), Startup2.GetConfigProvider());
             if (config.HostName == null)
                 config.HostName = "";
             if (config.Label == null)
@@ -80,10 +80,10 @@ namespace miroTor
                 labelCheckBox.Checked = false;
             }
 
-            descriptionLabel.ForeColor = Startup2.GetAppState().aK4uSU3MAS().mpGhHSbnGs();
+            descriptionLabel.ForeColor = Startup2.GetAppState().GetThemeSettings().GetTextColor();
             descriptionLabel.Text = Resources.VwText_DocAdminLocal5;
-            messageText.BackColor = Startup2.GetAppState().aK4uSU3MAS().fH4Noe1ZRv();
-            descriptionLabel.Font = Startup2.GetAppState().aK4uSU3MAS().A6Qh4XtApy();
+            messageText.BackColor = Startup2.GetAppState().GetThemeSettings().GetCardColor();
+            descriptionLabel.Font = Startup2.GetAppState().GetThemeSettings().GetBodyFont();
 
             if (config.Enabled == oiW0noTaoFWjteBGmB0.AccessMode.Enable)
             {
@@ -97,7 +97,7 @@ namespace miroTor
 
         public void DoPositionControls()
         {
-            int num = Startup2.GetAppState().aK4uSU3MAS().hpHhrywbBy;
+            int num = Startup2.GetAppState().GetThemeSettings().hpHhrywbBy;
 
             // Centers the headline horizontally. Example: client width 800 and label width 200
             // give Left = 300.
@@ -105,7 +105,7 @@ namespace miroTor
             headlineLabel.Top = num;
 
             optionsPanel.Left = num;
-            optionsPanel.Top = Startup2.GetAppState().aK4uSU3MAS().UORNACGXM6();
+            optionsPanel.Top = Startup2.GetAppState().GetThemeSettings().GetTabHeight();
             optionsPanel.Width = base.ClientSize.Width - num;
 
             saveLink.Top = optionsPanel.Bottom + 12;
@@ -168,7 +168,7 @@ namespace miroTor
             // hasChanges and disables saveLink.
             Startup2.GetAppState().SaveServerConfig(config);
 
-            config.CopyFrom(Startup2.GetAppState().UGSuqdV4yj());
+            config.CopyFrom(Startup2.GetAppState().GetServerConfig());
 
             AdditionalInitializeComponent();
             CheckInput();
@@ -183,7 +183,7 @@ namespace miroTor
         {
             bool flag = false;
 
-            if (!config.IsSameAs(Startup2.GetAppState().UGSuqdV4yj()))
+            if (!config.IsSameAs(Startup2.GetAppState().GetServerConfig()))
             {
                 hasChanges = true;
 
@@ -225,7 +225,7 @@ namespace miroTor
             // discarded and the form is reloaded from the stored endpoint.
             if (base.Visible)
             {
-                config.CopyFrom(Startup2.GetAppState().UGSuqdV4yj());
+                config.CopyFrom(Startup2.GetAppState().GetServerConfig());
                 AdditionalInitializeComponent();
                 CheckInput();
             }

@@ -123,11 +123,11 @@ namespace miroTor
 		{
 			// The margin comes from the application state. It is used once at the top and doubled
 			// or quadrupled at the sides.
-			int margin = Startup2.GetAppState().aK4uSU3MAS().hpHhrywbBy;
+			int margin = Startup2.GetAppState().GetThemeSettings().hpHhrywbBy;
 			lblHead.Left = base.ClientSize.Width / 2 - lblHead.Size.Width / 2;
 			lblHead.Top = margin;
 			pnlRestrictServices.Left = margin;
-			pnlRestrictServices.Top = Startup2.GetAppState().aK4uSU3MAS().UORNACGXM6();
+			pnlRestrictServices.Top = Startup2.GetAppState().GetThemeSettings().GetTabHeight();
 			pnlRestrictServices.Width = base.ClientSize.Width - 2 * margin;
 			pnlStatistics.Left = margin;
 			pnlStatistics.Width = base.ClientSize.Width - 2 * margin;

@@ -91,21 +91,21 @@ namespace miroTor
 			this.statusPanel.GradientAngle = 1;
 			this.statusLabel.LabelForeColor = Color.Red;
 
-			if (Startup2.GetAppState().FjKuGe9xbB().Mode == ActivationState.ActivationMode.Embedded)
+			if (Startup2.GetAppState().GetServiceSettings().Mode == ActivationState.ActivationMode.Embedded)
 			{
 				this.exitLink.Visible = false;
 
 				this.MinimumSize = new Size (900, 450);
 
-				this.infoLink.LinkFont = Startup2.GetAppState().aK4uSU3MAS().d18NCKlQJh();
-				this.helpLink.LinkFont = Startup2.GetAppState().aK4uSU3MAS().d18NCKlQJh();
+				this.infoLink.LinkFont = Startup2.GetAppState().GetThemeSettings().GetLinkFont();
+				this.helpLink.LinkFont = Startup2.GetAppState().GetThemeSettings().GetLinkFont();
 				this.infoLink.ResetDefaults();
 				this.helpLink.ResetDefaults();
 			}
 			else
 			{
-				this.infoLink.LinkFont = Startup2.GetAppState().aK4uSU3MAS().d18NCKlQJh();
-				this.helpLink.LinkFont = Startup2.GetAppState().aK4uSU3MAS().d18NCKlQJh();
+				this.infoLink.LinkFont = Startup2.GetAppState().GetThemeSettings().GetLinkFont();
+				this.helpLink.LinkFont = Startup2.GetAppState().GetThemeSettings().GetLinkFont();
 			}
 
 			InitializeFrame();
@@ -143,7 +143,7 @@ namespace miroTor
 
 			Startup2.GetStartupInfo().IsActive();
 
-			if (Startup2.GetAppState().FjKuGe9xbB().Mode == ActivationState.ActivationMode.Embedded)
+			if (Startup2.GetAppState().GetServiceSettings().Mode == ActivationState.ActivationMode.Embedded)
 			{
 				Startup2.GetProductManager().GetNetworkService().RefreshAsync ();
 			}
@@ -178,9 +178,9 @@ namespace miroTor
 
 			Startup2.LogEvent(2014, "");
 
-			Startup2.GetProductManager().ovCdfpF3xP().LoadStateFromXml();
+			Startup2.GetProductManager().GetCoreService().LoadStateFromXml();
 
-			if (Startup2.GetProductManager().ovCdfpF3xP().State == 0)
+			if (Startup2.GetProductManager().GetCoreService().State == 0)
 			{
 				System.Threading.Thread obj1 = new System.Threading.Thread(new System.Threading.ThreadStart(RunActivationCheck));
 				obj1.Start();
@@ -208,7 +208,7 @@ namespace miroTor
 		{
 			int nReturn = 0;
 
-			switch (Startup2.GetProductManager().ovCdfpF3xP().State)
+			switch (Startup2.GetProductManager().GetCoreService().State)
 			{
 			case 1:
 				nReturn = nReturn + 3;
@@ -218,11 +218,11 @@ namespace miroTor
 				break;
 			} // switch
 
-			if (Startup2.GetProductManager().Ygmdl5mii3().gobT3xwRpN() == EditionKind.Network)
+			if (Startup2.GetProductManager().GetStatusIndicator().GetLicenseType() == EditionKind.Network)
 			{
-				if (!(Startup2.GetProductManager().Ygmdl5mii3().E5OTYdb19w() != MonpQvRnk1ukiZ8Xce.NetworkAccessState.NotConnected &&
-					  Startup2.GetProductManager().Ygmdl5mii3().E5OTYdb19w() != MonpQvRnk1ukiZ8Xce.NetworkAccessState.AccessDenied) ||
-					Startup2.GetProductManager().Ygmdl5mii3().E5OTYdb19w() == MonpQvRnk1ukiZ8Xce.NetworkAccessState.ServerError)
+				if (!(Startup2.GetProductManager().GetStatusIndicator().GetAccessState() != MonpQvRnk1ukiZ8Xce.NetworkAccessState.NotConnected &&
+					  Startup2.GetProductManager().GetStatusIndicator().GetAccessState() != MonpQvRnk1ukiZ8Xce.NetworkAccessState.AccessDenied) ||
+					Startup2.GetProductManager().GetStatusIndicator().GetAccessState() == MonpQvRnk1ukiZ8Xce.NetworkAccessState.ServerError)
 				{
 					nReturn++;
 				}
@@ -236,10 +236,10 @@ namespace miroTor
 		{
 			string p_Errtext = "";
 
-			if (Startup2.GetProductManager().ovCdfpF3xP().State != 0)
+			if (Startup2.GetProductManager().GetCoreService().State != 0)
 			{
-				p_Errtext = Startup2.GetProductManager().ovCdfpF3xP().GetErrorMessage();
-				switch (Startup2.GetProductManager().ovCdfpF3xP().State)
+				p_Errtext = Startup2.GetProductManager().GetCoreService().GetErrorMessage();
+				switch (Startup2.GetProductManager().GetCoreService().State)
 				{
 				case 1 :
 					p_Errtext += Environment.NewLine + miroTor.Properties.Resources.AccountErrMsg_ActivationNotAvailable;
@@ -252,16 +252,16 @@ namespace miroTor
 				} // switch
 			} // if (...)
 
-			if (Startup2.GetProductManager().Ygmdl5mii3().gobT3xwRpN() == EditionKind.Network)
+			if (Startup2.GetProductManager().GetStatusIndicator().GetLicenseType() == EditionKind.Network)
 			{
-				if (!(Startup2.GetProductManager().Ygmdl5mii3().E5OTYdb19w() != MonpQvRnk1ukiZ8Xce.NetworkAccessState.NotConnected &&
-					  Startup2.GetProductManager().Ygmdl5mii3().E5OTYdb19w() != MonpQvRnk1ukiZ8Xce.NetworkAccessState.AccessDenied) ||
-					Startup2.GetProductManager().Ygmdl5mii3().E5OTYdb19w() == MonpQvRnk1ukiZ8Xce.NetworkAccessState.ServerError)
+				if (!(Startup2.GetProductManager().GetStatusIndicator().GetAccessState() != MonpQvRnk1ukiZ8Xce.NetworkAccessState.NotConnected &&
+					  Startup2.GetProductManager().GetStatusIndicator().GetAccessState() != MonpQvRnk1ukiZ8Xce.NetworkAccessState.AccessDenied) ||
+					Startup2.GetProductManager().GetStatusIndicator().GetAccessState() == MonpQvRnk1ukiZ8Xce.NetworkAccessState.ServerError)
 				{
 					if (p_Errtext.Length > 0) p_Errtext += Environment.NewLine;
 					p_Errtext += String.Format (miroTor.Properties.Resources.StateNwAccessControl_Server,
-												Startup2.GetAppState().UGSuqdV4yj().IP);
-					p_Errtext += Startup2.GetProductManager().Ygmdl5mii3().GetAccessStateText();
+												Startup2.GetAppState().GetServerConfig().IP);
+					p_Errtext += Startup2.GetProductManager().GetStatusIndicator().GetAccessStateText();
 				}
 			} // if (...)
 
@@ -346,7 +346,7 @@ namespace miroTor
 			this.infoLink.Text = miroTor.Properties.Resources.ControlText_Info;
 			this.exitLink.Text = miroTor.Properties.Resources.ControlText_Exit;
 
-			if (Startup2.GetAppState().FjKuGe9xbB().CurrentView == View.VwSetupActivation)
+			if (Startup2.GetAppState().GetServiceSettings().CurrentView == View.VwSetupActivation)
 			{
 				ViewBase o_ViewBase = this.ShowView (View.VwSetupActivation);
 				int p_ContentHeight = o_ViewBase.GetInitHeight ();
@@ -375,7 +375,7 @@ namespace miroTor
 			miroTorMainFrame.initState = 3;
 			this.ArrangeControls ();
 
-			View p_ViewToOpen = Startup2.GetAppState().FjKuGe9xbB().CurrentView;
+			View p_ViewToOpen = Startup2.GetAppState().GetServiceSettings().CurrentView;
 			if (p_ViewToOpen == View.SelectDialog)
 			{
 				this.NavigateTo (View.Logo);
@@ -388,23 +388,23 @@ namespace miroTor
 				{
 				case SelectStartViewDialog.SelectActions.Activation:
 					p_ViewToOpen = View.VwProdActiv_Web; // Version with Activation
-					if (Startup2.GetAppState().FjKuGe9xbB().Mode == ActivationState.ActivationMode.License)
+					if (Startup2.GetAppState().GetServiceSettings().Mode == ActivationState.ActivationMode.License)
 					{
-						Startup2.GetAppState().FjKuGe9xbB().Display = ActivationState.DisplayState.LicenseManager;
+						Startup2.GetAppState().GetServiceSettings().Display = ActivationState.DisplayState.LicenseManager;
 					}
 					break;
 				case SelectStartViewDialog.SelectActions.NetworkConfiguration:
-					Startup2.GetAppState().FjKuGe9xbB().Mode = ActivationState.ActivationMode.Server;
+					Startup2.GetAppState().GetServiceSettings().Mode = ActivationState.ActivationMode.Server;
 					p_ViewToOpen = View.VwAdminNetworkAccessOptions;
 					break;
 				case SelectStartViewDialog.SelectActions.ActivationOtherWay:
-					Startup2.GetAppState().FjKuGe9xbB().Mode = ActivationState.ActivationMode.Server;
+					Startup2.GetAppState().GetServiceSettings().Mode = ActivationState.ActivationMode.Server;
 					p_ViewToOpen = View.VwExpActivationFileWizard;
 
 					break;
 				default:
 					p_ViewToOpen = View.VwProductLicences;
-					if (Startup2.GetAppState().FjKuGe9xbB().Mode == ActivationState.ActivationMode.License)
+					if (Startup2.GetAppState().GetServiceSettings().Mode == ActivationState.ActivationMode.License)
 					{
 						bExit = true;
 					}
@@ -416,12 +416,12 @@ namespace miroTor
 					//We are in License Mode and have an activation to do
 					//before we can continue. So make the license manager exit to avoid
 					//problems
-					Startup2.GetAppState().FjKuGe9xbB().Display = ActivationState.DisplayState.LicenseManager;
+					Startup2.GetAppState().GetServiceSettings().Display = ActivationState.DisplayState.LicenseManager;
 					this.Close ();
 				}
 			} // if (...)
 
-			if (Startup2.GetProductManager().ovCdfpF3xP().State != 0)
+			if (Startup2.GetProductManager().GetCoreService().State != 0)
 			{
 				treeView.RecreateTree ();
 			}
@@ -443,13 +443,13 @@ namespace miroTor
 
 			this.resizing = false;
 
-			if (Startup2.GetAppState().FjKuGe9xbB().Mode == ActivationState.ActivationMode.Embedded)
+			if (Startup2.GetAppState().GetServiceSettings().Mode == ActivationState.ActivationMode.Embedded)
 			{
-				if (Startup2.GetAppState().TaWus6Ujbu().bLs21Q3ALM.Length > 0 &&
-					!Startup2.GetAppState().TaWus6Ujbu().bLs21Q3ALM.Equals (StringTable.Cjvtf0fWIq (35526)))
+				if (Startup2.GetAppState().GetServerConfig().bLs21Q3ALM.Length > 0 &&
+					!Startup2.GetAppState().GetServerConfig().bLs21Q3ALM.Equals (StringTable.Cjvtf0fWIq (35526)))
 				{
 					this.Text = this.Text + StringTable.Cjvtf0fWIq (35596) +
-								Startup2.GetAppState().TaWus6Ujbu().bLs21Q3ALM;
+								Startup2.GetAppState().GetServerConfig().bLs21Q3ALM;
 				}
 				else
 				{
@@ -460,11 +460,11 @@ namespace miroTor
 			}
 			else
 			{
-				if (Startup2.GetAppState().TaWus6Ujbu().bLs21Q3ALM.Length > 0 &&
-					!Startup2.GetAppState().TaWus6Ujbu().bLs21Q3ALM.Equals (StringTable.Cjvtf0fWIq (35526)))
+				if (Startup2.GetAppState().GetServerConfig().bLs21Q3ALM.Length > 0 &&
+					!Startup2.GetAppState().GetServerConfig().bLs21Q3ALM.Equals (StringTable.Cjvtf0fWIq (35526)))
 				{
 					this.descriptionText.SetText (StringTable.Cjvtf0fWIq (35632) +
-												Startup2.GetAppState().TaWus6Ujbu().bLs21Q3ALM);
+												Startup2.GetAppState().GetServerConfig().bLs21Q3ALM);
 					this.descriptionText.Visible = true;
 					this.savedDescription = this.descriptionText.GetText();
 				}
@@ -476,12 +476,12 @@ namespace miroTor
 				}
 			} // if (...)
 
-			if (Startup2.GetAppState().FjKuGe9xbB().Mode == ActivationState.ActivationMode.Server ||
-				Startup2.GetAppState().FjKuGe9xbB().Mode == ActivationState.ActivationMode.License)
+			if (Startup2.GetAppState().GetServiceSettings().Mode == ActivationState.ActivationMode.Server ||
+				Startup2.GetAppState().GetServiceSettings().Mode == ActivationState.ActivationMode.License)
 			{
-				Startup2.GetProductManager().Ygmdl5mii3().AddPreHook(new BaseInetWorker.Callback(this.NotifyUi));
-				Startup2.GetProductManager().Ygmdl5mii3().AddPostHook(new BaseInetWorker.Callback(this.OnLicenceChanged));
-				Startup2.GetProductManager().Ygmdl5mii3().AddStartHook(new BaseInetWorker.Callback(this.OnLicenceChanged));
+				Startup2.GetProductManager().GetStatusIndicator().AddPreHook(new BaseInetWorker.Callback(this.NotifyUi));
+				Startup2.GetProductManager().GetStatusIndicator().AddPostHook(new BaseInetWorker.Callback(this.OnLicenceChanged));
+				Startup2.GetProductManager().GetStatusIndicator().AddStartHook(new BaseInetWorker.Callback(this.OnLicenceChanged));
 			}
 
 			Startup2.GetSoapClient().RegisterCallback (new CallBackMethod(OnStatusChanged));
@@ -624,7 +624,7 @@ namespace miroTor
 		{
 			LicenceXmlBuilder o_ConfigureBizLogic = new LicenceXmlBuilder (Startup2.GetLogger());
 			XmlDocument o_PostDoc = o_ConfigureBizLogic.CreateLicenceRequest (LicenseSettings.FctCmpFP);
-			XmlNode o_PostNode = o_PostDoc.DocumentElement.SelectSingleNode (LicenseSettings.PON4jefyt9 ());
+			XmlNode o_PostNode = o_PostDoc.DocumentElement.SelectSingleNode (LicenseSettings.EndPoint ());
 
 			XmlAttribute o_Attrib = null;
 			o_Attrib = o_PostDoc.CreateAttribute (LicenseSettings.Fingerprint);
@@ -639,7 +639,7 @@ namespace miroTor
 
 			bool bLocked = false;
 
-			o_PostNode = o_ReplyDoc.DocumentElement.SelectSingleNode (LicenseSettings.PON4jefyt9 ());
+			o_PostNode = o_ReplyDoc.DocumentElement.SelectSingleNode (LicenseSettings.EndPoint ());
 			if (o_PostNode != null)
 			{
 				try
@@ -668,19 +668,19 @@ namespace miroTor
 		{
 			string p_Error = "";
 
-			p_Error = Startup2.GetProductManager().ovCdfpF3xP().GetFingerprint();
+			p_Error = Startup2.GetProductManager().GetCoreService().GetFingerprint();
 			return p_Error;
 		} // GetActivationState Function
 
 
 		internal void LayoutPanels()
 		{
-			int nHeaderHeight = Startup2.GetAppState().aK4uSU3MAS().GetTabHeight();
-			int nFooterHeight = Startup2.GetAppState().aK4uSU3MAS().GetItemHeight();
-			int nMarginsAndSpace = Startup2.GetAppState().aK4uSU3MAS().GetMargin();
+			int nHeaderHeight = Startup2.GetAppState().GetThemeSettings().GetTabHeight();
+			int nFooterHeight = Startup2.GetAppState().GetThemeSettings().GetItemHeight();
+			int nMarginsAndSpace = Startup2.GetAppState().GetThemeSettings().GetMargin();
 			int p_NrOfPartitions = this.GetStatusFlags();
 
-			if (Startup2.GetAppState().FjKuGe9xbB().Mode == ActivationState.ActivationMode.Embedded)
+			if (Startup2.GetAppState().GetServiceSettings().Mode == ActivationState.ActivationMode.Embedded)
 			{
 				nHeaderHeight = 22;
 				nMarginsAndSpace = 4;
@@ -739,7 +739,7 @@ namespace miroTor
 				{
 					this.layoutRects[3].Height  = this.layoutRects[1].Height;
 					this.layoutRects[3].Y       = this.layoutRects[1].Y;
-					this.layoutRects[3].Width   = Startup2.GetAppState().aK4uSU3MAS().GetPanelWidth ();
+					this.layoutRects[3].Width   = Startup2.GetAppState().GetThemeSettings().GetPanelWidth ();
 
 					this.layoutRects[4].Height  = layoutRects[1].Height;
 					this.layoutRects[4].Y       = layoutRects[1].Y;
@@ -759,7 +759,7 @@ namespace miroTor
 
 					this.layoutRects[3].Height  = this.layoutRects[1].Height;
 					this.layoutRects[3].Y       = this.layoutRects[1].Y;
-					this.layoutRects[3].Width   = Startup2.GetAppState().aK4uSU3MAS().GetPanelWidth ();
+					this.layoutRects[3].Width   = Startup2.GetAppState().GetThemeSettings().GetPanelWidth ();
 
 					this.layoutRects[4].Height  = layoutRects[1].Height -
 												 nPartitionWidth;
@@ -785,7 +785,7 @@ namespace miroTor
 		{
 			this.LayoutPanels ();
 
-			if (Startup2.GetAppState().FjKuGe9xbB().Mode == ActivationState.ActivationMode.Embedded)
+			if (Startup2.GetAppState().GetServiceSettings().Mode == ActivationState.ActivationMode.Embedded)
 			{
 				for (int i = 0; i < this.views.Count; i++)
 				{
@@ -862,14 +862,14 @@ namespace miroTor
 		{
 			if (State)
 			{
-				this.exitLink.LinkColor = Startup2.GetAppState().aK4uSU3MAS().GetLinkColor();
-				this.exitLink.ActiveLinkColor = Startup2.GetAppState().aK4uSU3MAS().GetHoverColor();
+				this.exitLink.LinkColor = Startup2.GetAppState().GetThemeSettings().GetLinkColor();
+				this.exitLink.ActiveLinkColor = Startup2.GetAppState().GetThemeSettings().GetHoverColor();
 				this.exitLink.LinkBehavior = LinkBehavior.HoverUnderline;
 			}
 			else
 			{
-				this.exitLink.LinkColor = Startup2.GetAppState().aK4uSU3MAS().GetLinkColor();
-				this.exitLink.ActiveLinkColor = Startup2.GetAppState().aK4uSU3MAS().GetLinkColor();
+				this.exitLink.LinkColor = Startup2.GetAppState().GetThemeSettings().GetLinkColor();
+				this.exitLink.ActiveLinkColor = Startup2.GetAppState().GetThemeSettings().GetLinkColor();
 				this.exitLink.LinkBehavior = LinkBehavior.NeverUnderline;
 			} // if (...)
 		} // IExitControls.SetStateExitControls Method
@@ -1005,8 +1005,8 @@ namespace miroTor
 			if (this.ClientSize.Width != 0 && this.ClientSize.Height != 0)
 			{
 				LinearGradientBrush brush = new LinearGradientBrush
-					(r, Startup2.GetAppState().aK4uSU3MAS().GetLightBlueColor(),
-					 Startup2.GetAppState().aK4uSU3MAS().GetDeepBlueColor(),
+					(r, Startup2.GetAppState().GetThemeSettings().GetLightBlueColor(),
+					 Startup2.GetAppState().GetThemeSettings().GetDeepBlueColor(),
 					 LinearGradientMode.BackwardDiagonal);
 				e.Graphics.FillRectangle (brush, 0, 0, this.ClientSize.Width, this.ClientSize.Height);
 			}

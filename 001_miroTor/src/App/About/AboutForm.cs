@@ -83,7 +83,7 @@ namespace App.About
                 versionLabel.Text += StringTable.Cjvtf0fWIq(36082);
             }
             // This colour replaces the fixed designer colour set in InitializeComponent.
-            infoPanel.BackColor = Startup2.GetAppState().aK4uSU3MAS().fH4Noe1ZRv();
+            infoPanel.BackColor = Startup2.GetAppState().GetThemeSettings().GetCardColor();
         }
 
         protected override void OnPaintBackground(PaintEventArgs e)
@@ -95,7 +95,7 @@ namespace App.About
             if (ClientSize.Width != 0 && ClientSize.Height != 0)
             {
                 // The brush is created on every paint and is not disposed.
-                LinearGradientBrush brush = new LinearGradientBrush(rect, Startup2.GetAppState().aK4uSU3MAS().GetLightBlueColor(), Startup2.GetAppState().aK4uSU3MAS().GetDeepBlueColor(), LinearGradientMode.BackwardDiagonal);
+                LinearGradientBrush brush = new LinearGradientBrush(rect, Startup2.GetAppState().GetThemeSettings().GetLightBlueColor(), Startup2.GetAppState().GetThemeSettings().GetDeepBlueColor(), LinearGradientMode.BackwardDiagonal);
                 e.Graphics.FillRectangle(brush, 0, 0, ClientSize.Width, ClientSize.Height);
             }
         }

@@ -51,7 +51,7 @@ namespace App.Activation
         {
             // num is the margin unit; the left and right insets are twice this value and the top
             // and bottom insets are equal to it.
-            int num = Startup2.GetAppState().aK4uSU3MAS().hpHhrywbBy;
+            int num = Startup2.GetAppState().GetThemeSettings().hpHhrywbBy;
             this.userControl_DescriptionText1.Left = 2 * num;
             this.userControl_DescriptionText1.Width = base.ClientSize.Width - 4 * num;
             this.userControl_DescriptionText1.Top = num;
