@@ -21,7 +21,7 @@ namespace Localization2
 }
 
 // The dispatcher's own lookups of hidden names, written as its helpers (the other helpers of
-// this kind return the constants they stand for in AsyncInvoker.4.cs and .5.cs).
+// this kind return the constants they stand for in AsyncInvoker.Settings.cs and .Requests.cs).
 namespace App.Configuration2
 {
     internal partial class AsyncInvoker
