@@ -2,7 +2,7 @@ using Fleet.Endpoints;
 using Fleet.Entries;
 using Fleet.Profiles;
 using Launcher;
-using oiW0noTaoFWjteBGmB0;
+using AccessModes;
 using Xunit;
 
 namespace miroTor.Tests

@@ -1,4 +1,4 @@
-namespace oiW0noTaoFWjteBGmB0
+namespace AccessModes
 {
     /// <summary>
     /// Access mode of an endpoint or service. The proxy settings store the endpoint's mode as 0 or

@@ -1,4 +1,4 @@
-namespace FEPbZ41XaZVPgduys1
+namespace Editions
 {
     /// <summary>
     /// Kind of licence edition. The two obfuscated names are the ones the proxy settings set

@@ -9,7 +9,7 @@ namespace Fleet.Endpoints
         internal string HostName = "";
         internal string Address = "";
         internal string Label = "";
-        internal oiW0noTaoFWjteBGmB0.AccessMode Enabled = oiW0noTaoFWjteBGmB0.AccessMode.Disable;
+        internal AccessModes.AccessMode Enabled = AccessModes.AccessMode.Disable;
 
         // The server name, under the names the main frame and the catalog read it.
         internal string bLs21Q3ALM { get { return HostName; } }

@@ -35,7 +35,7 @@ namespace Fleet.Profiles
         internal string FilePath = "";
         internal string Notes = "";
         internal string SourceMode = "";
-        internal oiW0noTaoFWjteBGmB0.AccessMode ASeilyltAs = oiW0noTaoFWjteBGmB0.AccessMode.Shared;
+        internal AccessModes.AccessMode ASeilyltAs = AccessModes.AccessMode.Shared;
         internal BindingList<ServerEntry> Servers = new BindingList<ServerEntry>();
 
         internal ProfileConfig(Notifications.INotificationSink e, LicensingContracts.ILicenseInfo o)
@@ -94,7 +94,7 @@ namespace Fleet.Profiles
             FilePath = root.GetAttribute(nameof(FilePath));
             Notes = root.GetAttribute(nameof(Notes));
             SourceMode = root.GetAttribute(nameof(SourceMode));
-            ASeilyltAs = root.GetAttribute(nameof(ASeilyltAs)) == oiW0noTaoFWjteBGmB0.AccessMode.Exclusive.ToString() ? oiW0noTaoFWjteBGmB0.AccessMode.Exclusive : oiW0noTaoFWjteBGmB0.AccessMode.Shared;
+            ASeilyltAs = root.GetAttribute(nameof(ASeilyltAs)) == AccessModes.AccessMode.Exclusive.ToString() ? AccessModes.AccessMode.Exclusive : AccessModes.AccessMode.Shared;
             Servers.Clear();
             foreach (XmlElement server in root.GetElementsByTagName(nameof(ServerEntry)))
             {

@@ -4,13 +4,13 @@ using System.IO;
 using System.Net;
 using System.Threading;
 using System.Xml;
-using FEPbZ41XaZVPgduys1;
+using Editions;
 using oKbaI5o2vARNbJ8RqbY;
 using LicenceXml;
 using LicenseResources;
 using LicensingCore;
 using Launcher;
-using NetworkAccessState = c02lFnUjKVZjtDqYuR.MonpQvRnk1ukiZ8Xce.NetworkAccessState;
+using NetworkAccessState = NetworkAccess.MonpQvRnk1ukiZ8Xce.NetworkAccessState;
 
 namespace LicenseMonitoring
 {
@@ -164,7 +164,7 @@ namespace LicenseMonitoring
                 if (null == accessAttribute) break;
 
                 int state = int.Parse(accessAttribute.Value);
-                newState = c02lFnUjKVZjtDqYuR.MonpQvRnk1ukiZ8Xce.FromInt(state);
+                newState = NetworkAccess.MonpQvRnk1ukiZ8Xce.FromInt(state);
 
                 break;
             }

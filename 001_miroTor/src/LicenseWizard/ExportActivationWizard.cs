@@ -5,7 +5,6 @@ using ExitControls;
 using Messaging;
 using Labels2;
 using Launcher;
-using zjSlDlovX1BdLc7h4tt;
 using System.Windows.Forms;
 using System.ComponentModel;
 

@@ -1,4 +1,4 @@
-using zjSlDlovX1BdLc7h4tt;
+using Messaging;
 
 namespace Messaging
 {

@@ -1,4 +1,4 @@
-namespace zjSlDlovX1BdLc7h4tt
+namespace Messaging
 {
     /// <summary>
     /// Where IMessenger.ShowMessage shows its text: each view names the message box its own way.

@@ -1,4 +1,4 @@
-namespace c02lFnUjKVZjtDqYuR
+namespace NetworkAccess
 {
     internal static class MonpQvRnk1ukiZ8Xce
     {

@@ -123,7 +123,7 @@ namespace NetworkConfiguration
                     string version = (root.Attributes[LicensingCore.LicenseSettings.SvrIP] != null) ? (root.Attributes[LicensingCore.LicenseSettings.SvrIpVersion].Value) : ("");
                     // Enabled becomes access mode 1 only when the version text matches the string
                     // table entry, otherwise 0.
-                    endpoint.Enabled = (oiW0noTaoFWjteBGmB0.AccessMode)((version == ResourceStrings.StringTable.Cjvtf0fWIq(29498)) ? (1) : (0));
+                    endpoint.Enabled = (AccessModes.AccessMode)((version == ResourceStrings.StringTable.Cjvtf0fWIq(29498)) ? (1) : (0));
                 }
                 catch
                 {
@@ -136,15 +136,15 @@ namespace NetworkConfiguration
             if (ipportena.IsSameAs(endpoint) == false)
             {
                 Launcher.Startup2.GetProductManager().GetStatusIndicator().SetStateXml(null);
-                Launcher.Startup2.GetProductManager().GetStatusIndicator().SetAccessState(c02lFnUjKVZjtDqYuR.MonpQvRnk1ukiZ8Xce.NetworkAccessState.b03kfzOvKz);
+                Launcher.Startup2.GetProductManager().GetStatusIndicator().SetAccessState(NetworkAccess.MonpQvRnk1ukiZ8Xce.NetworkAccessState.b03kfzOvKz);
                 // The licence type after reset depends on the server's Label value.
                 if (endpoint.Label.Equals(ResourceStrings.StringTable.Cjvtf0fWIq(21840)))
                 {
-                    Launcher.Startup2.GetProductManager().GetStatusIndicator().SetLicenseType(FEPbZ41XaZVPgduys1.EditionKind.uxHOVTaXqH);
+                    Launcher.Startup2.GetProductManager().GetStatusIndicator().SetLicenseType(Editions.EditionKind.uxHOVTaXqH);
                 }
                 else
                 {
-                    Launcher.Startup2.GetProductManager().GetStatusIndicator().SetLicenseType(FEPbZ41XaZVPgduys1.EditionKind.LHaoajxfz0);
+                    Launcher.Startup2.GetProductManager().GetStatusIndicator().SetLicenseType(Editions.EditionKind.LHaoajxfz0);
                 }
             }
 
@@ -225,14 +225,14 @@ namespace NetworkConfiguration
                 ena = ipportena.Label;
                 // Access mode LN8oRbTd3y maps to the first version string, any other mode to the
                 // second, mirroring the read in LoadNetworkConfig.
-                version = ((ipportena.Enabled == oiW0noTaoFWjteBGmB0.AccessMode.LN8oRbTd3y) ? (ResourceStrings.StringTable.Cjvtf0fWIq(29498)) : (ResourceStrings.StringTable.Cjvtf0fWIq(29510)));
+                version = ((ipportena.Enabled == AccessModes.AccessMode.LN8oRbTd3y) ? (ResourceStrings.StringTable.Cjvtf0fWIq(29498)) : (ResourceStrings.StringTable.Cjvtf0fWIq(29510)));
             }
             else
             {
                 sip = e.HostName;
                 sport = e.Address;
                 ena = e.Label;
-                version = ((e.Enabled == oiW0noTaoFWjteBGmB0.AccessMode.LN8oRbTd3y) ? (ResourceStrings.StringTable.Cjvtf0fWIq(29498)) : (ResourceStrings.StringTable.Cjvtf0fWIq(29510)));
+                version = ((e.Enabled == AccessModes.AccessMode.LN8oRbTd3y) ? (ResourceStrings.StringTable.Cjvtf0fWIq(29498)) : (ResourceStrings.StringTable.Cjvtf0fWIq(29510)));
             }
 
             LicenceXml.LicenceXmlBuilder hx = new LicenceXml.LicenceXmlBuilder(loadutui);

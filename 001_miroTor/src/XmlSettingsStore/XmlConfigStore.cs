@@ -156,7 +156,7 @@ namespace XmlSettingsStore
                     string numLevel = "";
                     // Only High is stored as entry 29498. Every other access mode is saved as
                     // 29510, and on load anything that is not 29498 reads back as Low.
-                    if (liMaCfg.ServerOptions.Access == oiW0noTaoFWjteBGmB0.AccessMode.High)
+                    if (liMaCfg.ServerOptions.Access == AccessModes.AccessMode.High)
                         numLevel = StringTable.Get(29498);
                     else
                         numLevel = StringTable.Get(29510);
@@ -337,9 +337,9 @@ namespace XmlSettingsStore
                         _liMaCfg.ServerOptions.Serial = GetAttribute(node, ATTR_SERIAL);
                         string numLevel = GetAttribute(node, ATTR_NUM_LEVEL);
                         if (numLevel.Equals(StringTable.Get(29498)))
-                            _liMaCfg.ServerOptions.Access = oiW0noTaoFWjteBGmB0.AccessMode.High;
+                            _liMaCfg.ServerOptions.Access = AccessModes.AccessMode.High;
                         else
-                            _liMaCfg.ServerOptions.Access = oiW0noTaoFWjteBGmB0.AccessMode.Low;
+                            _liMaCfg.ServerOptions.Access = AccessModes.AccessMode.Low;
                         _liMaCfg.ContactName = GetAttribute(node, ATTR_COMMON_1);
 
                         double version = 0d;

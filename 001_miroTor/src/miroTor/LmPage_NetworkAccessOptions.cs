@@ -3,7 +3,7 @@ using CheckBoxes;
 using Fleet.Endpoints;
 using Labels;
 using Launcher;
-using oiW0noTaoFWjteBGmB0;
+using AccessModes;
 using ResourceStrings;
 using Startup;
 using StyledLinks;

@@ -5,7 +5,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
-using FEPbZ41XaZVPgduys1;
+using Editions;
 using InetAccess;
 using Labels;
 using Launcher;
@@ -69,7 +69,7 @@ namespace miroTor
 				}
 				else
 				{
-					if (Startup2.GetProductManager().GetStatusIndicator().GetAccessState() != c02lFnUjKVZjtDqYuR.MonpQvRnk1ukiZ8Xce.NetworkAccessState.Ok)
+					if (Startup2.GetProductManager().GetStatusIndicator().GetAccessState() != NetworkAccess.MonpQvRnk1ukiZ8Xce.NetworkAccessState.Ok)
 					{
 						text += Environment.NewLine;
 						text = text + "• " + miroTor.Properties.Resources.SetupActivationSupportInfoText_CfgNwOther;

@@ -14,7 +14,7 @@ using LicenseViews;
 using Grids;
 using Groups;
 using Launcher;
-using c02lFnUjKVZjtDqYuR;
+using NetworkAccess;
 using oKbaI5o2vARNbJ8RqbY;
 
 namespace miroTor
@@ -66,7 +66,7 @@ namespace miroTor
         internal override bool CanSwitch()
         {
             return (Startup2.GetProductManager().GetStatusIndicator().GetAccessState() !=
-                c02lFnUjKVZjtDqYuR.MonpQvRnk1ukiZ8Xce.NetworkAccessState.Portable);
+                NetworkAccess.MonpQvRnk1ukiZ8Xce.NetworkAccessState.Portable);
         }
 
         /// <summary>

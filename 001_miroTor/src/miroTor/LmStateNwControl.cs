@@ -59,38 +59,38 @@ namespace miroTor
         {
             // For any edition other than ZeroConfig the network state is never read, and the panel
             // always shows the disabled text.
-            if( Launcher.Startup2.GetProductManager().GetStatusIndicator().GetLicenseType() == FEPbZ41XaZVPgduys1.EditionKind.ZeroConfig )
+            if( Launcher.Startup2.GetProductManager().GetStatusIndicator().GetLicenseType() == Editions.EditionKind.ZeroConfig )
             {
                 statusLabel.Text = Launcher.Startup2.GetProductManager().GetStatusIndicator().GetAccessStateText();
                 switch (Launcher.Startup2.GetProductManager().GetStatusIndicator().GetAccessState())
                 {
-                    case c02lFnUjKVZjtDqYuR.MonpQvRnk1ukiZ8Xce.NetworkAccessState.AsSucceeded:
+                    case NetworkAccess.MonpQvRnk1ukiZ8Xce.NetworkAccessState.AsSucceeded:
                         statusLabel.ForeColor = Launcher.Startup2.GetAppState().GetThemeSettings().GetSuccessColor();
                         statusIcon.Visible = false;
                         break;
 
                     // An IP collision is the only state that shows the warning icon.
-                    case c02lFnUjKVZjtDqYuR.MonpQvRnk1ukiZ8Xce.NetworkAccessState.AsIpCollision:
+                    case NetworkAccess.MonpQvRnk1ukiZ8Xce.NetworkAccessState.AsIpCollision:
                         statusLabel.ForeColor = Launcher.Startup2.GetAppState().GetThemeSettings().GetErrorColor();
                         statusIcon.Visible = true;
                         break;
 
-                    case c02lFnUjKVZjtDqYuR.MonpQvRnk1ukiZ8Xce.NetworkAccessState.AsIpMultipleAssigned:
+                    case NetworkAccess.MonpQvRnk1ukiZ8Xce.NetworkAccessState.AsIpMultipleAssigned:
                         statusLabel.ForeColor = Launcher.Startup2.GetAppState().GetThemeSettings().GetErrorColor();
                         statusIcon.Visible = false;
                         break;
 
-                    case c02lFnUjKVZjtDqYuR.MonpQvRnk1ukiZ8Xce.NetworkAccessState.AsUnknown:
+                    case NetworkAccess.MonpQvRnk1ukiZ8Xce.NetworkAccessState.AsUnknown:
                         statusLabel.ForeColor = Launcher.Startup2.GetAppState().GetThemeSettings().GetMutedColor();
                         statusIcon.Visible = false;
                         break;
 
-                    case c02lFnUjKVZjtDqYuR.MonpQvRnk1ukiZ8Xce.NetworkAccessState.AsFailed:
+                    case NetworkAccess.MonpQvRnk1ukiZ8Xce.NetworkAccessState.AsFailed:
                         statusLabel.ForeColor = Launcher.Startup2.GetAppState().GetThemeSettings().GetErrorColor();
                         statusIcon.Visible = false;
                         break;
 
-                    case c02lFnUjKVZjtDqYuR.MonpQvRnk1ukiZ8Xce.NetworkAccessState.AsChecking:
+                    case NetworkAccess.MonpQvRnk1ukiZ8Xce.NetworkAccessState.AsChecking:
                         statusLabel.ForeColor = Launcher.Startup2.GetAppState().GetThemeSettings().GetInfoColor();
                         statusIcon.Visible = false;
                         break;

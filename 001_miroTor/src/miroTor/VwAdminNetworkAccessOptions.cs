@@ -85,7 +85,7 @@ namespace miroTor
             messageText.BackColor = Startup2.GetAppState().GetThemeSettings().GetCardColor();
             descriptionLabel.Font = Startup2.GetAppState().GetThemeSettings().GetBodyFont();
 
-            if (config.Enabled == oiW0noTaoFWjteBGmB0.AccessMode.Enable)
+            if (config.Enabled == AccessModes.AccessMode.Enable)
             {
                 accessModeComboBox.SelectedItem = "Aktiviert";
             }
@@ -237,11 +237,11 @@ namespace miroTor
             // the resource item strings must stay exactly "Aktiviert" and "Deaktiviert".
             if (accessModeComboBox.SelectedItem.ToString() == "Aktiviert")
             {
-                config.Enabled = oiW0noTaoFWjteBGmB0.AccessMode.Enable;
+                config.Enabled = AccessModes.AccessMode.Enable;
             }
             else
             {
-                config.Enabled = oiW0noTaoFWjteBGmB0.AccessMode.Disable;
+                config.Enabled = AccessModes.AccessMode.Disable;
             }
 
             CheckInput();

@@ -21,7 +21,7 @@ using ResourceStrings;
 using ServiceStatus;
 using StyledLinks;
 using TextBoxes;
-using oiW0noTaoFWjteBGmB0;
+using AccessModes;
 
 namespace miroTor
 {

@@ -7,7 +7,7 @@ namespace miroTor
     using System.Windows.Forms;
     using talveNia;
     using LicenceActivation;
-    using zjSlDlovX1BdLc7h4tt;
+    using Messaging;
 
     public class VwProdActiv_ImpActivationFile : ViewBase
 	{

@@ -10,7 +10,7 @@ using ExitControls;
 using InternetActivation;
 using Labels2;
 using Launcher;
-using zjSlDlovX1BdLc7h4tt;
+using Messaging;
 using LicenceActivation;
 using LicenseResources;
 using LicenseUi;

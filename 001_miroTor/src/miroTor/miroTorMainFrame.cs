@@ -9,7 +9,6 @@ using ResourceStrings;
 using Activation;
 using LicenceClient;
 using LicenceStore;
-using zjSlDlovX1BdLc7h4tt;
 using Launcher;
 using LicenceXml;
 using Messaging;
@@ -32,8 +31,8 @@ using LicenseServerViews;
 using NetworkLicenseAdmin2;
 using NetworkLicenseAdmin;
 using CustomLicense;
-using FEPbZ41XaZVPgduys1;
-using c02lFnUjKVZjtDqYuR;
+using Editions;
+using NetworkAccess;
 using LicenceActivation;
 using View = miroTor.ViewBase.View;
 

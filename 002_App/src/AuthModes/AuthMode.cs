@@ -1,4 +1,4 @@
-namespace DFBb7h5tWVSdaaNEPmU
+namespace AuthModes
 {
     /// <summary>
     /// The IP version of the licence server endpoint: the settings file stores it as a flag

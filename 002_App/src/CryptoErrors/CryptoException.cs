@@ -1,6 +1,6 @@
 using System;
 
-namespace tsPyXfB9aDSMjlrxuU
+namespace CryptoErrors
 {
     /// <summary>
     /// A failure of the licence file cryptography, with the step that failed.

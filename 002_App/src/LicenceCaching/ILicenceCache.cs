@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Xml;
-using tsPyXfB9aDSMjlrxuU;
+using CryptoErrors;
 using Logging;
 
 namespace LicenceCaching

@@ -11,7 +11,7 @@ using App.Configuration;
 using App.Output;
 using App.Settings2;
 using ComponentState;
-using DFBb7h5tWVSdaaNEPmU;
+using AuthModes;
 using Text.Base64.State;
 
 using Notifications;

@@ -5,7 +5,7 @@ using System.Xml;
 using App.Output;
 using App.Settings2;
 using App.XmlConfig;
-using DFBb7h5tWVSdaaNEPmU;
+using AuthModes;
 using SettingsSync;
 using Text.Base64.State;
 using TlsProtocols;

@@ -256,7 +256,7 @@ namespace App.Configuration2
             object[] pairs =
             {
                 GetServerIp(), config.IpAddressRaw, GetServerPort(), config.PortRaw, GetServerEnabled(), config.HostRaw,
-                GetServerIpVersion(), GetResourceString(config.IpVersionRaw == DFBb7h5tWVSdaaNEPmU.AuthMode.IPv6 ? 1712 : 1700),
+                GetServerIpVersion(), GetResourceString(config.IpVersionRaw == AuthModes.AuthMode.IPv6 ? 1712 : 1700),
                 GetProxyUsage(), settings.Key, GetProxyAddress(), settings.Token, GetProxyPort(), settings.Secret,
                 GetProxyAuth(), settings.ExpectedTag, GetProxyUserName(), settings.FirstPart, GetProxyPassword(), settings.SecondPart,
                 GetSecurityProtocol(), settings.MaxProtocol.ToString().ToUpperInvariant()
@@ -341,7 +341,7 @@ namespace App.Configuration2
         internal static bool IsBefore(DateTime e, DateTime l) => e < l;
         internal static bool IsNotAfter(DateTime e, DateTime l) => e <= l;
         internal static bool AreEqual(object e, object l) => StringEquals(e, l);
-        internal static DFBb7h5tWVSdaaNEPmU.AuthMode GetIpVersion(object e) => ((App.Settings2.IpEndpointSettings)e).IpVersionRaw;
+        internal static AuthModes.AuthMode GetIpVersion(object e) => ((App.Settings2.IpEndpointSettings)e).IpVersionRaw;
         internal static void Activate(object e) => ((ServiceSettings)e).SaveLicence();
         internal static bool IsLicenceValid(object e) => ((ServiceSettings)e).IsEnabled;
         internal static int GetNodeCount(object e) => ((XmlNodeList)e).Count;

@@ -21,7 +21,7 @@ namespace App.Configuration2
 				string oldHost = (string)config.HostRaw;
 				string oldIpAddress = (string)config.IpAddressRaw;
 				string oldPort = (string)config.PortRaw;
-				DFBb7h5tWVSdaaNEPmU.AuthMode oldIpVersion = config.IpVersionRaw;
+				AuthModes.AuthMode oldIpVersion = config.IpVersionRaw;
 				try
 				{
 					bool flag = e.Attributes[(string)GetServerIp()] != null;
@@ -66,7 +66,7 @@ namespace App.Configuration2
 					// The IP version is always rewritten when this block runs. If the attribute is
 					// absent or does not match resource string 1712, it falls back to IPv4 rather
 					// than keeping the previous value.
-					config.IpVersionRaw = AreEqual(ipVersionText, GetResourceString(1712)) ? DFBb7h5tWVSdaaNEPmU.AuthMode.IPv6 : DFBb7h5tWVSdaaNEPmU.AuthMode.IPv4;
+					config.IpVersionRaw = AreEqual(ipVersionText, GetResourceString(1712)) ? AuthModes.AuthMode.IPv6 : AuthModes.AuthMode.IPv4;
 				}
 				catch
 				{

@@ -3,7 +3,7 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Security.Cryptography.Xml;
 using System.Xml;
-using tsPyXfB9aDSMjlrxuU;
+using CryptoErrors;
 
 namespace App.Cryptography {
    internal class CryptoHelper {

@@ -10,7 +10,7 @@ namespace App.Settings2
     {
         public object IpAddressRaw;
         public object PortRaw;
-        public DFBb7h5tWVSdaaNEPmU.AuthMode IpVersionRaw;
+        public AuthModes.AuthMode IpVersionRaw;
 
         public object HostRaw;
         public object ErrorMessage;
@@ -30,7 +30,7 @@ namespace App.Settings2
             return (string)this.HostRaw;
         }
 
-        internal DFBb7h5tWVSdaaNEPmU.AuthMode IpVersion
+        internal AuthModes.AuthMode IpVersion
         {
             get
             {

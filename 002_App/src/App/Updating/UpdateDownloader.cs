@@ -458,7 +458,7 @@ namespace App.Updating
                 lastError = ex.Message;
                 throw;
             }
-            catch (tsPyXfB9aDSMjlrxuU.CryptoException ex)
+            catch (CryptoErrors.CryptoException ex)
             {
                 logger.LogMessage(-1, ResourceLookup.RVJCSRliqt(1072) + ex.Message);
                 lastError = JoinParts(new string[] { Messages.jPVYwttWKi(), errorSuffix });
