@@ -94,9 +94,9 @@ namespace miroTor.Tests
         /// The notice a session raises closes the host once its time has run out; here that time
         /// is a day, and the tests withdraw it at the end.
         /// </summary>
-        static GU8JesOCrhnThQ4r3xP.PendingRequest DayLongNotice(App.Sessions.WorkerSessionBase session)
+        static PendingRequests.PendingRequest DayLongNotice(App.Sessions.WorkerSessionBase session)
         {
-            GU8JesOCrhnThQ4r3xP.PendingRequest notice = new GU8JesOCrhnThQ4r3xP.PendingRequest(session, "", "", null);
+            PendingRequests.PendingRequest notice = new PendingRequests.PendingRequest(session, "", "", null);
             notice.SetFields(new List<Fields.ConfigField> { new Fields.ConfigField(Commands.CommandKind.RemainingTime, TimeSpan.FromDays(1)) });
             typeof(App.Sessions.WorkerSessionBase).GetField("pendingRequest", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(session, notice);
             return notice;
@@ -107,7 +107,7 @@ namespace miroTor.Tests
         {
             AsyncInvoker engine = Engine();
             App.Watching.ChangeWatcher watcher = new App.Watching.ChangeWatcher(null, engine, (App.Config.IClock)engine.Context2);
-            GU8JesOCrhnThQ4r3xP.PendingRequest notice = DayLongNotice(watcher);
+            PendingRequests.PendingRequest notice = DayLongNotice(watcher);
             notice.SetFields(new List<Fields.ConfigField> { new Fields.ConfigField(Commands.CommandKind.Remaining, TimeSpan.FromMilliseconds(200)), new Fields.ConfigField(Commands.CommandKind.Delay, TimeSpan.FromDays(1)) });
             watcher.ApplyItems(new List<ExpiryNotice> { Ending("pending", TimeSpan.FromDays(5)) });
             App.Sessions.WorkerSessionBase.ApplyBusyOn(watcher, true);
@@ -117,7 +117,7 @@ namespace miroTor.Tests
             Assert.True(watcher.IsRunning());
             // The session runs again, so the notice's next step withdraws it instead of going on.
             Thread.Sleep(1000);
-            Assert.Null(typeof(GU8JesOCrhnThQ4r3xP.PendingRequest).GetField("timer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(notice));
+            Assert.Null(typeof(PendingRequests.PendingRequest).GetField("timer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(notice));
         }
 
         [Fact]
@@ -125,7 +125,7 @@ namespace miroTor.Tests
         {
             FieldInfo lastCheck = typeof(ExpiryMonitor).GetField("lastCheck", BindingFlags.NonPublic | BindingFlags.Instance);
             ExpiryMonitor monitor = Monitor(new AlarmQueue(), TempLicenceInfo.NewFolder());
-            GU8JesOCrhnThQ4r3xP.PendingRequest alert = DayLongNotice(monitor);
+            PendingRequests.PendingRequest alert = DayLongNotice(monitor);
             lastCheck.SetValue(monitor, DateTime.Now.AddHours(-23));
             App.Sessions.WorkerSessionBase.ApplyBusyOn(monitor, false);
             Assert.True(monitor.IsRunning());

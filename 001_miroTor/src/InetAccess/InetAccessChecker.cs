@@ -3,7 +3,7 @@ using System.Management;
 using System.Threading;
 using System.Xml;
 
-using oKbaI5o2vARNbJ8RqbY;
+using InetWorkers;
 using LicenceXml;
 
 namespace InetAccess

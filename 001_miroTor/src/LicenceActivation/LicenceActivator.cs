@@ -43,9 +43,9 @@ namespace LicenceActivation
 
         internal List<LicenseTree.LicenseNode> LicenceEntries;
 
-        internal MVBkd1oD8yBqgRDWRro.LicenseStatusEvaluator LicenceStore;
+        internal LicenseEvaluation.LicenseStatusEvaluator LicenceStore;
 
-        internal MVBkd1oD8yBqgRDWRro.LicenseStatusEvaluator ProductCatalog;
+        internal LicenseEvaluation.LicenseStatusEvaluator ProductCatalog;
 
         internal bool AllLicensed = false;
 
@@ -186,10 +186,10 @@ namespace LicenceActivation
             Host = null;
             Crypto = new DateTimeFormatting.DateTimeParser();
             Host = host;
-            ProductCatalog = new MVBkd1oD8yBqgRDWRro.LicenseStatusEvaluator(Host);
+            ProductCatalog = new LicenseEvaluation.LicenseStatusEvaluator(Host);
             AllLicensed = false;
             StatusMessage = "";
-            LicenceStore = new MVBkd1oD8yBqgRDWRro.LicenseStatusEvaluator(Host);
+            LicenceStore = new LicenseEvaluation.LicenseStatusEvaluator(Host);
             Mode = LicenceActivator.ActivationMode.Local;
             if (isOnline)
             {

@@ -5,7 +5,7 @@ using System.Net;
 using System.Threading;
 using System.Xml;
 using Editions;
-using oKbaI5o2vARNbJ8RqbY;
+using InetWorkers;
 using LicenceXml;
 using LicenseResources;
 using LicensingCore;

@@ -13,9 +13,9 @@ namespace Licensing3
 
     using Groups;
     using Items;
-    using oKbaI5o2vARNbJ8RqbY;
+    using InetWorkers;
     using ProductTree;
-    using MVBkd1oD8yBqgRDWRro;
+    using LicenseEvaluation;
     using LicenceXml;
     using LicensingCore;
     using Licensing;
@@ -1171,7 +1171,7 @@ namespace Licensing3
                 if (cmdDoc != null)
                 {
 
-                    List<ProductNode> netLicProducts = MVBkd1oD8yBqgRDWRro.LicenseStatusEvaluator.LoadFromXml(cmdDoc, Settings);
+                    List<ProductNode> netLicProducts = LicenseEvaluation.LicenseStatusEvaluator.LoadFromXml(cmdDoc, Settings);
 
                     // The network results are applied to the release list that the product manager
                     // holds, not to ProductGroups of this instance.

@@ -18,7 +18,7 @@ using LicenseTree;
 using Labels2;
 using LicenseResources;
 using Launcher;
-using MVBkd1oD8yBqgRDWRro;
+using LicenseEvaluation;
 using static LicensingCore.LicenseSettings;
 using Properties = miroTor.Properties;
 

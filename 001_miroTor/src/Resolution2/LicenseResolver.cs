@@ -8,7 +8,7 @@ using Licensing;
 using LicenseTree;
 using Licensing6;
 using Labels2;
-using MVBkd1oD8yBqgRDWRro;
+using LicenseEvaluation;
 
 namespace Resolution2
 {

@@ -12,7 +12,7 @@ using LicenceStore;
 
 namespace ServiceStatus
 {
-	partial class ServiceStatusChecker : oKbaI5o2vARNbJ8RqbY.BaseInetWorker
+	partial class ServiceStatusChecker : InetWorkers.BaseInetWorker
 	{
 		/// <summary>
 		/// DetectService names a found service Password and a service enabled in the download

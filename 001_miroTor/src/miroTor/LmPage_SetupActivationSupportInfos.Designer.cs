@@ -10,7 +10,7 @@ using InetAccess;
 using Labels;
 using Launcher;
 using Licensing3;
-using oKbaI5o2vARNbJ8RqbY;
+using InetWorkers;
 namespace miroTor
 {
 	public class LmPage_SetupActivationSupportInfos : LmPage

@@ -15,7 +15,7 @@ using Grids;
 using Groups;
 using Launcher;
 using NetworkAccess;
-using oKbaI5o2vARNbJ8RqbY;
+using InetWorkers;
 
 namespace miroTor
 {

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using Labels;
 using Launcher;
 using Licensing3;
-using oKbaI5o2vARNbJ8RqbY;
+using InetWorkers;
 namespace miroTor
 {
 	public class LmPage_StatesProducts : LmPage

@@ -24,9 +24,9 @@ namespace miroTor
             // Hooks are registered in the constructor and never removed, so the checker keeps this
             // control alive and still calls it after disposal; the hooks then return at once.
             Launcher.Startup2.GetProductManager().GetInetAccessChecker().AddPreHook(
-                new oKbaI5o2vARNbJ8RqbY.BaseInetWorker.Callback(RefreshOnPreRun));
+                new InetWorkers.BaseInetWorker.Callback(RefreshOnPreRun));
             Launcher.Startup2.GetProductManager().GetInetAccessChecker().AddPostHook(
-                new oKbaI5o2vARNbJ8RqbY.BaseInetWorker.Callback(RefreshOnPostRun));
+                new InetWorkers.BaseInetWorker.Callback(RefreshOnPostRun));
 
 
         }

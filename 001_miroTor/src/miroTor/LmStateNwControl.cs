@@ -124,11 +124,11 @@ namespace miroTor
         private void LmStateNwControl_Load(object sender, EventArgs e)
         {
             Launcher.Startup2.GetProductManager().GetStatusIndicator().AddPreHook(
-                new oKbaI5o2vARNbJ8RqbY.BaseInetWorker.Callback(RefreshNwOnPreRun));
+                new InetWorkers.BaseInetWorker.Callback(RefreshNwOnPreRun));
             Launcher.Startup2.GetProductManager().GetStatusIndicator().AddPostHook(
-                new oKbaI5o2vARNbJ8RqbY.BaseInetWorker.Callback(RefreshNwOnPostRun));
+                new InetWorkers.BaseInetWorker.Callback(RefreshNwOnPostRun));
             Launcher.Startup2.GetProductManager().GetStatusIndicator().AddStartHook(
-                new oKbaI5o2vARNbJ8RqbY.BaseInetWorker.Callback(RefreshNwOnStartRun));
+                new InetWorkers.BaseInetWorker.Callback(RefreshNwOnStartRun));
             // Paints the current state straight away, since no hook may fire for some time.
             RefreshNwState();
         }

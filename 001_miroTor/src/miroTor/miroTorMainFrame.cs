@@ -12,7 +12,7 @@ using LicenceStore;
 using Launcher;
 using LicenceXml;
 using Messaging;
-using oKbaI5o2vARNbJ8RqbY;
+using InetWorkers;
 using talveNia;
 using LicensingCore;
 using GradientControls;

@@ -138,13 +138,13 @@ namespace ExpiryNotices
             // its first message and its first remaining time, and the argument e is ignored.
             if (pendingRequest == null)
             {
-                this.pendingRequest = new GU8JesOCrhnThQ4r3xP.PendingRequest(this, e, "", (App.Config.IClock)this.owner);
+                this.pendingRequest = new PendingRequests.PendingRequest(this, e, "", (App.Config.IClock)this.owner);
                 TimeSpan remaining = ((App.Config.IClock)this.owner).GetRemaining();
                 List<Fields.ConfigField> fields = new List<Fields.ConfigField>()
                 {
                     new Fields.ConfigField(Commands.CommandKind.RemainingTime, remaining)
                 };
-                ((GU8JesOCrhnThQ4r3xP.PendingRequest)pendingRequest).SetFields(fields);
+                ((PendingRequests.PendingRequest)pendingRequest).SetFields(fields);
             }
             Send(pendingRequest);
         }
@@ -321,7 +321,7 @@ namespace ExpiryNotices
         internal static void ApplyPending(object e) => ((App.Configuration2.AsyncInvoker)e).FlushPending();
         internal static object GetExpiryMessage() { return ResourceNamespace.Messages.GetExpiryWarning(); }
         internal static void ExitLock2(object e) { Monitor.Exit(e); }
-        internal static void Send(object e) => ((GU8JesOCrhnThQ4r3xP.PendingRequest)e).Submit();
+        internal static void Send(object e) => ((PendingRequests.PendingRequest)e).Submit();
         internal static bool IsOnOrBefore(DateTime e, DateTime l) { return e <= l; }
         internal static bool IsOnOrAfter(DateTime e, DateTime l) { return e >= l; }
         internal static object GetLocalizedText(int e) { return Localization2.ResourceLookup.GetString(e); }

@@ -14,7 +14,7 @@ using SmartCardDriver64;
 using DriveVerification;
 using FlashScanning;
 using SmartCardDriver;
-using S999DZpgaMIW5xiRDv;
+using ReportDialogs;
 using Repository;
 
 namespace Reporting

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-using MVBkd1oD8yBqgRDWRro;
+using LicenseEvaluation;
 using Notifications;
 using LicenseTree;
 using Licensing;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using MVBkd1oD8yBqgRDWRro;
+using LicenseEvaluation;
 using Notifications;
 using LicenseTree;
 using Licensing;

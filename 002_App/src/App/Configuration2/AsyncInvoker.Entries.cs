@@ -5,7 +5,7 @@ using Constants;
 using FileLogging;
 using Localization2;
 using Logging;
-using m2WsomOsv85rtIYNnbG;
+using PeerSync;
 using StateMachines;
 using TaskScheduling;
 using XmlProcessing;

@@ -17,7 +17,7 @@ using FileLogging;
 using LicenseReporting;
 using Licensing3;
 using Logging;
-using m2WsomOsv85rtIYNnbG;
+using PeerSync;
 using Queue;
 using SettingsSync;
 using TaskScheduling;

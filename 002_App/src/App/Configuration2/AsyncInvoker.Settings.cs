@@ -161,7 +161,7 @@ namespace App.Configuration2
 				// Peers are resynchronised before Activate so they see the new endpoint first.
 				if (changed)
 				{
-					((m2WsomOsv85rtIYNnbG.PeerSyncWorker)this.SecondaryRefresh).Synchronize();
+					((PeerSync.PeerSyncWorker)this.SecondaryRefresh).Synchronize();
 				}
 			}
 			// Runs whether or not a node was given, so the current settings are always activated.

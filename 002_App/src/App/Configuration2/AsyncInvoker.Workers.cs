@@ -19,7 +19,7 @@ using Localization2;
 using Logging;
 using Metrics;
 using Queue;
-using R7JLNh5wlp80xCdiCiU;
+using PathMapping;
 using Reporting;
 using Repository;
 using SettingsSync;

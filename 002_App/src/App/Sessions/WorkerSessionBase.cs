@@ -13,7 +13,7 @@ namespace App.Sessions
     using App.Config;
     using App.Configuration2;
     using ExpiryReminders;
-    using GU8JesOCrhnThQ4r3xP;
+    using PendingRequests;
     using TimerControl;
     using Workflow;
     using Logging;

@@ -7,7 +7,7 @@ using Commands;
 using ExpiryReminders;
 using Fields;
 using Logging;
-using GU8JesOCrhnThQ4r3xP;
+using PendingRequests;
 using ResourceNamespace;
 
 namespace App.Watching

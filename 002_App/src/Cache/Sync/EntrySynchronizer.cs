@@ -1,7 +1,7 @@
 using App.Configuration2;
 using Logging;
 using Queue;
-using R7JLNh5wlp80xCdiCiU;
+using PathMapping;
 
 namespace Cache.Sync
 {

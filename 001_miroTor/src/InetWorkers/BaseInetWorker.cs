@@ -5,7 +5,7 @@ using System.Security;
 
 using InetAccess;
 
-namespace oKbaI5o2vARNbJ8RqbY
+namespace InetWorkers
 {
     /// <summary>
     /// Holds the start, pre and post listener lists for a background check. Listeners run in the

@@ -3,7 +3,7 @@ using Catalog;
 using Licensing5;
 using Logging;
 
-namespace R7JLNh5wlp80xCdiCiU
+namespace PathMapping
 {
     /// <summary>
     /// The product catalogue the licence documents name products from: product names come from

@@ -20,7 +20,7 @@ using DateTimeFormatting;
 using Notifications;
 using miroTor.Properties;
 
-namespace MVBkd1oD8yBqgRDWRro
+namespace LicenseEvaluation
 {
     class LicenseStatusEvaluator
     {

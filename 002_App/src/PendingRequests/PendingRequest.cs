@@ -8,7 +8,7 @@ using App.Sessions;
 using Fields;
 using Workflow;
 
-namespace GU8JesOCrhnThQ4r3xP
+namespace PendingRequests
 {
     /// <summary>
     /// A notice that a session worker raises (after WindowWatch/WindowWatcher, its other

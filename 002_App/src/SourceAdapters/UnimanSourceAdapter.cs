@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml;
-namespace YlNpc3C27PuhkZc21TA
+namespace SourceAdapters
 {
     /// <summary>
     /// Adapter over one XML data source. Every public step takes a named lock and catches all

@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 
-namespace S999DZpgaMIW5xiRDv
+namespace ReportDialogs
 {
     /// <summary>The window shown while ReportRunner scans for dongles; its texts are hidden, so it is blank.</summary>
     internal class ReportDialog : Form

@@ -8,7 +8,7 @@ using Logging;
 using SettingsSync;
 using StateMachines;
 
-namespace m2WsomOsv85rtIYNnbG
+namespace PeerSync
 {
     /// <summary>
     /// The session worker that fetches the network licences and users from the network licence
