@@ -151,6 +151,22 @@ namespace miroTor.Tests
             }
         }
 
+        [Fact]
+        public void NetworkSettingsWithoutTheIpVersionKeepIt()
+        {
+            // The proxy page sends SetNetCfg without the server's IP version.
+            AsyncInvoker engine = Engine();
+            App.Settings2.IpEndpointSettings config = ((SettingsSync.ServiceSettings)engine.IsEnabled).ServiceConfig;
+            AuthModes.AuthMode before = config.IpVersionRaw;
+            System.Xml.XmlElement node = new System.Xml.XmlDocument().CreateElement("function");
+            node.SetAttribute((string)AsyncInvoker.GetServerIpVersion(), (string)AsyncInvoker.GetResourceString(1712));
+            engine.LoadProxySettings(node);
+            node.RemoveAttribute((string)AsyncInvoker.GetServerIpVersion());
+            engine.LoadProxySettings(node);
+            Assert.Equal(AuthModes.AuthMode.IPv6, config.IpVersionRaw);
+            config.IpVersionRaw = before;
+        }
+
         sealed class CodeLog : Logging.ILogger
         {
             internal List<int> Codes = new List<int>();

@@ -62,11 +62,9 @@ namespace App.Configuration2
 					if (flag4)
 					{
 						ipVersionText = e.Attributes[(string)GetServerIpVersion()].Value;
+						// A value that does not match resource string 1712 gives IPv4.
+						config.IpVersionRaw = AreEqual(ipVersionText, GetResourceString(1712)) ? AuthModes.AuthMode.IPv6 : AuthModes.AuthMode.IPv4;
 					}
-					// The IP version is always rewritten when this block runs. If the attribute is
-					// absent or does not match resource string 1712, it falls back to IPv4 rather
-					// than keeping the previous value.
-					config.IpVersionRaw = AreEqual(ipVersionText, GetResourceString(1712)) ? AuthModes.AuthMode.IPv6 : AuthModes.AuthMode.IPv4;
 				}
 				catch
 				{
