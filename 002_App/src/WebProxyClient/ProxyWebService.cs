@@ -188,7 +188,7 @@ namespace WebProxyClient
             {
                 ResourceStrings.GetString(30512)
             }, StringSplitOptions.None);
-            this.webClient.SetServiceUrl(array2[0]);
+            this.webClient.SetCookie(array2[0]);
             array = this.webClient.Call1(e);
             bool flag8 = this.webClient.LastStatusCode == HttpStatusCode.OK;
             if (flag8)
