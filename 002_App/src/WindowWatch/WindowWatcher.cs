@@ -182,9 +182,7 @@ namespace WindowWatch
                 }
                 else
                 {
-                    // A Terminate entry is never treated as due here, so once it becomes current
-                    // the sequence does not advance and that notice is re-shown on every tick.
-                    var due = entry.Kind != Command.Terminate && IsAtLeast(entry.Elapsed, entry.Duration);
+                    var due = IsAtLeast(entry.Elapsed, entry.Duration);
                     if (due)
                     {
                         ExecuteEntryAction(entries[currentIndex]);
